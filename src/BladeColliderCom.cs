@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class BladeColliderCom : MonoBehaviour
+{
+    public float atk;
+
+    /// <summary>
+    /// Damages every IHitable entering the blade trigger once per entry, with the hit point in
+    /// effect-layer space.
+    /// </summary>
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        IHitable component = collision.GetComponent<IHitable>();
+        if (component != null)
+        {
+            component.BeHit(eHitComType.Blade, atk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(component.GetWorldPos()));
+        }
+    }
+}

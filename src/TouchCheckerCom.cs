@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns mouse or touch input into touch-start, per-frame drag-delta and touch-end events, ignoring
+/// input over UI colliders.
+/// </summary>
+public class TouchCheckerCom : MonoBehaviour
+{
+    RectTransform rectTrans;
+
+    Vector2 vecMouse;
+    Vector2 lastTouch;
+
+    Camera cam;
+
+    void Start()
+    {
+        rectTrans = GetComponent<RectTransform>();
+        if (Mgr.uiMgr != null)
+        {
+            cam = Mgr.uiMgr.GetUICam();
+        }
+    }
+
+    void Update()
+    {
+        if (cam != null)
+        {
+            RaycastHit2D hit = Physics2D.Raycast(cam.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, float.MaxValue, LayerMask.GetMask("UI"));
+            // Input over a UI collider raises no event, including the release, so OnTouchEnd is
+            // missed when the finger lifts over UI.
+            if (hit.collider != null)
+            {
+                return;
+            }
+
+            if (Input.GetMouseButtonUp(0))
+            {
+                EvtDispatcher.Trigger(Events.OnTouchEnd);
+            }
+            else if (Input.GetMouseButtonDown(0))
+            {
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTrans, Input.mousePosition, cam, out vecMouse);
+                EvtDispatcher.Trigger(Events.OnTouchStart, vecMouse);
+                lastTouch = vecMouse;
+            }
+            else if (Input.GetMouseButton(0))
+            {
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTrans, Input.mousePosition, cam, out vecMouse);
+                // The drag is sent as the change since the last frame, which StarBgCom uses as its
+                // move delta.
+                EvtDispatcher.Trigger(Events.OnTouch, vecMouse - lastTouch);
+                lastTouch = vecMouse;
+            }
+        }
+    }
+}
