@@ -3,9 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using PririTo;
 using UnityEngine.UI;
-using EventDispatcher;
-using Facebook.Unity;
-using Skill;
 
 
 public class BossChapterStartGameState : BaseState {

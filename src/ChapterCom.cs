@@ -46,6 +46,12 @@ public class ChapterCom : BaseFSMCom
     bool isWin;
 
     protected long chapterBaseCoin;
+
+    /// <summary>
+    /// Slows the engine's time for the plane's near death; it lives on the chapter's object.
+    /// </summary>
+    public TimeScaleTweenCom TimeScaleTweenCom => gameObject.GetMissingComponent<TimeScaleTweenCom>();
+
     public ChapterCom()
     {
     }

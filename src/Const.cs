@@ -144,7 +144,7 @@ public class Const
 
     public const eUIMatchType UIMATCH = eUIMatchType.Dock;
     #endregion
-    public const eLanguage APP_LANG = eLanguage.En;
+    public const eLanguage APP_LANG = eLanguage.EN;
 
     public const int MAX_LOAD = 2;
 }

@@ -169,7 +169,7 @@ public class EndlessChapterStartGameState : BaseState
                     // HP is drawn from half to one and a half times the chapter value, e.g. 100
                     // gives 50 to 150; the same value is used as max HP.
                     float enemyHp = UnityEngine.Random.Range(chapter.enemyHp / 2f, chapter.enemyHp * 3f / 2f);
-                    EnemyAttr enemy = new EnemyAttr(enemyId, enemyHp, enemyColor, enemyHp, needChest);
+                    EnemyAttr enemy = new EnemyAttr(enemyId, enemyHp, enemyColor, enemyHp, needChest, true);
 
                     chapter.AddRandomEnemy(enemy);
                 }

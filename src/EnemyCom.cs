@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using PririTo;
 using DG.Tweening;
-using FrameWork.ActionSystem;
 
 /// <summary>
 /// Enemy component: holds health, skin colour, invincibility and hit-slowdown state, and hands

@@ -24,7 +24,7 @@ public class RetinueAttackState : BaseState
     void JudgeDistance()
     {
         // With no target or a destroyed target object, the escort goes back to flying.
-        if (retinueCom.currentTarget == null || retinueCom.currentTarget.Equals(default(IEnemy)) || retinueCom.currentTarget.GetGameObject() == null) {
+        if (retinueCom.currentTarget == null || retinueCom.currentTarget.Equals(default(IHitable)) || retinueCom.currentTarget.GetGameObject() == null) {
             retinueCom.Fly();
             return;
         }

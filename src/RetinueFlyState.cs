@@ -49,7 +49,7 @@ public class RetinueFlyState : BaseState
     void RefreshAtk()
     {
         // Without a target this state does nothing, and position history is not updated.
-        if (retinueCom.currentTarget == null || retinueCom.currentTarget.Equals(default(IEnemy)))
+        if (retinueCom.currentTarget == null || retinueCom.currentTarget.Equals(default(IHitable)))
         {
             return;
         }

@@ -78,7 +78,7 @@ public class RewardStopBallCom : StopBallBase
     }
     protected void PlayBeHitEffect(eHitComType comFrom, Vector3 pos, Transform t)
     {
-        if (eftCom != null && comFrom == eHitComType.BULLET)
+        if (eftCom != null && comFrom == eHitComType.Bullet)
         {    
             eftCom.PlayBeHitEffect(pos, t, GetColor());
         } 

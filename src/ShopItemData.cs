@@ -1,6 +1,5 @@
 using PririTo;
 using DG.Tweening;
-using ProtoBuf;
 using UnityEngine;
 
 /// <summary>

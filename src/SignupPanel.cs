@@ -33,7 +33,7 @@ public class SignupPanel : UIObject
     void InitDatas()
     {
         //根据奖励列表实例化
-        todayIndex = SignupUtils.GetSignupDays();
+        todayIndex = PlayerStatic.GetSignupDays();
         for (int i = 0; i < signupRewards.Length; i++)
         {
             // The template item sits in the grid; clones are added after it.
@@ -48,8 +48,8 @@ public class SignupPanel : UIObject
 
     void RefreshDatas()
     {
-        todayIndex = SignupUtils.GetSignupDays();
-        bool hasSignToday = SignupUtils.CanSignup();
+        todayIndex = PlayerStatic.GetSignupDays();
+        bool hasSignToday = PlayerStatic.CanSignup();
         for (int i = 0; i < signs.Count; i++)
         {
             // Days before todayIndex show as signed; today's slot is highlighted only while
@@ -95,9 +95,9 @@ public class SignupPanel : UIObject
     void DoSignup(int plus)//1为正常领取，2为双倍 可扩展
     {
         // Guard against paying twice for one day from repeated clicks.
-        if (SignupUtils.CanSignup())
+        if (PlayerStatic.CanSignup())
         {
-            SignupUtils.Signup();
+            PlayerStatic.Signup();
             //加钱
             SaveStatic.IncreaseCoin(signupRewards[todayIndex] * plus);
             // Panel closes itself one second after a sign-in.

@@ -39,7 +39,7 @@ public class SlideToStartPanel : UIObject
 
     private void InitSignup()
     {
-        if (SignupUtils.CanSignup())
+        if (PlayerStatic.CanSignup())
         {
             var panel = Mgr.uiMgr.Add<SignupPanel>();
             // If sign-up is shown, the offline counter starts only after that panel closes.

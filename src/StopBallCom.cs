@@ -83,7 +83,7 @@ public class StopBallCom : MonoBehaviour, IHitable
 
     protected void PlayBeHitEffect(eHitComType comFrom,Vector3 pos,Transform t)
     {
-        if(eftCom!=null && comFrom == eHitComType.BULLET)
+        if(eftCom!=null && comFrom == eHitComType.Bullet)
         {
             eftCom.PlayBeHitEffect(pos, t, GetColor());
         }

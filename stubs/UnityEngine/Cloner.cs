@@ -82,7 +82,7 @@ namespace UnityEngine
 
         internal static bool Serialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
             if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
             return Serializable(f.FieldType);
         }
@@ -93,7 +93,7 @@ namespace UnityEngine
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract) return false;
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
             if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
-            return t.IsSerializable || t.GetCustomAttribute<SerializableAttribute>() != null;
+            return (t.Attributes & TypeAttributes.Serializable) != 0;
         }
 
         static object Copy(object v, Type type, Dictionary<Object, Object> map)

@@ -20,32 +20,46 @@ namespace UnityEngine
         /// <summary>Starts the first scene, then plays the commands until quit or the end of input.</summary>
         public static void Run(string firstScene, Assembly game, TextReader input, TextWriter output)
         {
+            Start(firstScene, game, output);
+            string line;
+            while ((line = input.ReadLine()) != null && Play(line)) { }
+            Quit();
+        }
+
+        public static void Start(string firstScene, Assembly game, TextWriter output)
+        {
             Engine.Out = output;
             Engine.RegisterAssembly(game);
             Engine.StartScene(firstScene);
-            string line;
-            while ((line = input.ReadLine()) != null)
-            {
-                int hash = line.IndexOf('#');
-                if (hash >= 0) line = line.Substring(0, hash);
-                line = line.Trim();
-                if (line.Length == 0) continue;
-                output.WriteLine("> " + line);
-                if (line == "quit") break;
-                try
-                {
-                    Command(line);
-                }
-                catch (Exception e)
-                {
-                    Engine.LogException(e);
-                }
-            }
-            Engine.Broadcast("OnApplicationQuit");
-            output.Flush();
         }
 
-        public static void Command(string line)
+        /// <summary>Plays one line of input; false once the player quits.</summary>
+        public static bool Play(string line)
+        {
+            int hash = line.IndexOf('#');
+            if (hash >= 0) line = line.Substring(0, hash);
+            line = line.Trim();
+            if (line.Length == 0) return true;
+            Engine.Out.WriteLine("> " + line);
+            if (line == "quit") return false;
+            try
+            {
+                Command(line);
+            }
+            catch (Exception e)
+            {
+                Engine.LogException(e);
+            }
+            return true;
+        }
+
+        public static void Quit()
+        {
+            Engine.Broadcast("OnApplicationQuit");
+            Engine.Out.Flush();
+        }
+
+        static void Command(string line)
         {
             int sp = line.IndexOf(' ');
             string verb = sp < 0 ? line : line.Substring(0, sp);

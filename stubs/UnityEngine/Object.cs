@@ -67,7 +67,6 @@ namespace UnityEngine
         [NonSerialized] internal bool m_active = true;
         [NonSerialized] internal bool isTemplate;
         [NonSerialized] internal bool keepOnLoad;
-        [NonSerialized] internal bool running;
         [NonSerialized] internal bool awoken;
 
         public string tag { get; set; } = "Untagged";

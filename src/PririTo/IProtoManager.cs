@@ -1,0 +1,7 @@
+namespace PririTo
+{
+    public interface IProtoManager
+    {
+        ProtoData GetData();
+    }
+}

@@ -1,0 +1,9 @@
+namespace PririTo
+{
+    /// <summary>
+    /// Web access for the other managers. Nothing calls it through the interface yet.
+    /// </summary>
+    public interface IWebManager
+    {
+    }
+}

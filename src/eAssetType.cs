@@ -1,0 +1,7 @@
+public enum eAssetType
+{
+    Prefab,
+    Effect,
+    Texture,
+    Localization
+}

@@ -1,0 +1,8 @@
+public enum eChapterType
+{
+    Normal,
+    Reward,
+    Boss,
+    Tutorial1,
+    Endless
+}

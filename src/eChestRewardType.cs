@@ -1,0 +1,7 @@
+public enum eChestRewardType
+{
+    Coin,
+    LevelUp,
+    NoAdWithTime,
+    NoAdWithoutTime
+}

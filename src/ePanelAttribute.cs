@@ -1,0 +1,7 @@
+public enum ePanelAttribute
+{
+    Damage,
+    Speed,
+    Reward,
+    Skill
+}

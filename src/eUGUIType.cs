@@ -1,0 +1,5 @@
+public enum eUGUIType
+{
+    Text,
+    Image
+}

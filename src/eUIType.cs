@@ -1,0 +1,5 @@
+public enum eUIType
+{
+    UGUI,
+    NGUI
+}
