@@ -166,16 +166,17 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default;
         }
 
+        /// <summary>The object itself is always searched; below it, only active objects unless includeInactive.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var l = new List<T>();
-            Collect(m_transform, includeInactive, l);
+            Collect(m_transform, includeInactive, l, true);
             return l.ToArray();
         }
 
-        static void Collect<T>(Transform t, bool includeInactive, List<T> l)
+        static void Collect<T>(Transform t, bool includeInactive, List<T> l, bool self = false)
         {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+            if (!self && !includeInactive && !t.gameObject.activeInHierarchy) return;
             foreach (var c in t.gameObject.components)
                 if (!c.destroyed && c is T x) l.Add(x);
             foreach (var ch in t.children.ToArray())
