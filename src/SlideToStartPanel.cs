@@ -435,7 +435,7 @@ public class SlideToStartPanel : UIObject
                 lv = saveInfo.rewardLv;
                 m_panel.CoinGoldBGImg.color = Color.white;
                 col = new Color(1f, 0.235f, 0.475f);
-                infoTitle = Mgr.localizationMgr.GetStr("SlideToStartPanel_Spd");
+                infoTitle = Mgr.localizationMgr.GetStr("SlideToStartPanel_Reward");
                 infoDetail = (SaveStatic.GetReward() * 100f).ToString("0") + "%";
                 upgradePrice = StringUtils.GetNumStr(SaveStatic.GetLevelUpCoin(saveInfo.rewardLv));
                 interactable = saveInfo.coin >= SaveStatic.GetLevelUpCoin(saveInfo.rewardLv);
