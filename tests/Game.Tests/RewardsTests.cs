@@ -33,6 +33,21 @@ namespace Game.Tests
             Assert.Contains(Gone + Shop, o);
         }
 
+        [Fact(Skip = "The start screen builds the bought plane; needs Prefabs/plane_thunder.prefab, which the plane types bring")]
+        public void BuyUnlocksAndSelectsAReachedPlaneAndSelectSwitchesBack()
+        {
+            var s = Player();
+            s.Edit("playerrecord.sav", ("rewardVideoWatchedNum", "2"));
+            string o = Played(s, $"wait 1\nclick {P}/Up/ADShopBtn\nwait 0.6\nclick {Row}/BuyBtn\nwait 0.1\nscreen {P}/PlaneRoot/PlaneRoot\n" +
+                $"click {Row}/SelectBtn\nwait 0.1\nscreen {P}/PlaneRoot/PlaneRoot\nscreen {Row}/SelectBtn/SelectedBtnTxt");
+            Assert.Single(Shown(o, P + "/PlaneRoot/PlaneRoot/plane_thunder(Clone)"));
+            Assert.Single(Shown(o, P + "/PlaneRoot/PlaneRoot/plane_normal(Clone)"));
+            Assert.Equal("Text \"In Use\"", Shown(o, Row + "/SelectBtn/SelectedBtnTxt").First());
+            string info = s.Save("playerinfo.sav");
+            Assert.Equal("0", Field(info, "currentPlaneId"));
+            Assert.Contains("\"unlockedPlanes\" : [\n        0,\n        1\n    ]", info.Replace("\r", ""));
+        }
+
         [Fact]
         public void WithOneVideoTheGuideOpensTheFirstChestWhichPaysOnce()
         {

@@ -188,6 +188,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FirstStartScreenGuidesToTheShopOnce()
+        {
+            var s = Player();
+            s.Edit("playerinfo.sav", ("firstOpenShop", "true"));
+            const string G = "UIRoot/Canvas/GuidePanel/Root/ClickItem";
+            string o = Played(s, $"wait 1\nscreen {G}\nclick {G}/ADShopBtn(Clone)\nwait 0.1\nscreen UIRoot/Canvas/GuidePanel\nscreen UIRoot/Canvas/ADShopPanel");
+            Assert.Equal("Text \"New planes! Watch videos to unlock them\"", Shown(o, G + "/GuideTxt").Single());
+            Assert.Equal("Text \"1\"", Shown(o, G + "/ADShopBtn(Clone)/NotificationGo/ADShopNotificationTxt").Single());
+            Assert.Contains("[device] no active object at UIRoot/Canvas/GuidePanel", o);
+            Assert.Single(Shown(o, "UIRoot/Canvas/ADShopPanel"));
+            Assert.Equal("false", Field(s.Save("playerinfo.sav"), "firstOpenShop"));
+            Assert.Contains("[device] no active object at UIRoot/Canvas/GuidePanel", Played(s, "wait 1\nscreen UIRoot/Canvas/GuidePanel"));
+        }
+
+        [Fact]
         public void ChineseSystemLanguagePlaysInChinese()
         {
             var s = Player();
