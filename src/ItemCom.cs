@@ -127,7 +127,7 @@ public class ItemCom : MonoBehaviour
     {
         go.transform.Find("Opened").gameObject.SetActive(hasGot);
         go.transform.Find("GetBtn").gameObject.SetActive(!hasGot);
-        var btn = go.transform.Find("GetBtn").GetComponentInChildren<Button>(true);
+        var btn = go.transform.Find("GetBtn").GetComponentInChildren<Button>();
         btn.interactable = unlocked;
         btn.onClick.AddListener(() =>
         {
