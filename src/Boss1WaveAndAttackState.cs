@@ -34,6 +34,7 @@ public class Boss1WaveAndAttackState : BaseState
     void InitData()
     {
         allEnemyIds = DicStatic.GetBossChapterEnemies();
+        currentEnemyId = allEnemyIds[UnityEngine.Random.Range(0, allEnemyIds.Count)];
     }
     public override void Execute()
     {
@@ -80,8 +81,8 @@ public class Boss1WaveAndAttackState : BaseState
         bool createEnemyEnough = false;
         Vector3 relativePos = Vector3.zero;
         eColor enemyColor = eColor.All;
-        // The strict bounds leave 0, 120 and 240 degrees to the else branch, which picks the enemy
-        // id. An enemy only fires once an id has been set there.
+        // The strict bounds leave 0, 120 and 240 degrees to the else branch, which picks a new enemy
+        // id; the first one is picked in InitData.
         if (angle > 240 && angle < 360)
         {
             if (boss.redBall.CanHit())
