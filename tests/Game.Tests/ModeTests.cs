@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Xunit;
 using static Game.Tests.StartScreenTests;
@@ -16,7 +15,7 @@ namespace Game.Tests
         const string EHud = "UIRoot/Canvas/EndlessGameInfoPanel";
         const string EEnd = "UIRoot/Canvas/EndlessChapterEndPanel";
 
-        /// <summary>A player at the chapter, holding the start button and then a finger on the screen.</summary>
+        /// <summary>A player at the chapter, with the save fields given.</summary>
         static Session At(int chapter, params (string, string)[] save)
         {
             var s = Player();
@@ -24,6 +23,7 @@ namespace Game.Tests
             return s;
         }
 
+        /// <summary>Normal Mode, the hold to start, then a finger kept on the screen so time runs at full speed.</summary>
         const string Start = "wait 1\nclick " + P + "/Middle/NormalModeBtn\nwait 2\npress " + Hold + "\nwait 0.2\ntouch 360 640\n";
 
         static string Text(string output, string path) => Shown(output, path).Last().Split('"')[1];
@@ -52,13 +52,14 @@ namespace Game.Tests
         public void RewardChapterEndsAsAWinWhenThePlaneIsHit()
         {
             var s = At(4);
+            // The plane flies into the first ball's path, 17 s before the time is up.
             string o = Played(s, Start + $"wait 2.5\ndrag 700 1000\nwait 3\nscreen {End}/TitleTxt");
             Assert.Equal("Level Complete!", Text(o, End + "/TitleTxt"));
             Assert.Equal("5", Field(s.Save("playerinfo.sav"), "currentChapterId"));
         }
 
         [Fact]
-        public void BossChapterIsLostToTheSecondBossAndWonAgainstTheFirst()
+        public void BossChapterIsLostToBoss2ThenWonAgainstBoss1()
         {
             // With the skill upgraded, the plane's light wave hits every weak point it crosses.
             var s = At(9, ("skillLv", "20"));
@@ -67,7 +68,7 @@ namespace Game.Tests
             Assert.Equal("Boss incoming!", Text(o, Hud + "/MiddleRoot/WarnningContainer/WarnningTxt"));
             Assert.Single(Shown(o, Objects + "/boss2(Clone)/Skins"));
             Assert.Equal(new[] { "Level Failed", "Level Complete!" }, Shown(o, End + "/TitleTxt").Select(t => t.Split('"')[1]));
-            // The first boss comes with three weak points; the plane shoots only the one of its colour.
+            // Boss1 comes with three weak points; the plane shoots only the one of its colour.
             string[] hp = new[] { "Red", "Yellow", "Blue" }.Select(c => Shown(o, Objects + "/boss1(Clone)/Colors/" + c + "/HP").Single()).ToArray();
             Assert.Single(hp, t => t != "Text \"\"");
             // It launches the chapter's boss enemies (normal ones below chapter 30), not the id 0 small ones.
