@@ -507,19 +507,18 @@ public class ChapterCom : BaseFSMCom
             {
                 long number = chapterCoin - targetCoin;
                 targetCoin = chapterCoin;
-                // The sprite count is the coin gain modulo 6, so it can be 0. When it is 0, the
-                // per-sprite share number / spriteNum divides by zero.
-                int spriteNum = (int)(number % 6);
+                // At most 6 sprites carry the coin gain.
+                int spriteNum = (int)Math.Min(number, 6);
                 if (GetCurrentState() is ChapterStartGameState)
                 {
                     RefreshPnl(GetChapterPercent());
                     CreateSprite(GamePanel.GetEffectLayerTransform().InverseTransformPoint(enemy.transform.position), spriteNum, color, () =>
                     {               
                         Mgr.audioMgr.PlayGetCoin();
-                        // Each arriving sprite adds an equal share. For example, a gain of 10
-                        // gives 4 sprites of 2 each, so the display reaches 8 of the 10. The snap
-                        // below only corrects a gap of less than one coin.
-                        currentCoin += (number / spriteNum);    
+                        // Each arriving sprite adds its share rounded up, capped at the coins
+                        // granted, so the sprites together reach them exactly: a gain of 10 flies
+                        // 6 sprites of 2, and the cap stops the total at 10.
+                        currentCoin = Math.Min(currentCoin + (number + spriteNum - 1) / spriteNum, targetCoin);    
                         if (Mathf.Abs(currentCoin - chapterCoin) < 1)
                         {
                             currentCoin = chapterCoin;

@@ -82,9 +82,8 @@ public class RewardChapterCom : ChapterCom
                     long num = number - this.targetCoin;
                     this.targetCoin = number;
 
-                    // Number of coin sprites is the gained amount mod 6, so a gain that is a
-                    // multiple of 6 yields 0 sprites.
-                    int spriteNum = (int)(num % 6);
+                    // At most 6 coin sprites carry the gained amount.
+                    int spriteNum = (int)Math.Min(num, 6);
                     this.RefreshPnl(this.GetChapterPercent());
 
                     CreateSprite(
@@ -96,9 +95,9 @@ public class RewardChapterCom : ChapterCom
                         () =>
                         {
                             Mgr.audioMgr.PlayGetCoin();
-                            // Each arriving sprite adds an equal share; integer division can leave
-                            // a remainder, so the total snaps to the target once within 1.
-                            this.currentCoin += num / spriteNum;
+                            // Each arriving sprite adds its share rounded up, capped at the coins
+                            // granted, so the sprites together reach them exactly.
+                            this.currentCoin = Math.Min(this.currentCoin + (num + spriteNum - 1) / spriteNum, this.targetCoin);
                             if (Mathf.Abs((float)(this.currentCoin - number)) < 1)
                             {
                                 this.currentCoin = number;
@@ -173,7 +172,7 @@ public class RewardChapterCom : ChapterCom
                 long num = number - this.targetCoin;
                 this.targetCoin = number;
 
-                int spriteNum = (int)(num % 6);
+                int spriteNum = (int)Math.Min(num, 6);
                 this.RefreshPnl(this.GetChapterPercent());
 
                 CreateSprite(
@@ -185,7 +184,7 @@ public class RewardChapterCom : ChapterCom
                     () =>
                     {
                         Mgr.audioMgr.PlayGetCoin();
-                        this.currentCoin += num / spriteNum;
+                        this.currentCoin = Math.Min(this.currentCoin + (num + spriteNum - 1) / spriteNum, this.targetCoin);
                         if (Mathf.Abs((float)(this.currentCoin - number)) < 1)
                         {
                             this.currentCoin = number;
