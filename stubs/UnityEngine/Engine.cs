@@ -253,16 +253,14 @@ namespace UnityEngine
                     if (b.enabledNow && b.started) Send(b, "FixedUpdate");
                 Physics2D.Step();
             }
-            foreach (var b in running.ToArray())
-                if (b.enabledNow && !b.started)
-                {
-                    b.started = true;
-                    Send(b, "Start");
-                }
+            StartPending();
             foreach (var b in running.ToArray())
                 if (b.enabledNow && b.started) Send(b, "Update");
             try { OnUpdate?.Invoke(); }
             catch (Exception e) { LogException(e); }
+            // Behaviours added during Update start before the end of the frame, as in the engine,
+            // so before the next physics step.
+            StartPending();
             foreach (var b in running.ToArray())
                 if (b.enabledNow && b.started) Send(b, "LateUpdate");
             foreach (var d in destroyQueue.ToArray())
@@ -272,6 +270,16 @@ namespace UnityEngine
                     DestroyNow(d.obj);
                 }
             if (pendingScene != null) DoLoadScene(pendingScene);
+        }
+
+        static void StartPending()
+        {
+            foreach (var b in running.ToArray())
+                if (b.enabledNow && !b.started)
+                {
+                    b.started = true;
+                    Send(b, "Start");
+                }
         }
 
         public static void Run(float seconds)
