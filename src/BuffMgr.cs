@@ -30,7 +30,11 @@ public class BuffMgr
             b.elapsed += b.unTimeScaled ? Time.unscaledDeltaTime : TimeScaleStatic.inst.GetGameTimeDeltaTime();
             b.Update();
             if (b.duration >= 0 && b.elapsed >= b.duration && !b.ended)
+            {
+                // Taken off first, as AddBuff does, so that End sees the plane without it.
+                buffs.Remove(b);
                 b.End();
+            }
         }
         buffs.RemoveAll(b => b.ended);
     }
