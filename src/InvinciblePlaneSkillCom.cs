@@ -40,7 +40,7 @@ public class InvinciblePlaneSkillCom : PlaneSkillCom
 		planeCom.BuffAllColor(skillCD);
 		// Raises bullet damage so the extra over 6 seconds adds up to about skillAtk: per bullet
 		// skillAtk / (6 × bullets per second).
-		planeCom.SetBulletAtk(SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()) + skillAtk / (6f * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId())));
+		planeCom.mainWeapon.SetAtk(SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()) + skillAtk / (6f * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId())));
 		protection = UnityEngine.Object.Instantiate(protectionPrefab);
 		protection.transform.parent = base.transform;
 		protection.Reset();
@@ -63,7 +63,7 @@ public class InvinciblePlaneSkillCom : PlaneSkillCom
 		// it unchanged.
 		if (!(protection == null))
 		{
-			planeCom.SetBulletAtk(SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()));
+			planeCom.mainWeapon.SetAtk(SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()));
 			protection.SetActive(false);
 			UnityEngine.Object.Destroy(protection);
 		}
