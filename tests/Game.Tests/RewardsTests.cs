@@ -33,7 +33,7 @@ namespace Game.Tests
             Assert.Contains(Gone + Shop, o);
         }
 
-        [Fact(Skip = "The start screen builds the bought plane; needs Prefabs/plane_thunder.prefab, which the plane types bring")]
+        [Fact]
         public void BuyUnlocksAndSelectsAReachedPlaneAndSelectSwitchesBack()
         {
             var s = Player();
