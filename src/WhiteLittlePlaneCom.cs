@@ -118,7 +118,7 @@ public class WhiteLittlePlaneCom : BaseFSMCom
         }
         skillLightWave = wheelObj.GetMissingComponent<NormalPlaneSkillLightWaveCom>();
 
-        skillLightWave.Init(transform.up, atk, SKILL_SPEED);
+        skillLightWave.Init(transform.up, SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId()), SKILL_SPEED);
     }
 
     void RefreshPlaneTarget()
