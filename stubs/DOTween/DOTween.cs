@@ -25,7 +25,6 @@ namespace DG.Tweening
         internal Action onComplete;
 
         public bool IsActive() => !killed;
-        public bool IsPlaying() => playing && !killed;
 
         internal float Eased(float t)
         {
@@ -159,9 +158,6 @@ namespace DG.Tweening
         public static Tweener DOMove(this Transform t, Vector3 to, float duration) => Vector(t, () => t.position, v => t.position = v, _ => to, duration);
         public static Tweener DOLocalMove(this Transform t, Vector3 to, float duration) => Vector(t, () => t.localPosition, v => t.localPosition = v, _ => to, duration);
 
-        public static Tweener DOLocalMoveX(this Transform t, float to, float duration) =>
-            Vector(t, () => t.localPosition, v => t.localPosition = v, f => new Vector3(to, f.y, f.z), duration);
-
         public static Tweener DOLocalMoveY(this Transform t, float to, float duration) =>
             Vector(t, () => t.localPosition, v => t.localPosition = v, f => new Vector3(f.x, to, f.z), duration);
 
@@ -180,8 +176,6 @@ namespace DG.Tweening
                 return f + new Vector3(Mathf.DeltaAngle(f.x, to.x), Mathf.DeltaAngle(f.y, to.y), Mathf.DeltaAngle(f.z, to.z));
             }, duration);
         }
-
-        public static Tweener DORotate(this Transform t, Vector3 to, float duration, RotateMode mode = RotateMode.Fast) => t.DOLocalRotate(to, duration, mode);
 
         static Tweener Punch(Transform tr, Func<Vector3> get, Action<Vector3> set, Vector3 punch, float duration, int vibrato)
         {
@@ -239,7 +233,6 @@ namespace DG.Tweening
         public string id = "";
         public bool isRelative;
         public bool autoPlay = true;
-        public bool autoKill = true;
 
         [NonSerialized] Tweener tween;
 

@@ -11,8 +11,6 @@ namespace LunarConsolePlugin
 
         public static void RegisterAction(string name, Action action) => actions[name] = action;
 
-        public static void UnregisterAction(string name) => actions.Remove(name);
-
         /// <summary>Runs a registered action; false when there is none by that name.</summary>
         public static bool Run(string name)
         {

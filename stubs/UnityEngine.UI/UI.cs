@@ -7,8 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public class UnityEvent
@@ -24,21 +22,6 @@ namespace UnityEngine.Events
             foreach (var l in listeners.ToArray()) l();
         }
     }
-
-    [Serializable]
-    public class UnityEvent<T0>
-    {
-        [NonSerialized] readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-
-        public void Invoke(T0 a)
-        {
-            foreach (var l in listeners.ToArray()) l(a);
-        }
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -47,8 +30,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
     public class BaseEventData { }
@@ -97,7 +78,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour, IRectTransformUser
     {
         [SerializeField] Color m_Color = Color.white;
-        public bool raycastTarget = true;
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public RectTransform rectTransform => (RectTransform)transform;
@@ -120,20 +100,13 @@ namespace UnityEngine.UI
         public Type type { get => m_Type; set => m_Type = value; }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
-    }
-
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
         [SerializeField] Font m_Font;
-        [SerializeField] int m_FontSize = 14;
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get => m_Font; set => m_Font = value; }
-        public int fontSize { get => m_FontSize; set => m_FontSize = value; }
     }
 
     public class Mask : UIBehaviour { }
@@ -145,7 +118,6 @@ namespace UnityEngine.UI
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public Image image { get => (targetGraphic ?? GetComponent<Graphic>()) as Image; set => targetGraphic = value; }
-        public bool IsInteractable() => m_Interactable;
 
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
@@ -168,16 +140,12 @@ namespace UnityEngine.UI
 
     public class GraphicRaycaster : UIBehaviour { }
 
-    public class CanvasScaler : UIBehaviour { }
-
     public class ScrollRect : UIBehaviour, IRectTransformUser
     {
         public RectTransform content;
         [SerializeField] float m_Horizontal;
-        [SerializeField] float m_Vertical = 1;
 
         public float horizontalNormalizedPosition { get => m_Horizontal; set => m_Horizontal = Mathf.Clamp01(value); }
-        public float verticalNormalizedPosition { get => m_Vertical; set => m_Vertical = Mathf.Clamp01(value); }
     }
 
     /// <summary>Lines up the active children each frame: one column, one row, or a grid.</summary>

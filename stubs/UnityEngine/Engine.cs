@@ -296,7 +296,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static float fixedDeltaTime = Engine.FrameTime;
         public static float fixedTime { get; internal set; }
         public static float fixedUnscaledTime { get; internal set; }
@@ -329,7 +328,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) => b == 0 && held;
         public static bool GetMouseButtonDown(int b) => b == 0 && down;
         public static bool GetMouseButtonUp(int b) => b == 0 && up;
-        public static int touchCount => held ? 1 : 0;
 
         internal static void BeginFrame()
         {
@@ -341,15 +339,10 @@ namespace UnityEngine
 
     public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
-    public enum RuntimePlatform { Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
-
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
         public static string identifier => "com.example.game";
-        public static string version => "1.0";
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
 
         public static SystemLanguage systemLanguage =>
             (Environment.GetEnvironmentVariable("LANG") ?? "").StartsWith("zh") ? SystemLanguage.Chinese : SystemLanguage.English;
@@ -379,7 +372,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Out.WriteLine(message);
-        public static void LogWarning(object message) => Engine.Out.WriteLine("[warning] " + message);
         public static void LogError(object message) => Engine.Out.WriteLine("[error] " + message);
         public static void LogException(Exception e) => Engine.LogException(e);
     }
@@ -393,12 +385,6 @@ namespace UnityEngine.SceneManagement
     }
 
     public enum LoadSceneMode { Single, Additive }
-
-    public class AsyncOperation
-    {
-        public bool isDone;
-        public float progress;
-    }
 
     public static class SceneManager
     {

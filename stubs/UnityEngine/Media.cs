@@ -6,9 +6,7 @@ namespace UnityEngine
 {
     public class Sprite : Object { }
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Font : Object { }
-    public class Material : Object { }
     public class AudioClip : Object { }
 
     public class TextAsset : Object
@@ -54,18 +52,13 @@ namespace UnityEngine
         internal static Vector3 ScreenToCanvas(Vector2 p) => new Vector3(p.x - Screen.width / 2f, p.y - Screen.height / 2f, 0);
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public class Canvas : Behaviour, UI.IRectTransformUser
     {
         [SerializeField] bool m_OverrideSorting;
         [SerializeField] int m_SortingOrder;
-        [SerializeField] RenderMode m_RenderMode = RenderMode.ScreenSpaceCamera;
-        public Camera worldCamera;
 
         public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
     }
 
     public class Renderer : Component
@@ -74,12 +67,6 @@ namespace UnityEngine
         [SerializeField] bool m_Enabled = true;
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-    }
-
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class LineRenderer : Renderer
@@ -97,8 +84,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < Math.Min(p.Length, points.Length); i++) points[i] = p[i];
         }
-
-        public Vector3 GetPosition(int i) => points[i];
     }
 
     public class ParticleSystem : Component
@@ -138,7 +123,6 @@ namespace UnityEngine
         public AudioClip clip;
         [SerializeField] float m_Volume = 1;
         public bool loop;
-        public bool playOnAwake;
         [NonSerialized] bool playing;
         [NonSerialized] float endsAt;
 

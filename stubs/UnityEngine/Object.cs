@@ -252,8 +252,6 @@ namespace UnityEngine
     {
         /// <summary>No coroutine is used here, so there is none to stop.</summary>
         public void StopAllCoroutines() { }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -51,9 +51,6 @@ namespace UnityEngine
         [NonSerialized] Vector2 m_Velocity;
 
         public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
-        public bool isKinematic { get => m_BodyType == RigidbodyType2D.Kinematic; set => m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public float mass { get => m_Mass; set => m_Mass = value; }
-        public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
         public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
 
         public void AddForce(Vector2 force) { if (m_BodyType == RigidbodyType2D.Dynamic) m_Velocity += force / m_Mass * Time.fixedDeltaTime; }
@@ -70,9 +67,7 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Collider2D otherCollider;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
     }
 
     public struct RaycastHit2D
@@ -135,8 +130,8 @@ namespace UnityEngine
                 s.circle = true;
                 s.r = cc.radius * Math.Max(Math.Abs(ls.x), Math.Abs(ls.y));
                 s.ex = s.ey = s.r;
-                s.ax = Vector2.right;
-                s.ay = Vector2.up;
+                s.ax = new Vector2(1, 0);
+                s.ay = new Vector2(0, 1);
             }
             else
             {
