@@ -234,8 +234,8 @@ public class RewardChapterStartGameState : BaseState
     //更新飞机的目标
     virtual protected void RefreshPlaneTarget()
     {
-        // Targeting waits until a group has gathered its orbs, so before that the plane gets no target.
-        if (chapter.rewardChapter == null || chapter.rewardChapter.stopBallComList == null) return;
+        // Targeting waits until a group exists, so before that the plane gets no target.
+        if (chapter.rewardChapter == null) return;
         float minDistance = float.MaxValue;
         IHitable target = null;
         var c = chapter.planeCom.GetColor();

@@ -45,6 +45,14 @@ public class SupportBehavior : MonoSingleton<SupportBehavior>
             if (m_onUpdate.Contains(a))
                 a();
         }
+    }
+
+    /// <summary>
+    /// Delayed callbacks run after every object's Update, as the engine's delayed calls do, so
+    /// objects they create start before their first Update.
+    /// </summary>
+    void LateUpdate()
+    {
         foreach (DelayedCb d in delayed.ToArray())
         {
             d.left -= d.unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
