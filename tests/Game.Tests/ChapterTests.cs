@@ -36,6 +36,9 @@ namespace Game.Tests
             return s;
         }
 
+        /// <summary>Time for a strong gun to win chapter 1, with a revive if the plane is hit: the chapter has ended by then.</summary>
+        static readonly string ToTheEnd = Times(45, $"wait 1\nclick {Reborn}/VideoBtn\n");
+
         /// <summary>The commands repeated n times.</summary>
         static string Times(int n, string commands) => string.Concat(Enumerable.Repeat(commands, n));
 
@@ -200,7 +203,7 @@ namespace Game.Tests
         public void AWonChapterShowsItsCoinsAndCollectPaysThemAndMovesOn()
         {
             var s = Player(1, strong: true);
-            string o = Played(s, Fly + $"wait 30\nscreen {End}\nwait 1\nclick {End}/PassBtn\nwait 3\nscreen {P}");
+            string o = Played(s, Fly + ToTheEnd + $"screen {End}\nclick {End}/PassBtn\nwait 3\nscreen {P}");
             Assert.Equal("Text \"Level Complete!\"", Shown(o, End + "/TitleTxt").Single());
             Assert.Single(Shown(o, End + "/WinImg"));
             Assert.Contains("[analytics] level_achieved level=1", o);
@@ -287,7 +290,8 @@ namespace Game.Tests
         public void WatchVideoPaysTheRolledMultipleThroughAnAd()
         {
             var s = Player(1, strong: true);
-            string o = Played(s, Fly + $"wait 30\nwait 1.5\nscreen {End}\nclick {End}/WatchVideoBtn\nwait 3");
+            // No revive here: that would be a rewarded video too. Won or lost, the chapter has ended by then.
+            string o = Played(s, Fly + $"wait 45\nscreen {End}\nclick {End}/WatchVideoBtn\nwait 3");
             int coins = Number(Shown(o, End + "/PassBtn/RewardNumTxt").Single());
             int times = int.Parse(Regex.Match(Shown(o, End + "/WatchVideoBtn/Reward/BGImg/TextShadow/TextNum").Single(), @"X(\d+)").Groups[1].Value);
             Assert.Equal("Button", Shown(o, End + "/WatchVideoBtn").Single().Split(' ').Last());

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 using static Game.Tests.StartScreenTests;
 
@@ -52,8 +54,14 @@ namespace Game.Tests
         public void RewardChapterEndsAsAWinWhenThePlaneIsHit()
         {
             var s = At(4);
-            // The plane flies into the first ball's path, 17 s before the time is up.
-            string o = Played(s, Start + $"wait 2.5\ndrag 700 1000\nwait 3\nscreen {End}/TitleTxt");
+            // The plane flies onto the first orb the screen shows on it with most of its HP left (one its gun is
+            // not about to finish), seen every 0.5 s up to 6 s in, so well before the time is up; the game
+            // repeats itself up to there.
+            string Step(int n) => Start + string.Concat(Enumerable.Repeat($"wait 0.5\nscreen {Objects}\n", n));
+            var orbs = Played(s, Step(12)).Split("> screen ").Skip(1).Select(c => Regex.Matches(c, @"/RewardChapter/\S+/HP \((-?\d+), (-?\d+)\) Text ""[4-9]""")
+                .Select(m => (x: int.Parse(m.Groups[1].Value), y: int.Parse(m.Groups[2].Value))).FirstOrDefault(p => Math.Abs(p.x) < 330 && Math.Abs(p.y) < 610)).ToList();
+            int i = orbs.FindIndex(p => p != default);
+            string o = Played(s, Step(i + 1) + $"drag {orbs[i].x + 360} {orbs[i].y + 680}\nwait 2\nscreen {End}/TitleTxt");
             Assert.Equal("Level Complete!", Text(o, End + "/TitleTxt"));
             Assert.Equal("5", Field(s.Save("playerinfo.sav"), "currentChapterId"));
         }
@@ -63,17 +71,41 @@ namespace Game.Tests
         {
             // With the skill upgraded, the plane's light wave hits every weak point it crosses.
             var s = At(9, ("skillLv", "20"));
-            string o = Played(s, Start + $"wait 1\nscreen {Hud}/MiddleRoot\nwait 3\nscreen {Objects}\ndrag 360 1150\nwait 8\nscreen {End}\nlift\n" +
-                $"click {End}/PassBtn\nwait 3\n" + Start + $"wait 5\nscreen {Objects}\nwait 6\nscreen {Objects}\nscreen {End}\nclick {End}/PassBtn\nwait 3");
+            string lose = Start + $"wait 1\nscreen {Hud}/MiddleRoot\nwait 3\nscreen {Objects}\ndrag 360 1150\nwait 8\nscreen {End}\nlift\nclick {End}/PassBtn\nwait 3\n";
+            string fight = Start + string.Concat(Enumerable.Repeat($"wait 0.5\nscreen {Objects}\n{Revive}\n", 36)) + $"screen {End}\nclick {End}/PassBtn\nwait 3";
+            string Runs(int lost, string last = "")
+            {
+                s.Edit("playerinfo.sav", ("currentChapterId", "9"), ("coin", "0"));
+                return Played(s, string.Concat(Enumerable.Repeat(lose, lost)) + last);
+            }
+            string Last(string output) => output.Substring(output.LastIndexOf(P + "/Middle/NormalModeBtn"));
+            // Each run draws its boss at random, but a play from the same save repeats itself: twelve runs lost by
+            // flying into the boss as it comes in show the order. Then runs are lost until Boss2 has come and the
+            // next, with Boss1, is held in the middle (with a revive); later Boss1 runs follow until one is beaten
+            // and Boss1 has been seen launching enemies.
+            string[] boss = Runs(12).Split(P + "/Middle/NormalModeBtn").Skip(1).Select(r => Regex.Match(r, @"/(boss\d)\(Clone\) \(").Groups[1].Value).ToArray();
+            string o = "", fights = "";
+            int lost = 0;
+            foreach (int k in Enumerable.Range(1, boss.Length - 1).Where(n => boss[n] == "boss1" && boss.Take(n).Contains("boss2")))
+            {
+                o = Runs(lost = k, fight);
+                fights += Last(o);
+                if (Last(o).Contains("Level Complete!") && fights.Contains("/enemy_normal(Clone) ("))
+                    break;
+            }
             Assert.Equal("Boss incoming!", Text(o, Hud + "/MiddleRoot/WarnningContainer/WarnningTxt"));
-            Assert.Single(Shown(o, Objects + "/boss2(Clone)/Skins"));
-            Assert.Equal(new[] { "Level Failed", "Level Complete!" }, Shown(o, End + "/TitleTxt").Select(t => t.Split('"')[1]));
-            // Boss1 comes with three weak points; the plane shoots only the one of its colour.
-            string[] hp = new[] { "Red", "Yellow", "Blue" }.Select(c => Shown(o, Objects + "/boss1(Clone)/Colors/" + c + "/HP").Single()).ToArray();
+            Assert.NotEmpty(Shown(o, Objects + "/boss2(Clone)/Skins"));
+            Assert.Equal(Enumerable.Repeat("Level Failed", lost).Append("Level Complete!"), Shown(o, End + "/TitleTxt").Select(t => t.Split('"')[1]));
+            // Boss1 comes with three weak points; the plane shoots only the one of its colour: the first screen
+            // of the last run with a number on one shows it on that one alone.
+            string won = Last(o);
+            string[] hp = won.Split("> screen ").Select(c => new[] { "Red", "Yellow", "Blue" }.Select(k => Shown(c, Objects + "/boss1(Clone)/Colors/" + k + "/HP").SingleOrDefault()).ToArray())
+                .First(w => w.Any(t => t != null && t != "Text \"\""));
+            Assert.All(hp, Assert.NotNull);
             Assert.Single(hp, t => t != "Text \"\"");
             // It launches the chapter's boss enemies (normal ones below chapter 30), not the id 0 small ones.
-            Assert.NotEmpty(Shown(o, Objects + "/enemy_normal(Clone)"));
-            Assert.Empty(Shown(o, Objects + "/enemy_small(Clone)"));
+            Assert.NotEmpty(Shown(fights, Objects + "/enemy_normal(Clone)"));
+            Assert.Empty(Shown(o + fights, Objects + "/enemy_small(Clone)"));
             string info = s.Save("playerinfo.sav");
             // Both ends pay the boss's damage share of the chapter's coins.
             Assert.Equal(Shown(o, End + "/PassBtn/RewardNumTxt").Sum(t => long.Parse(t.Split('"')[1])).ToString(), Field(info, "coin"));

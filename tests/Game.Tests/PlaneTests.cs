@@ -22,9 +22,10 @@ namespace Game.Tests
         /// Selects plane id in a player's save, as after unlocking it, at the lowest fire power (its bullets
         /// do 1 to 1.5), the fire rate level given and a high skill level; sees it on the start screen, starts
         /// chapter 1 after 4 s there (the Thunder spray's clock starts with the app), holds a finger still and
-        /// returns the play field screened every 0.1 s for the seconds given, in which the plane lives.
+        /// returns the play field screened every 0.1 s for the seconds given, in which the plane lives (revived
+        /// if it is hit, when revive is set).
         /// </summary>
-        static List<Thing[]> Fly(int id, int rateLv, double seconds)
+        static List<Thing[]> Fly(int id, int rateLv, double seconds, bool revive = false)
         {
             var s = Player();
             s.Edit("playerinfo.sav", ("currentPlaneId", id.ToString()), ("bulletPerSecLv", rateLv.ToString()), ("skillLv", "50"));
@@ -33,7 +34,7 @@ namespace Game.Tests
             var play = new StringBuilder($"wait 4\nscreen {P}/PlaneRoot/PlaneRoot\nclick {P}/Middle/NormalModeBtn\nwait 1.5\n" +
                 "press UIRoot/Canvas/GameInfoPanel/BottomRoot/TouchStartBtn\nwait 0.2\ntouch 360 640\n");
             for (int i = 0; i < seconds * 10; i++)
-                play.Append("wait 0.1\nscreen UIRoot/Canvas/GamePanel/MiddleRoot\n");
+                play.Append("wait 0.1\nscreen UIRoot/Canvas/GamePanel/MiddleRoot\n" + (revive ? "click UIRoot/Canvas/GameRebornPanel/VideoBtn\n" : ""));
             string o = Played(s, play + "screen UIRoot/Canvas/GameRebornPanel");
             Assert.Contains("[device] no active object at UIRoot/Canvas/GameRebornPanel", o);
             Assert.Single(Shown(o, $"{P}/PlaneRoot/PlaneRoot/{Prefabs[id]}(Clone)"));
@@ -137,7 +138,13 @@ namespace Game.Tests
         [Fact]
         public void BlackHoleOpensAheadForThreeSeconds()
         {
-            var f = Fly(4, 25, 10);
+            // The hole hurts only what crosses it in its 3 s, and the enemies fly straight at where the plane was
+            // when they came, from places drawn at random: flights at other fire rates (at most two bullets a
+            // 0.1 s up to 35), which draw them otherwise and revive a hit plane, follow until a hole catches one.
+            List<Thing[]> f = null;
+            foreach (int rate in new[] { 25, 20, 30, 15, 35, 10, 28, 22, 32, 18 })
+                if (Hits(f = Fly(4, rate, 10, revive: true), "BulletLayer/blackHole(Clone)", 170) > 0)
+                    break;
             Came(f, "BulletLayer/bomb(Clone)");
             int[] on = Came(f, "BulletLayer/blackHole(Clone)");
             Assert.InRange(FromPlane(Named(f[on[0]], "BulletLayer/blackHole(Clone)").Single()), 280, 470);
