@@ -10,14 +10,9 @@ namespace Game.Tests
     /// <summary>Issue 3: a normal chapter, from the start screen to its result.</summary>
     public class ChapterTests
     {
-        const string Hud = "UIRoot/Canvas/GameInfoPanel";
-        const string Hold = Hud + "/BottomRoot/TouchStartBtn";
         const string Game = "UIRoot/Canvas/GamePanel/MiddleRoot";
-        const string Objects = Game + "/ObjectsLayer";
         const string Plane = Objects + "/plane_normal(Clone)";
-        const string End = "UIRoot/Canvas/ChapterEndPanel/MiddleRoot/MiddleRoot/MiddleRoot";
         const string Reborn = "UIRoot/Canvas/GameRebornPanel";
-        const string Gone = "[device] no active object at ";
 
         /// <summary>A chapter whose enemies outlast the plane's gun: one of them soon reaches the plane.</summary>
         const int Hard = 98;

@@ -9,10 +9,6 @@ namespace Game.Tests
     /// <summary>Issue 5: the reward chapter, the boss chapter and endless mode.</summary>
     public class ModeTests
     {
-        const string Hud = "UIRoot/Canvas/GameInfoPanel";
-        const string Hold = Hud + "/BottomRoot/TouchStartBtn";
-        const string Objects = "UIRoot/Canvas/GamePanel/MiddleRoot/ObjectsLayer";
-        const string End = "UIRoot/Canvas/ChapterEndPanel/MiddleRoot/MiddleRoot/MiddleRoot";
         const string Revive = "click UIRoot/Canvas/GameRebornPanel/VideoBtn";
         const string EHud = "UIRoot/Canvas/EndlessGameInfoPanel";
         const string EEnd = "UIRoot/Canvas/EndlessChapterEndPanel";

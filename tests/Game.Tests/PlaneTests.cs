@@ -32,7 +32,7 @@ namespace Game.Tests
             string save = Path.Combine(s.Dir, "playerinfo.sav");
             File.WriteAllText(save, Regex.Replace(File.ReadAllText(save), @"""unlockedPlanes"" : \[[^\]]*\]", $"\"unlockedPlanes\" : [0, {id}]"));
             var play = new StringBuilder($"wait 4\nscreen {P}/PlaneRoot/PlaneRoot\nclick {P}/Middle/NormalModeBtn\nwait 1.5\n" +
-                "press UIRoot/Canvas/GameInfoPanel/BottomRoot/TouchStartBtn\nwait 0.2\ntouch 360 640\n");
+                $"press {Hold}\nwait 0.2\ntouch 360 640\n");
             for (int i = 0; i < seconds * 10; i++)
                 play.Append("wait 0.1\nscreen UIRoot/Canvas/GamePanel/MiddleRoot\n" + (revive ? "click UIRoot/Canvas/GameRebornPanel/VideoBtn\n" : ""));
             string o = Played(s, play + "screen UIRoot/Canvas/GameRebornPanel");

@@ -13,7 +13,6 @@ namespace Game.Tests
         const string Chest = "UIRoot/Canvas/ChestRewardShowPanel/MiddleRoot";
         const string Sign = "UIRoot/Canvas/SignupPanel";
         const string Offline = "UIRoot/Canvas/OfflineRewardPanel/MiddleRoot";
-        const string Gone = "[device] no active object at ";
 
         [Fact]
         public void AdShopRowsAdvanceWithEachVideoWatched()

@@ -9,6 +9,11 @@ namespace Game.Tests
     public class StartScreenTests
     {
         internal const string P = "UIRoot/Canvas/SlideToStartPanel";
+        internal const string Hud = "UIRoot/Canvas/GameInfoPanel";
+        internal const string Hold = Hud + "/BottomRoot/TouchStartBtn";
+        internal const string Objects = "UIRoot/Canvas/GamePanel/MiddleRoot/ObjectsLayer";
+        internal const string End = "UIRoot/Canvas/ChapterEndPanel/MiddleRoot/MiddleRoot/MiddleRoot";
+        internal const string Gone = "[device] no active object at ";
         const string Info = P + "/Down/BuyInfos";
 
         /// <summary>A player at chapter 1 who has had the shop guide and has signed in today.</summary>
@@ -207,15 +212,14 @@ namespace Game.Tests
         {
             var s = Player();
             s.Edit("playerinfo.sav", ("currentChapterId", "98"));
-            const string End = "UIRoot/Canvas/ChapterEndPanel/MiddleRoot/MiddleRoot/MiddleRoot";
             const string Sale = "UIRoot/Canvas/BigSellPanel/Middle/BuyBtn";
             // A chapter lost at once brings the start screen back after the store is set up.
             string o = Played(s, $"wait 1\nscreen {P}/Down/BigSellBtn\n!nofill\nclick {P}/Middle/NormalModeBtn\nwait 1.2\n" +
-                "press UIRoot/Canvas/GameInfoPanel/BottomRoot/TouchStartBtn\nwait 0.2\ntouch 360 640\nwait 5\nlift\n" +
+                $"press {Hold}\nwait 0.2\ntouch 360 640\nwait 5\nlift\n" +
                 $"click {End}/PassBtn\nwait 3\nscreen {P}/Down/BigSellBtn\nclick {P}/Down/BigSellBtn\nclick {Sale}\nscreen {P}/Up/VipIcon\n!pay\nclick {Sale}\nwait 0.1\nscreen {P}/Up/VipIcon");
             Assert.Matches("Text \"05:59:\\d\\d\"", Shown(o, P + "/Down/BigSellBtn/BigSellLastTimeTxt").Single());
             Assert.Contains("[store] purchase vip: not paid", o);
-            Assert.Contains("[device] no active object at " + P + "/Up/VipIcon", o);
+            Assert.Contains(Gone + P + "/Up/VipIcon", o);
             Assert.Contains("[store] purchase vip: paid", o);
             Assert.Single(Shown(o, P + "/Up/VipIcon"));
             string info = s.Save("playerinfo.sav");

@@ -67,7 +67,6 @@ namespace Game.Tests
             Assert.Equal("Image fill=0.53", Shown(at[8], Plane + "/skillProgress(Clone)/Bar1").Single());
             Assert.Single(Shown(at[9], Page + "/Tutorial3"));
             // 3: the end panel shows 30 coins; the guide's copy of the video button shows x2.
-            const string End = "UIRoot/Canvas/ChapterEndPanel/MiddleRoot/MiddleRoot/MiddleRoot";
             Assert.Equal("Text \"Level Complete!\"", Shown(at[10], End + "/TitleTxt").Single());
             Assert.Equal("Text \"30\"", Shown(at[10], End + "/PassBtn/RewardNumTxt").Single());
             Assert.Contains(End + "/WatchVideoBtn (0, -80)", at[10]);
