@@ -7,7 +7,7 @@ namespace PririTo
         static readonly string[] UNITS = { "", "K", "M", "B", "T" };
 
         /// <summary>
-        /// Large numbers are cut to three figures and a unit: 999, 1.23K, 45.6M.
+        /// From a thousand on, a unit with at most two decimals, cut: 999, 1.23K, 45.67M.
         /// </summary>
         public static string GetNumStr(this long n)
         {
@@ -20,8 +20,7 @@ namespace PririTo
             }
             if (unit == 0)
                 return n.ToString();
-            string fmt = System.Math.Abs(v) >= 100 ? "0" : System.Math.Abs(v) >= 10 ? "0.#" : "0.##";
-            return (System.Math.Floor(v * 100) / 100).ToString(fmt, System.Globalization.CultureInfo.InvariantCulture) + UNITS[unit];
+            return (System.Math.Floor(v * 100) / 100).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + UNITS[unit];
         }
 
         public static string GetNumStr(this float n)

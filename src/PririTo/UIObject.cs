@@ -10,7 +10,6 @@ namespace PririTo
 
         public virtual void Init()
         {
-            name = GetType().Name;
         }
 
         /// <summary>
