@@ -172,7 +172,7 @@ namespace UnityEngine
         static void Describe(Transform t, string path, StringBuilder sb)
         {
             Vector3 p = t.position;
-            sb.Append(path).Append(" (").Append(Math.Round(p.x)).Append(", ").Append(Math.Round(p.y)).Append(')');
+            sb.Append(path).Append(" (").Append(Math.Round(p.x) + 0.0).Append(", ").Append(Math.Round(p.y) + 0.0).Append(')');
             foreach (var c in t.gameObject.components)
             {
                 if (c.destroyed || (c is Behaviour be && !be.enabled)) continue;
