@@ -36,7 +36,7 @@ namespace Game.Tests
             for (int i = 0; i < seconds * 10; i++)
                 play.Append("wait 0.1\nscreen UIRoot/Canvas/GamePanel/MiddleRoot\n" + (revive ? "click UIRoot/Canvas/GameRebornPanel/VideoBtn\n" : ""));
             string o = Played(s, play + "screen UIRoot/Canvas/GameRebornPanel");
-            Assert.Contains("[device] no active object at UIRoot/Canvas/GameRebornPanel", o);
+            Assert.Contains(Gone + "UIRoot/Canvas/GameRebornPanel", o);
             Assert.Single(Shown(o, $"{P}/PlaneRoot/PlaneRoot/{Prefabs[id]}(Clone)"));
             var frames = o.Split("\n> screen UIRoot/Canvas/GamePanel/MiddleRoot\n").Skip(1).Select(f =>
                 Regex.Matches(f, @"^UIRoot/Canvas/GamePanel/MiddleRoot/(\S+) \((-?\d+), (-?\d+)\)(.*)$", RegexOptions.Multiline)

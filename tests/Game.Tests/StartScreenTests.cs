@@ -147,7 +147,7 @@ namespace Game.Tests
             // Rate with no star shakes the stars and keeps the panel.
             Assert.NotEqual("UIRoot/Canvas/RateusPanel/Middle/Stars (0, 40)", o.Split('\n').First(l => l.StartsWith(R + "/Stars (")));
             Assert.Contains("[device] open URL market://details?id=com.example.game", o);
-            Assert.Contains("[device] no active object at UIRoot/Canvas/RateusPanel", o);
+            Assert.Contains(Gone + "UIRoot/Canvas/RateusPanel", o);
             Assert.Equal("true", Field(s.Save("playerrecord.sav"), "hasRateUs"));
         }
 
@@ -159,7 +159,7 @@ namespace Game.Tests
             s.Edit("playerrecord.sav", ("nextRateUsDate", Date(-1)));
             const string R = "UIRoot/Canvas/RateusPanel/Middle";
             string o = Played(s, $"wait 1\nclick {Info}/UpgradeBtn\nclick {R}/LaterBtn\nwait 0.1\nclick {Info}/UpgradeBtn\nscreen UIRoot/Canvas/RateusPanel");
-            Assert.Contains("[device] no active object at UIRoot/Canvas/RateusPanel", o);
+            Assert.Contains(Gone + "UIRoot/Canvas/RateusPanel", o);
             string next = Field(s.Save("playerrecord.sav"), "nextRateUsDate");
             Assert.InRange(DateTime.Parse(next), DateTime.Now.AddMinutes(58), DateTime.Now.AddMinutes(61));
             s.Edit("playerrecord.sav", ("nextRateUsDate", Date(-1)));
@@ -201,10 +201,10 @@ namespace Game.Tests
             string o = Played(s, $"wait 1\nscreen {G}\nclick {G}/ADShopBtn(Clone)\nwait 0.1\nscreen UIRoot/Canvas/GuidePanel\nscreen UIRoot/Canvas/ADShopPanel");
             Assert.Equal("Text \"New planes! Watch videos to unlock them\"", Shown(o, G + "/GuideTxt").Single());
             Assert.Equal("Text \"1\"", Shown(o, G + "/ADShopBtn(Clone)/NotificationGo/ADShopNotificationTxt").Single());
-            Assert.Contains("[device] no active object at UIRoot/Canvas/GuidePanel", o);
+            Assert.Contains(Gone + "UIRoot/Canvas/GuidePanel", o);
             Assert.Single(Shown(o, "UIRoot/Canvas/ADShopPanel"));
             Assert.Equal("false", Field(s.Save("playerinfo.sav"), "firstOpenShop"));
-            Assert.Contains("[device] no active object at UIRoot/Canvas/GuidePanel", Played(s, "wait 1\nscreen UIRoot/Canvas/GuidePanel"));
+            Assert.Contains(Gone + "UIRoot/Canvas/GuidePanel", Played(s, "wait 1\nscreen UIRoot/Canvas/GuidePanel"));
         }
 
         [Fact]
