@@ -99,7 +99,7 @@ public class SignupPanel : UIObject
         {
             PlayerStatic.Signup();
             //加钱
-            SaveStatic.IncreaseCoin(signupRewards[todayIndex] * plus);
+            SaveStatic.IncreaseCoin(signupRewards[Mathf.Min(todayIndex, signupRewards.Length - 1)] * plus);
             // Panel closes itself one second after a sign-in.
             SupportBehavior.inst.AddCbAfter(1, OnClickCancel, true);
         }

@@ -122,6 +122,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SignInPastTheSixteenthDayPaysTheLastDaysReward()
+        {
+            var s = Player();
+            s.Edit("playerrecord.sav", ("signupDays", "16"), ("lastSignupDate", Date(-24)));
+            string o = Played(s, $"wait 1\nclick {Sign}/Btns/BottomGrid/CollectBtn\nwait 1.1\nscreen {Sign}");
+            Assert.Contains(Gone + Sign, o);
+            Assert.Equal("4800", Field(s.Save("playerinfo.sav"), "coin"));
+        }
+
+        [Fact]
         public void SignInWithNoAdHidesDoubleAndCancelPaysNothing()
         {
             var s = Player();
