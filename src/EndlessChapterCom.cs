@@ -418,7 +418,7 @@ public class EndlessChapterCom : ChapterCom
     public override void EndGame(bool isWin)
     {
         // Guard keeps a second end call from resetting time scale and re-entering the end state.
-        if (!(this.GetCurrentState() is ChapterEndGameState))
+        if (!(this.GetCurrentState() is EndlessChapterEndGameState))
         {
             // Time scale is restored before changing state so slow-motion effects cannot persist
             // into the end screen.
