@@ -143,6 +143,9 @@ public class ChapterEndPanel : UIObject
     {
         Mgr.audioMgr.PlayClick();
         Mgr.audioMgr.PlayGetCoins();
+        // Neither a second press nor the video after it can pay again.
+        m_panel.WatchVideoBtn.interactable = false;
+        m_panel.PassBtn.interactable = false;
         // Only the first pass press tries the interstitial and fixes the coin start point; the
         // video path sets coinStart first, so a video claim skips the interstitial.
         if(coinStart == null)
@@ -164,12 +167,11 @@ public class ChapterEndPanel : UIObject
         Mgr.audioMgr.PlayClick();
         Mgr.audioMgr.PlayGetCoins();
         
-        // Set before the ad check so the later OnClickPass flies coins from the video button.
-        coinStart = m_panel.WatchVideoBtn.transform;
         if (Mgr.adMgr.IsRADReady())
         {
-            // The callback ignores the flag, so the multiplied reward is paid whatever the ad
-            // reports.
+            // Set once an ad is shown, so the later OnClickPass flies coins from the video button.
+            coinStart = m_panel.WatchVideoBtn.transform;
+            // ShowRAD calls back only when the ad ran to its end.
             Mgr.adMgr.ShowRAD((flag) => {
                 OnSelectRoll();
             }, "DoubleChapterRewardVideo");

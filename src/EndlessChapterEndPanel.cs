@@ -140,6 +140,9 @@ public class EndlessChapterEndPanel : UIObject
     {
         Mgr.audioMgr.PlayClick();
         Mgr.audioMgr.PlayGetCoins();
+        // Neither a second press nor the video after it can pay again.
+        m_panel.WatchVideoBtn.interactable = false;
+        m_panel.PassBtn.interactable = false;
         // As in ChapterEndPanel, only the first pass press sets the start point and may queue an
         // interstitial.
         if (coinStart == null)
@@ -172,9 +175,9 @@ public class EndlessChapterEndPanel : UIObject
         Mgr.audioMgr.PlayClick();
         Mgr.audioMgr.PlayGetCoins();
 
-        coinStart = m_panel.WatchVideoBtn.transform;
         if (Mgr.adMgr.IsRADReady())
         {
+            coinStart = m_panel.WatchVideoBtn.transform;
             Mgr.adMgr.ShowRAD((flag) => {
                 OnSelectRoll();
             }, "EndlessDoubleVideo");

@@ -273,7 +273,8 @@ namespace Game.Tests
         public void WithNoAdReadyAHitKillsThePlaneAndTheResultOffersNoVideo()
         {
             var s = Player(Hard);
-            string o = Played(s, "!nofill\n" + Fly + $"wait 5\nscreen {Reborn}\nscreen {End}\nclick {End}/PassBtn\nwait 3");
+            // A second press of Collect pays nothing more.
+            string o = Played(s, "!nofill\n" + Fly + $"wait 5\nscreen {Reborn}\nscreen {End}\nclick {End}/PassBtn\nclick {End}/PassBtn\nwait 3");
             Assert.Contains(Gone + Reborn, o);
             Assert.Equal("Text \"Level Failed\"", Shown(o, End + "/TitleTxt").Single());
             Assert.Empty(Shown(o, End + "/WatchVideoBtn"));

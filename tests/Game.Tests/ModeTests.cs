@@ -144,9 +144,12 @@ namespace Game.Tests
             // A fixed zig-zag: after the revive, two enemies hit the plane in one physics step.
             string run = "wait 1\nclick " + P + $"/Down/EndlessModeBtn\nwait 2\npress {EHud}/BottomRoot/TouchStartBtn\nwait 0.2\ntouch 360 640\n" +
                 string.Concat(Enumerable.Range(0, 100).Select(i => $"wait 0.1\n{Revive}\ndrag {60 + i * 13 % 600} {100 + i * 199 % 1100}\n"));
-            string o = Played(s, run + $"wait 1\nscreen {EEnd}");
+            const string Can = EEnd + "/CanGetCoinGroup/MiddleRoot";
+            string o = Played(s, run + $"wait 1\nscreen {EEnd}\nclick {Can}/PassBtn\nclick {Can}/PassBtn\nwait 4");
             Assert.Contains("[analytics] EndlessReviveVideo", o);
-            Assert.Equal("New High Score!", Text(o, EEnd + "/CanGetCoinGroup/MiddleRoot/TitleTxt"));
+            Assert.Equal("New High Score!", Text(o, Can + "/TitleTxt"));
+            // Collect pressed twice pays once.
+            Assert.Equal(Text(o, Can + "/Reward/RewardNumTxt"), Field(s.Save("playerinfo.sav"), "coin"));
         }
     }
 }
