@@ -74,10 +74,9 @@ public class GameRebornPanel : UIObject {
     private void OnClickRebornBtn() {
         //中断循环
         Mgr.audioMgr.PlayClick();
-        // The countdown stops as soon as the button is pressed, whether or not an ad is ready, so
-        // a press with no ad leaves the panel open with the timer frozen.
-        SupportBehavior.inst.m_onUpdate.Remove(OnUpdate);
+        // The countdown stops once an ad is shown; with no ad ready it runs on.
         if (Mgr.adMgr.IsRADReady()) {
+            SupportBehavior.inst.m_onUpdate.Remove(OnUpdate);
             Mgr.adMgr.ShowRAD(flag => {
                 Mgr.uiMgr.Close<GameRebornPanel>(false);
                 chapterCom.Reborn();

@@ -234,6 +234,10 @@ namespace Game.Tests
             string info = s.Save("playerinfo.sav");
             Assert.Equal(Hard.ToString(), Field(info, "currentChapterId"));
             Assert.Equal(Shown(o, End + "/PassBtn/RewardNumTxt").Single(), $"Text \"{Field(info, "coin")}\"");
+            // Pressed when no ad is ready, the revive button shows none and the countdown runs on.
+            o = Played(s, Fly + $"wait 4\n!nofill\nclick {Reborn}/VideoBtn\nwait 6\nscreen {Reborn}\nscreen {End}");
+            Assert.Contains(Gone + Reborn, o);
+            Assert.Equal("Text \"Level Failed\"", Shown(o, End + "/TitleTxt").Single());
         }
 
         [Fact]
