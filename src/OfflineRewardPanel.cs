@@ -125,9 +125,15 @@ public class OfflineRewardPanel : UIObject
         Mgr.audioMgr.PlayClick();
 
         Mgr.audioMgr.PlayGetCoins();
-        m_panel.WatchVideoBtn.interactable = false;
-        m_panel.CollectBtn.interactable = false;
-        ReciveCoin(m_panel.WatchVideoBtn.transform, totalCoin);
+        if (Mgr.adMgr.IsRADReady())
+        {
+            Mgr.adMgr.ShowRAD((flag) =>
+            {
+                m_panel.WatchVideoBtn.interactable = false;
+                m_panel.CollectBtn.interactable = false;
+                ReciveCoin(m_panel.WatchVideoBtn.transform, totalCoin);
+            }, "DoubleOfflineRewardVideo");
+        }
     }
     void OnUpdate()
     {

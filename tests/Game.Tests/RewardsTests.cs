@@ -172,6 +172,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "Button(disabled)", "Button" }, Shown(o, Offline + "/WatchVideoBtn"));
             string roll = Shown(o, Offline + "/WatchVideoBtn/Reward/TextNum")[1].Split('"')[1];
             Assert.Contains(roll, new[] { "X3", "X5", "X10" });
+            Assert.Contains("[ads] rewarded YOUR_REWARDED_AD_UNIT_ID watched", o);
             Assert.Equal((180 * int.Parse(roll.Substring(1))).ToString(), Field(s.Save("playerinfo.sav"), "coin"));
         }
 
