@@ -25,13 +25,11 @@ public class BuffUICom : MonoBehaviour {
     
 
     /// <summary>
-    /// Unknown names leave prefab as a new empty GameObject, whose clone has no SkillUICom, so the
-    /// lines that set it up fail.
+    /// Unknown names leave prefab null, so Instantiate fails.
     /// </summary>
     public void AddSkillUI(string name,float d)
     {
-        // This empty object is left in the scene even when a known name replaces it.
-        GameObject prefab = new GameObject();
+        GameObject prefab = null;
         switch (name)
         {
             case "skillUIExplode":

@@ -106,7 +106,7 @@ public class CoinFactory
                         seed++;
                         UnityEngine.Random.InitState(seed);
                         Vector2 rand = UnityEngine.Random.insideUnitCircle*3;
-                        coin.rig.AddForce(new Vector2(0,30));
+                        coin.rig.AddForce(new Vector2(0,300));
                         coin.gold = num;
                         coin.reciveGoldCb = reciveGoldCb;
                         coin.ShowCoin();
@@ -222,8 +222,9 @@ public class CoinFactory
     //done
     public void Dispose()
     {
-        // Disposes only the shared coin pool. The template object is left in place.
+        // Disposes the shared coin pool and this factory's template object.
         if (PoolManager.inst.HasPool(coinPrefabName))
             PoolManager.inst.Dispose(coinPrefabName);
+        GameObject.Destroy(coinPrefab);
     }
 }

@@ -55,9 +55,8 @@ public class EndlessGameInfoPanel : UIObject, InfoPanel {
         // end.
         if (Time.time - changeTextTime > 0.05f && score != targetScore) {
             changeTextTime = Time.time;
-            // The minimum of 1 only counts upward, so a target below the shown score never
-            // converges and the text keeps climbing.
-            score += (targetScore - score) / 4 >= 1 ? (targetScore - score) / 4 : 1;
+            // The minimum step of 1 goes toward the target, down as well as up.
+            score += (targetScore - score) / 4 != 0 ? (targetScore - score) / 4 : System.Math.Sign(targetScore - score);
             m_panel.WeightTxt.text = StringUtils.GetNumStr(score);
         }
     }

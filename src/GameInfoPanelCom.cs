@@ -56,10 +56,9 @@ public class GameInfoPanelCom : MonoBehaviour {
 
     void RefreshCoinNum() {
         if (targetCoin != currentCoin) {
-            // Closes a quarter of the gap per frame with a minimum of 1, for example 0 to 100
-            // gives 25, 43, 57 and so on. A target below current never converges because the step
-            // is always at least +1.
-            currentCoin += (targetCoin - currentCoin) / 4 >= 1 ? (targetCoin - currentCoin) / 4 : 1;
+            // Closes a quarter of the gap per frame with a minimum of 1 toward the target, for
+            // example 0 to 100 gives 25, 43, 57 and so on.
+            currentCoin += (targetCoin - currentCoin) / 4 != 0 ? (targetCoin - currentCoin) / 4 : System.Math.Sign(targetCoin - currentCoin);
             CoinTxt.text = PririTo.StringUtils.GetNumStr(currentCoin);
         }
     }

@@ -155,7 +155,7 @@ public class Mgr
 
             if (!currentNode.Value.IsInited()&&currentNode.Value.CanSkip())
             {
-                // loadingSec is never reset, so all waiting managers share one 5 s budget.
+                // Each waiting manager has its own 5 s budget.
                 loadingSec += Time.deltaTime;
                 if (loadingSec >= 5f)
                 {
@@ -170,6 +170,7 @@ public class Mgr
                 return;
             }
 
+            loadingSec = 0;
             currentNode = currentNode.Next;
         }
         else

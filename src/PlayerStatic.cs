@@ -22,6 +22,7 @@ public class PlayerStatic
         {
             playerRecord.watchVideoNumToday++;
         }
+        playerRecord.lastWatchADTime = TimeUtils.GetDateTimeStr();
         Mgr.saveMgr.Save<PlayerRecordInfo>(playerRecord);
     }
 

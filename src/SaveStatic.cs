@@ -324,7 +324,7 @@ public class SaveStatic
 	public static bool BuyPlane(int id)
 	{
 		PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
-		var cost = GetLevelUpCoin(id);
+		var cost = GetPlaneCoin(id);
 		if (cost <= playerInfo.coin)
 		{
 			playerInfo.unlockedPlanes.Add(id);

@@ -19,7 +19,7 @@ public class SkillUICom : MonoBehaviour
 
     void Start()
     {
-        startTime = Time.fixedUnscaledTime;
+        startTime = Time.unscaledTime;
     }
 
     void Update()
@@ -29,7 +29,7 @@ public class SkillUICom : MonoBehaviour
             return;
         }
 
-        float deltaTime = Time.fixedUnscaledTime - startTime;
+        float deltaTime = Time.unscaledTime - startTime;
 
         if (deltaTime < duration)
         {

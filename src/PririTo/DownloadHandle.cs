@@ -12,6 +12,7 @@ namespace PririTo
         internal Action<float> progressCb;
         internal Action<int> totalCb;
         internal Action<string> completeCb;
+        internal Action<string> errorCb;
         internal volatile float progress;
         internal volatile int total = -1;
         internal volatile bool done;
@@ -36,6 +37,11 @@ namespace PririTo
         public void RegisteCompleteBack(Action<string> cb)
         {
             completeCb += cb;
+        }
+
+        public void RegisteErrorBack(Action<string> cb)
+        {
+            errorCb += cb;
         }
     }
 }

@@ -88,7 +88,10 @@ namespace PririTo
                     continue;
                 downloads.Remove(h.url);
                 if (h.error != null)
+                {
                     Debug.LogError("Download " + h.url + " failed: " + h.error);
+                    h.errorCb?.Invoke(h.error);
+                }
                 else
                     h.completeCb?.Invoke(h.savePath);
             }

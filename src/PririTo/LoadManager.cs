@@ -167,6 +167,11 @@ namespace PririTo
                 allWebReqs[url].OnComplete(path);
                 allWebReqs.Remove(url);
             };
+            Action<string> err = (e) =>
+            {
+                allWebReqs[url].OnError(e);
+                allWebReqs.Remove(url);
+            };
             // A request for a URL already running only adds its callbacks. Its savePath is not
             // used, and the file ends up at the first caller's path.
             if (!allWebReqs.ContainsKey(url))
@@ -178,6 +183,7 @@ namespace PririTo
                     handle.RegisteProgressBack(allWebReqs[url].OnProgress);
                     handle.RegisteReceiveTotalLengthBack(allWebReqs[url].OnTotal);
                     handle.RegisteCompleteBack(cb);
+                    handle.RegisteErrorBack(err);
                 }
             }
             else
@@ -229,6 +235,7 @@ namespace PririTo
         public void StopLoadFromWeb(string url)
         {
             DownloadHelper.inst.StopDownload(url);
+            allWebReqs.Remove(url);
         }
 
         public void StopLoadFromWeb(List<string> urls)
