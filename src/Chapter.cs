@@ -270,7 +270,7 @@ public class ChapterEndGameState : BaseState {
 					// instead of being reported dead.
 					enemy.FlyToDir(chapter.transform);
 				}
-			} else {
+			} else if (chapter.enemies [i] != null) {
 				chapter.enemies [i].SetIsOutOfScreen (false);
 			}
 		}
@@ -513,7 +513,7 @@ public class ChapterStartGameState : BaseState {
 				} else {
 					
 				}
-			} else {
+			} else if (chapter.enemies [i] != null) {
 				chapter.enemies [i].SetIsOutOfScreen (false);
 			}
 		}
@@ -817,7 +817,7 @@ public class Tutorial1ChapterStartState : BaseState {
 				} else {
 
 				}
-			} else {
+			} else if (chapter.enemies [i] != null) {
 				chapter.enemies [i].SetIsOutOfScreen (false);
 			}
 		}

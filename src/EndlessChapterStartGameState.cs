@@ -197,9 +197,8 @@ public class EndlessChapterStartGameState : BaseState
                 {
                 }
             }
-            else
+            else if (chapter.enemies[i].NotNull())
             {
-                // Reached for null entries too, so a null enemy in the list would throw here.
                 chapter.enemies[i].SetIsOutOfScreen(false);
             }
         }

@@ -218,7 +218,7 @@ public class RewardChapterStartGameState : BaseState
                     EvtDispatcher.Trigger(Events.OnEnemyDead, chapter.enemies[i], false);
                 }
             }
-            else
+            else if (chapter.enemies[i].NotNull())
             {
                 chapter.enemies[i].SetIsOutOfScreen(false);
             }
