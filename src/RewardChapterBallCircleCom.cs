@@ -48,10 +48,10 @@ public class RewardChapterBallCircleCom : RewardChapterBallCom
                 transform.localPosition += (rewardBallMoveData.position[offset] - rewardBallMoveData.position[offset - 1]).normalized *
                     moveSpeed * TimeScaleStatic.inst.GetEnemyTimeDeltaTime() * AppStatic.enemySpeedPlus;
                 rotateObj.localEulerAngles += rewardBallMoveData.rotateSpeed[offset - 1] * Vector3.forward * TimeScaleStatic.inst.GetEnemyTimeDeltaTime() * AppStatic.enemySpeedPlus;
-                // A point counts as reached within 10 units. Because the ball moves along a
-                // direction rather than snapping to the target, a large frame step can overshoot
-                // and keep it moving past the point.
-                if ((transform.localPosition - rewardBallMoveData.position[offset]).magnitude <= 10)
+                // A point counts as reached within 10 units, or once the ball has passed it along
+                // its leg, so a large frame step that overshoots still ends the leg.
+                if ((transform.localPosition - rewardBallMoveData.position[offset]).magnitude <= 10 ||
+                    Vector3.Dot(rewardBallMoveData.position[offset] - transform.localPosition, rewardBallMoveData.position[offset] - rewardBallMoveData.position[offset - 1]) <= 0)
                 {
                     haveArrivedPos[offset - 1] = true;
                     offset++;

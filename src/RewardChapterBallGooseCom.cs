@@ -31,8 +31,9 @@ public class RewardChapterBallGooseCom : RewardChapterBallCom
                 transform.localPosition += ((rewardBallMoveData.position[offset] - rewardBallMoveData.position[offset-1]).normalized * moveSpeed * TimeScaleStatic.inst.GetEnemyTimeDeltaTime()* AppStatic.enemySpeedPlus);
                 rotateObj.localEulerAngles += rewardBallMoveData.rotateSpeed[offset - 1] * Vector3.forward * TimeScaleStatic.inst.GetEnemyTimeDeltaTime();
                 // A point counts as reached within 10 units, since the fixed-size steps rarely
-                // land exactly on it.
-                if ((transform.localPosition - rewardBallMoveData.position[offset]).magnitude <= 10)
+                // land exactly on it, or once the ball has passed it along its leg.
+                if ((transform.localPosition - rewardBallMoveData.position[offset]).magnitude <= 10 ||
+                    Vector3.Dot(rewardBallMoveData.position[offset] - transform.localPosition, rewardBallMoveData.position[offset] - rewardBallMoveData.position[offset - 1]) <= 0)
                 {
                     haveArrivedPos[offset - 1] = true;
                     offset++;
