@@ -55,6 +55,7 @@ public class EnemyFlyToDirState : BaseState {
             enemyFollowTime = MonoSingleton<TimeScaleStatic>.inst.GetEnemyTime();
             enemyFollowNum++;
             targetDirection = ((target == null ? Vector3.zero : target.localPosition) - enemyCom.transform.localPosition).normalized;
+            preDirection = enemyCom.direction;
             needChangeDirection = true;
         }
         ChangeDirection();
@@ -82,8 +83,8 @@ public class EnemyFlyToDirState : BaseState {
             preDirection = targetDirection;
         }
         else {
-            // Each frame adds the full gap from the start direction times delta time, so a turn
-            // takes about one second of enemy time at any angle.
+            // Each frame adds the full gap from the direction at the re-aim times delta time, so a
+            // turn takes about one second of enemy time at any angle.
             enemyCom.direction.x += (targetDirection.x - preDirection.x) * MonoSingleton<TimeScaleStatic>.inst.GetEnemyTimeDeltaTime();
             enemyCom.direction.y += (targetDirection.y - preDirection.y) * MonoSingleton<TimeScaleStatic>.inst.GetEnemyTimeDeltaTime();
         }
