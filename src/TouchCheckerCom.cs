@@ -28,9 +28,14 @@ public class TouchCheckerCom : MonoBehaviour
         {
             RaycastHit2D hit = Physics2D.Raycast(cam.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, float.MaxValue, LayerMask.GetMask("UI"));
             // Input over a UI collider raises no event, including the release, so OnTouchEnd is
-            // missed when the finger lifts over UI.
+            // missed when the finger lifts over UI. A press there still sets lastTouch, so a drag
+            // that leaves the UI sends its own change, not one from an earlier touch.
             if (hit.collider != null)
             {
+                if (Input.GetMouseButtonDown(0))
+                {
+                    RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTrans, Input.mousePosition, cam, out lastTouch);
+                }
                 return;
             }
 
