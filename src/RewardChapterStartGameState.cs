@@ -240,8 +240,9 @@ public class RewardChapterStartGameState : BaseState
         IHitable target = null;
         var c = chapter.planeCom.GetColor();
         // targets is rebuilt each frame from live enemies plus active group balls, and the same
-        // list is handed to the plane.
+        // list is handed to the plane; enemies killed since leave enemyList first.
         chapter.targets.Clear();
+        enemyList.RemoveAll(e => !chapter.enemies.Contains(e as EnemyCom));
         chapter.targets.AddRange(enemyList);
         for (int i = 0; i < chapter.rewardChapter.stopBallComList.Count; i++)
         {
