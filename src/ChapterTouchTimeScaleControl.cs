@@ -32,7 +32,7 @@ public class ChapterTouchTimeScaleControl
     void OnUpdate()
     {
         //如果不开启时停功能，则返回
-        if (!canChangeTimeScale)
+        if (!canChangeTimeScale || !isEnable)
         {
             return;
         }
