@@ -178,12 +178,12 @@ public class RewardChapterStartGameState : BaseState
         EnemyModel enemy = DicStatic.GetEnemyById(enemyIndex);
         var color = chapter.GetChapterColors()[UnityEngine.Random.Range(0, chapter.GetChapterColors().Count)];
         // Reward-round enemies get their normal HP divided by 30, for example 600 becomes 20. This
-        // HP is also subtracted from lastEnemyHP.
-        var hp = chapter.model.GetOneEnemyHP(enemy.GetEnemyType()) / ENEMY_HP_REDUCE_RATE;
+        // HP is also subtracted from lastEnemyHP. The model's -1 is tested before the division.
+        var hp = chapter.model.GetOneEnemyHP(enemy.GetEnemyType());
         if (hp != -1)
         {
             var enemyCom = chapter.AddEnemy(enemyIndex, GamePanel.GetEnemyRandomBirthPos(), true,
-                            hasChest, color, hp, hp);
+                            hasChest, color, hp / ENEMY_HP_REDUCE_RATE, hp / ENEMY_HP_REDUCE_RATE);
             enemyList.Add(enemyCom);
             // Only newly created enemies draw from the HP budget; respawned ones were already
             // counted when first created.
