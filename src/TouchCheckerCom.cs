@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Turns mouse or touch input into touch-start, per-frame drag-delta and touch-end events, ignoring
-/// input over UI colliders.
+/// presses and drags over UI colliders.
 /// </summary>
 public class TouchCheckerCom : MonoBehaviour
 {
@@ -27,12 +27,16 @@ public class TouchCheckerCom : MonoBehaviour
         if (cam != null)
         {
             RaycastHit2D hit = Physics2D.Raycast(cam.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, float.MaxValue, LayerMask.GetMask("UI"));
-            // Input over a UI collider raises no event, including the release, so OnTouchEnd is
-            // missed when the finger lifts over UI. A press there still sets lastTouch, so a drag
-            // that leaves the UI sends its own change, not one from an earlier touch.
+            // Input over a UI collider raises no event but the release. A press there still sets
+            // lastTouch, so a drag that leaves the UI sends its own change, not one from an earlier
+            // touch.
             if (hit.collider != null)
             {
-                if (Input.GetMouseButtonDown(0))
+                if (Input.GetMouseButtonUp(0))
+                {
+                    EvtDispatcher.Trigger(Events.OnTouchEnd);
+                }
+                else if (Input.GetMouseButtonDown(0))
                 {
                     RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTrans, Input.mousePosition, cam, out lastTouch);
                 }
