@@ -72,6 +72,7 @@ public class EnemyEffectCom : EffectCom
 			prefab = prefabs[effName];
 		}
 		Transform eff = CreateEffAt(prefab, t, p, Vector3.zero, effName, 5, -1);
+		ChangeEffectColor(eff, c);
 
         return eff;
 	}
