@@ -178,12 +178,12 @@ public class RewardChapterStartGameState : BaseState
         EnemyModel enemy = DicStatic.GetEnemyById(enemyIndex);
         var color = chapter.GetChapterColors()[UnityEngine.Random.Range(0, chapter.GetChapterColors().Count)];
         // Reward-round enemies get their normal HP divided by 30, for example 600 becomes 20. This
-        // HP is also subtracted from lastEnemyHP.
-        var hp = chapter.model.GetOneEnemyHP(enemy.GetEnemyType()) / ENEMY_HP_REDUCE_RATE;
+        // HP is also subtracted from lastEnemyHP. The model's -1 is tested before the division.
+        var hp = chapter.model.GetOneEnemyHP(enemy.GetEnemyType());
         if (hp != -1)
         {
             var enemyCom = chapter.AddEnemy(enemyIndex, GamePanel.GetEnemyRandomBirthPos(), true,
-                            hasChest, color, hp, hp);
+                            hasChest, color, hp / ENEMY_HP_REDUCE_RATE, hp / ENEMY_HP_REDUCE_RATE);
             enemyList.Add(enemyCom);
             // Only newly created enemies draw from the HP budget; respawned ones were already
             // counted when first created.
@@ -218,7 +218,7 @@ public class RewardChapterStartGameState : BaseState
                     EvtDispatcher.Trigger(Events.OnEnemyDead, chapter.enemies[i], false);
                 }
             }
-            else
+            else if (chapter.enemies[i].NotNull())
             {
                 chapter.enemies[i].SetIsOutOfScreen(false);
             }
@@ -240,8 +240,9 @@ public class RewardChapterStartGameState : BaseState
         IHitable target = null;
         var c = chapter.planeCom.GetColor();
         // targets is rebuilt each frame from live enemies plus active group balls, and the same
-        // list is handed to the plane.
+        // list is handed to the plane; enemies killed since leave enemyList first.
         chapter.targets.Clear();
+        enemyList.RemoveAll(e => !chapter.enemies.Contains(e as EnemyCom));
         chapter.targets.AddRange(enemyList);
         for (int i = 0; i < chapter.rewardChapter.stopBallComList.Count; i++)
         {
