@@ -105,10 +105,10 @@ public class PlaneWeaponCom : MonoBehaviour
 
     public void RetinueShoot(Vector3 dir)
     {
-        lastShootTime = currentTime;
-        float delta = TimeScaleStatic.inst.GetGameTime();
+        // Bullets accrue for the time since the last shot, at most 0.1 s: no burst after a pause.
+        float delta = currentTime - lastShootTime;
 
-        delta = Mathf.Clamp(delta, 0, 0.02f);
+        delta = Mathf.Clamp(delta, 0, 0.1f);
         bulletShouldShoot += (bulletPerSec + bulletPlusPreSec) * delta;
 
         // Only whole bullets are fired; the fractional remainder carries over into later calls.
@@ -143,14 +143,15 @@ public class PlaneWeaponCom : MonoBehaviour
                 AddSkillProgress();
             }
         }
+        lastShootTime = currentTime;
     }
 
     public void Shoot(Vector3 dir)
     {
-        lastShootTime = currentTime;
-        float delta = TimeScaleStatic.inst.GetGameTime();
+        // Bullets accrue for the time since the last shot, at most 0.1 s: no burst after a pause.
+        float delta = currentTime - lastShootTime;
         
-        delta = Mathf.Clamp(delta, 0, 0.02f);
+        delta = Mathf.Clamp(delta, 0, 0.1f);
         bulletShouldShoot += (bulletPerSec + bulletPlusPreSec) * delta;
 
         int num = (int)(bulletShouldShoot - bulletShooted);
@@ -181,6 +182,7 @@ public class PlaneWeaponCom : MonoBehaviour
                 AddSkillProgress();
             }
         }
+        lastShootTime = currentTime;
     }
 
     private void AddSkillProgress()

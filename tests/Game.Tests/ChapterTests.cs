@@ -157,7 +157,9 @@ namespace Game.Tests
         [Fact]
         public void AChestEnemyDropsAChestWhoseBuffTheHudShowsWithItsTimer()
         {
-            var s = Player(1, strong: true);
+            // At fire power 20 the chest reaches the plane before the chapter is won.
+            var s = Player(1);
+            s.Edit("playerinfo.sav", ("bulletAtkLv", "20"));
             string o = Played(s, Fly + "wait 15\n" + Times(20, $"wait 0.5\nscreen {Game}\nscreen {Hud}/MiddleRoot/BuffUICom\n") + "screen AudioManager");
             var chest = Regex.Match(o, @"ObjectsLayer/(\w+)Chest\(Clone\) \((-?\d+), (-?\d+)\)");
             Assert.True(chest.Success);
@@ -325,7 +327,7 @@ namespace Game.Tests
         [Fact]
         public void AnEnemyThatLeavesTheScreenComesBackWithItsHp()
         {
-            var s = Player(5);
+            var s = Player(6);
             string o = Played(s, Fly + ToTheTop + Times(80, $"wait 0.25\nclick {Reborn}/VideoBtn\nscreen {Objects}\n"));
             var normals = Screens(o).SelectMany(Enemies).Where(e => e.Type == "enemy_normal").ToList();
             int fresh = normals.Max(e => e.Hp);
@@ -336,7 +338,7 @@ namespace Game.Tests
         [Fact]
         public void KillsAndHitsDoNotVibrateWithTheSettingOff()
         {
-            var s = Player(1);
+            var s = Player(2);
             s.Edit("setting.sav", ("vibrate", "false"));
             string o = Played(s, Fly + ToTheTop + $"wait 4\nscreen {Game}/EffectLayer\nscreen {Reborn}");
             Assert.Contains("EffectLayer/blastEff", o);

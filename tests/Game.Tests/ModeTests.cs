@@ -30,7 +30,7 @@ namespace Game.Tests
         public void RewardChapterSendsOrbBallsForTwentySecondsAndPaysItsKills()
         {
             var s = At(4);
-            string o = Played(s, Start + $"wait 0.5\nscreen {Hud}/MiddleRoot\nwait 3\nscreen {Hud}/TopRoot/RewardTime\nscreen {Objects}\n" +
+            string o = Played(s, Start + $"wait 0.5\nscreen {Hud}/MiddleRoot\nwait 2\nscreen {Objects}\nwait 1\nscreen {Hud}/TopRoot/RewardTime\n" +
                 $"wait 19\nscreen {End}\nclick {End}/PassBtn\nwait 3");
             Assert.Equal("Bonus Level!", Text(o, Hud + "/MiddleRoot/RewardContainer/RewardTxt"));
             // The countdown starts when the 1 s warning ends.
@@ -143,7 +143,7 @@ namespace Game.Tests
             var s = Player();
             // A fixed zig-zag: after the revive, two enemies hit the plane in one physics step.
             string run = "wait 1\nclick " + P + $"/Down/EndlessModeBtn\nwait 2\npress {EHud}/BottomRoot/TouchStartBtn\nwait 0.2\ntouch 360 640\n" +
-                string.Concat(Enumerable.Range(0, 100).Select(i => $"wait 0.1\n{Revive}\ndrag {60 + i * 13 % 600} {100 + i * 199 % 1100}\n"));
+                string.Concat(Enumerable.Range(0, 200).Select(i => $"wait 0.1\n{Revive}\ndrag {40 + i * 73 % 600} {80 + i * 158 % 1100}\n"));
             string o = Played(s, run + $"wait 1\nscreen {EEnd}");
             Assert.Contains("[analytics] EndlessReviveVideo", o);
             Assert.Equal("New High Score!", Text(o, EEnd + "/CanGetCoinGroup/MiddleRoot/TitleTxt"));

@@ -19,18 +19,26 @@ namespace Game.Tests
             "plane_blade", "plane_retinue", "plane_energyball", "plane_white", "plane_invincible" };
 
         /// <summary>
-        /// Selects plane id in a player's save, as after unlocking it, at the lowest fire power (its bullets
-        /// do 1 to 1.5), the fire rate level given and a high skill level; sees it on the start screen, starts
-        /// chapter 1 after 4 s there (the Thunder spray's clock starts with the app), holds a finger still and
-        /// returns the play field screened every 0.1 s for the seconds given, in which the plane lives (revived
-        /// if it is hit, when revive is set).
+        /// A player who has selected plane id, as after unlocking it, at the lowest fire power (its bullets
+        /// do 1 to 1.5), the fire rate level given and a high skill level.
         /// </summary>
-        static List<Thing[]> Fly(int id, int rateLv, double seconds, bool revive = false)
+        static Session Pilot(int id, int rateLv)
         {
             var s = Player();
             s.Edit("playerinfo.sav", ("currentPlaneId", id.ToString()), ("bulletPerSecLv", rateLv.ToString()), ("skillLv", "50"));
             string save = Path.Combine(s.Dir, "playerinfo.sav");
             File.WriteAllText(save, Regex.Replace(File.ReadAllText(save), @"""unlockedPlanes"" : \[[^\]]*\]", $"\"unlockedPlanes\" : [0, {id}]"));
+            return s;
+        }
+
+        /// <summary>
+        /// Sees the pilot's plane on the start screen, starts chapter 1 after 4 s there (the Thunder spray's
+        /// clock starts with the app), holds a finger still and returns the play field screened every 0.1 s for
+        /// the seconds given, in which the plane lives (revived if it is hit, when revive is set).
+        /// </summary>
+        static List<Thing[]> Fly(int id, int rateLv, double seconds, bool revive = false)
+        {
+            var s = Pilot(id, rateLv);
             var play = new StringBuilder($"wait 4\nscreen {P}/PlaneRoot/PlaneRoot\nclick {P}/Middle/NormalModeBtn\nwait 1.5\n" +
                 $"press {Hold}\nwait 0.2\ntouch 360 640\n");
             for (int i = 0; i < seconds * 10; i++)
@@ -58,7 +66,7 @@ namespace Game.Tests
         /// <summary>
         /// How many times an enemy within reach of an object named like name (on this screen or the next)
         /// lost at least hp by the next screen, or was gone with at least that much: more than the plane's
-        /// own bullets do in 0.1 s (at most two, of 1 to 1.5).
+        /// own bullets do in 0.1 s (at the rates flown here at most two, of 1 to 1.5, or three of 1.2).
         /// </summary>
         static int Hits(List<Thing[]> f, string name, float reach = 2000, int hp = 4)
         {
@@ -94,10 +102,42 @@ namespace Game.Tests
         /// <summary>Where an object was from the plane (which stays at 0, -40).</summary>
         static double FromPlane(Thing t) => Math.Sqrt(t.X * t.X + (t.Y + 40) * (t.Y + 40));
 
+        /// <summary>
+        /// Flies plane id at fire rate level 1, screened every frame from 5 s into the chapter, and gives the
+        /// bullets a second that its shooters (each object named like from) fired: a bullet shows within 47 of
+        /// its shooter on the frame it is fired only.
+        /// </summary>
+        static double Fired(int id, string from, string bullet, int shooters)
+        {
+            var s = Pilot(id, 1);
+            var play = new StringBuilder($"wait 1\nclick {P}/Middle/NormalModeBtn\nwait 1.5\npress {Hold}\nwait 0.2\ntouch 360 640\nwait 5\n");
+            for (int i = 0; i < 240; i++)
+                play.Append("wait 0.017\nscreen UIRoot/Canvas/GamePanel/MiddleRoot\n");
+            int fired = 0, frames = 0;
+            foreach (string f in Played(s, play.ToString()).Split("> screen").Skip(1))
+            {
+                var at = Regex.Matches(f, Regex.Escape(from) + @" \((-?\d+), (-?\d+)\)").Select(m => (x: int.Parse(m.Groups[1].Value), y: int.Parse(m.Groups[2].Value))).ToArray();
+                if (at.Length != shooters)
+                    continue;
+                frames++;
+                fired += Regex.Matches(f, "BulletLayer/" + bullet + @" \((-?\d+), (-?\d+)\)").Count(m =>
+                    at.Any(a => Math.Sqrt(Math.Pow(int.Parse(m.Groups[1].Value) - a.x, 2) + Math.Pow(int.Parse(m.Groups[2].Value) - a.y, 2)) < 47));
+            }
+            Assert.True(frames > 60);
+            return fired * 60.0 / frames;
+        }
+
+        [Fact]
+        public void PlaneFiresItsBulletsPerSecond()
+        {
+            // Fire rate level 1 is 13 bullets a second, and the weapon adds 1.
+            Assert.InRange(Fired(0, "ObjectsLayer/plane_normal(Clone)", "bullet1", 1), 10, 14);
+        }
+
         [Fact]
         public void NormalLightWaveHitsAndFliesOff()
         {
-            var f = Fly(0, 20, 8);
+            var f = Fly(0, 1, 8);
             int[] on = Came(f, "ObjectsLayer/normalPlaneSkill(Clone)");
             Assert.InRange(FromPlane(Named(f[on[0]], "ObjectsLayer/normalPlaneSkill(Clone)").Single()), 0, 100);
             Assert.True(Hits(f, "ObjectsLayer/normalPlaneSkill(Clone)", 230) > 0);
@@ -106,7 +146,7 @@ namespace Game.Tests
         [Fact]
         public void ThunderSpraysAllColourBulletsForSixSeconds()
         {
-            var f = Fly(1, 20, 12);
+            var f = Fly(1, 1, 12);
             int[] on = Came(f, "plane_thunder(Clone)/SkillWeapon");
             Assert.InRange(Seconds(on), 5.8, 6.3);
             Assert.Contains(on, i => Named(f[i], "BulletLayer/bullet2/Skins/All").Any());
@@ -116,7 +156,7 @@ namespace Game.Tests
         [Fact]
         public void WheelsGoOutAndBack()
         {
-            var f = Fly(2, 10, 12);
+            var f = Fly(2, 3, 12);
             int[] on = Came(f, "BulletLayer/wheel(Clone)");
             Assert.Equal(4, Named(f[on[0]], "BulletLayer/wheel(Clone)").Count());
             Assert.InRange(on.Max(i => Named(f[i], "BulletLayer/wheel(Clone)").Max(FromPlane)), 250, 330);
@@ -127,7 +167,7 @@ namespace Game.Tests
         [Fact]
         public void BombsBurstAheadForHalfASecond()
         {
-            var f = Fly(3, 20, 12);
+            var f = Fly(3, 5, 12);
             Assert.Equal(3, Named(f[Came(f, "BulletLayer/bomb(Clone)")[0]], "BulletLayer/bomb(Clone)").Count());
             int[] on = Came(f, "BulletLayer/chestBombExplode(Clone)");
             Assert.All(Named(f[on[0]], "BulletLayer/chestBombExplode(Clone)"), b => Assert.InRange(FromPlane(b), 300, 480));
@@ -139,10 +179,10 @@ namespace Game.Tests
         public void BlackHoleOpensAheadForThreeSeconds()
         {
             // The hole hurts only what crosses it in its 3 s, and the enemies fly straight at where the plane was
-            // when they came, from places drawn at random: flights at other fire rates (at most two bullets a
-            // 0.1 s up to 35), which draw them otherwise and revive a hit plane, follow until a hole catches one.
+            // when they came, from places drawn at random: flights at other fire rates (at most three bullets a
+            // 0.1 s up to 7), which draw them otherwise and revive a hit plane, follow until a hole catches one.
             List<Thing[]> f = null;
-            foreach (int rate in new[] { 25, 20, 30, 15, 35, 10, 28, 22, 32, 18 })
+            foreach (int rate in new[] { 6, 7 })
                 if (Hits(f = Fly(4, rate, 10, revive: true), "BulletLayer/blackHole(Clone)", 170) > 0)
                     break;
             Came(f, "BulletLayer/bomb(Clone)");
@@ -155,7 +195,7 @@ namespace Game.Tests
         [Fact]
         public void BladesCircleThePlaneForEightSeconds()
         {
-            var f = Fly(5, 20, 14);
+            var f = Fly(5, 0, 14);
             int[] on = Came(f, "ObjectsLayer/blade(Clone)");
             Assert.InRange(Seconds(on), 7.9, 8.3);
             Assert.All(on, i => Assert.All(Named(f[i], "Blades/Blade"), b => Assert.InRange(FromPlane(b), 125, 135)));
@@ -165,7 +205,7 @@ namespace Game.Tests
         [Fact]
         public void EscortsCircleAndShootForEightSeconds()
         {
-            var f = Fly(6, 20, 14);
+            var f = Fly(6, 1, 14);
             int[] on = Came(f, "ObjectsLayer/retinue(Clone)/retinue");
             Assert.InRange(Seconds(on), 7.9, 8.3);
             Func<int, Thing[]> escorts = i => Named(f[i], "retinue(Clone)/retinue").Where(t => !t.Path.EndsWith("FirePos")).ToArray();
@@ -176,9 +216,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EscortsFireTheirTwentyBulletsPerSecond()
+        {
+            Assert.InRange(Fired(6, "retinue(Clone)/retinue", "bullet3", 2), 18, 42);
+        }
+
+        [Fact]
         public void EnergyBallRollsSlowlyAndHitsHard()
         {
-            var f = Fly(7, 10, 12);
+            var f = Fly(7, 0, 16);
             int[] on = Came(f, "BulletLayer/energyBall(Clone)");
             Assert.InRange(Seconds(on), 1, 6.1);
             double[] away = on.Select(i => FromPlane(Named(f[i], "BulletLayer/energyBall(Clone)").Single())).ToArray();
@@ -189,7 +235,7 @@ namespace Game.Tests
         [Fact]
         public void WhitePlaneHitsEveryColourAndItsDroneFliesThenBursts()
         {
-            var f = Fly(8, 20, 16);
+            var f = Fly(8, 1, 16);
             Assert.All(f, t => Assert.Contains(t, x => x.Path == "ObjectsLayer/plane_white(Clone)/Skins/All"));
             int[] on = Came(f, "BulletLayer/whiteLittlePlane(Clone)");
             Assert.InRange(Seconds(on), 4.9, 5.3);
@@ -200,7 +246,7 @@ namespace Game.Tests
         [Fact]
         public void InvincibleShieldsAndStrengthensTheBulletsForSixSeconds()
         {
-            var f = Fly(9, 20, 16);
+            var f = Fly(9, 1, 16);
             int[] on = Came(f, "plane_invincible(Clone)/protection(Clone)");
             Assert.InRange(Seconds(on), 5.9, 6.3);
             Assert.All(on, i => Assert.Contains(f[i], t => t.Path == "ObjectsLayer/plane_invincible(Clone)/Skins/All"));

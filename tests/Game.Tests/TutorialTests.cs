@@ -62,9 +62,10 @@ namespace Game.Tests
             Assert.Contains(Enemy + " (-55, 690)", at[5]);
             Assert.Contains(Enemy + " (-55, 690)", at[6]);
             Assert.Single(Shown(at[7], Page + "/Tutorial2"));
-            // Ten red or blue enemies; the skill bar holds the one shot of step 2 and 7 charges, of 15.
+            // Ten red or blue enemies; the skill bar holds the shots of step 2 after its first (4 in 0.3 s) and
+            // 7 charges, of 15.
             Assert.Equal(10, Shown(at[8], Enemy).Length);
-            Assert.Equal("Image fill=0.53", Shown(at[8], Plane + "/skillProgress(Clone)/Bar1").Single());
+            Assert.Equal("Image fill=0.67", Shown(at[8], Plane + "/skillProgress(Clone)/Bar1").Single());
             Assert.Single(Shown(at[9], Page + "/Tutorial3"));
             // 3: the end panel shows 30 coins; the guide's copy of the video button shows x2.
             Assert.Equal("Text \"Level Complete!\"", Shown(at[10], End + "/TitleTxt").Single());
