@@ -82,7 +82,7 @@ public class RetinuePlaneSkillCom : PlaneSkillCom
         {
             if (retinuePlaneList[i] != null)
             {
-                Destroy(retinuePlaneList[i].gameObject);
+                Destroy(retinuePlaneList[i].transform.parent.gameObject);
                 // Entries are nulled so that a second StopSkill skips them.
                 retinuePlaneList[i] = null;
             }

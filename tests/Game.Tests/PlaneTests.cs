@@ -211,6 +211,8 @@ namespace Game.Tests
             Func<int, Thing[]> escorts = i => Named(f[i], "retinue(Clone)/retinue").Where(t => !t.Path.EndsWith("FirePos")).ToArray();
             Assert.Equal(2, escorts(on[0]).Length);
             Assert.All(on, i => Assert.All(escorts(i), r => Assert.InRange(FromPlane(r), 90, 110)));
+            // They go with the holders that made them follow the plane.
+            Assert.DoesNotContain(f[on.Last() + 1], t => t.Path == "ObjectsLayer/retinue(Clone)");
             Assert.Contains(on, i => Named(f[i], "BulletLayer/bullet3").Any());
             Assert.True(Hits(f, "ObjectsLayer/retinue(Clone)/retinue") > 0);
         }
