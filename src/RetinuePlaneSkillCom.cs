@@ -55,7 +55,7 @@ public class RetinuePlaneSkillCom : PlaneSkillCom
         retinuePlane.createDirection = createDirection;
         // For example, skillAtk 800 over 8 s at 20 bullets/s gives 5 per bullet. The value never
         // goes below 1.
-        float atk = skillAtk / (SKILL_DURATION * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId()));
+        float atk = skillAtk / (SKILL_DURATION * 20);
         atk = Mathf.Max(1, atk);
         retinuePlane.Init(atk, 20);
         // Both escorts are created in one call, so they share this start time.
