@@ -16,18 +16,11 @@ public class BladePlaneSkillCom : PlaneSkillCom
 
     private bool stoped = true;
 
-    /// <summary>
-    /// Writes atk and plane onto the loaded prefab itself, so every later instance inherits them.
-    /// </summary>
     public override void Init(PlaneEffectCom effCom)
     {
         base.Init(effCom);
         skillCD = 8f;
         bladePrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "blade");
-        bladeCom = bladePrefab.GetComponentInChildren<BladeCom>();
-        // Blade damage is skillAtk / 4 with a floor of 1; for skillAtk 40 that is 10.
-        bladeCom.atk = Mathf.Max(1f, skillAtk / 4f);
-        bladeCom.plane = base.transform;
     }
 
     public override int GetMaxShootTime()
@@ -42,6 +35,11 @@ public class BladePlaneSkillCom : PlaneSkillCom
     {
         Mgr.audioMgr.PlayTriggerSkill();
         blade = UnityEngine.Object.Instantiate(bladePrefab);
+        // atk and plane go onto this instance, not the shared prefab, before BladeCom.Start copies atk.
+        bladeCom = blade.GetComponentInChildren<BladeCom>();
+        // Blade damage is skillAtk / 4 with a floor of 1; for skillAtk 40 that is 10.
+        bladeCom.atk = Mathf.Max(1f, skillAtk / 4f);
+        bladeCom.plane = base.transform;
         // Placed at the parent's origin; BladeCom then moves its own parent to the plane each
         // frame.
         blade.transform.SetParent(base.transform.parent);
