@@ -50,12 +50,15 @@ public class BlackHolePlaneSkillCom : PlaneSkillCom
 	}
 
 	/// <summary>
-	/// Runs for any OnBombDead, including bombs fired by other skills, and keeps only the latest
-	/// black hole in explodeObj.
+	/// Runs for this skill's own bombs only, and keeps only the latest black hole in explodeObj.
 	/// </summary>
 	private void CreateExplode(object[] args)
 	{
 		BombCom bombCom = (BombCom)args[0];
+		if (!bombList.Contains(bombCom.gameObject))
+		{
+			return;
+		}
 		explodeObj = UnityEngine.Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, "blackHole"));
 		explodeObj.transform.SetParent(bombCom.transform.parent);
 		explodeObj.transform.localScale = Vector3.one * 0.6f;

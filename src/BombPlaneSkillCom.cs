@@ -55,11 +55,15 @@ public class BombPlaneSkillCom : PlaneSkillCom
 	}
 
 	/// <summary>
-	/// Counts every OnBombDead, so bombs from other skills count towards the three needed.
+	/// Only this skill's own bombs explode here and count towards the three needed.
 	/// </summary>
 	private void CreateExplode(object[] args)
 	{
 		BombCom bombCom = (BombCom)args[0];
+		if (!bombList.Contains(bombCom.gameObject))
+		{
+			return;
+		}
 		GameObject obj = UnityEngine.Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, "chestBombExplode"));
 		obj.transform.SetParent(bombCom.transform.parent);
 		obj.transform.localScale = Vector3.one;
