@@ -29,7 +29,10 @@ public class FireUpBuff : BaseBuff
 
     public override void End()
     {
-        plane.mainWeapon.SetBulletPlus(0);
+        if (plane.mainWeapon != null)
+        {
+            plane.mainWeapon.SetBulletPlus(0);
+        }
         base.End();
     }
 
