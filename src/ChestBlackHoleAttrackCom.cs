@@ -73,9 +73,8 @@ public class ChestBlackHoleAttrackCom : MonoBehaviour
         else
         {
             
-            // The flag follows the last collider reported in a frame, so a non-hittable overlap
-            // can switch the pull off.
-            haveEnemyBeAttracted = false;
+            // A non-hittable overlap switches the pull off only when no tracked hittable is left.
+            haveEnemyBeAttracted = this.enemyList.Count > 0;
         }
     }
 
