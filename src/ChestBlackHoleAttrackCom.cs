@@ -28,12 +28,13 @@ public class ChestBlackHoleAttrackCom : MonoBehaviour
         {
             for (int i = 0; i < this.enemyList.Count; i++)
             {
-                // Dead or hidden enemies are dropped; the index is not moved back, so the next
-                // entry is skipped for that frame.
+                // Dead or hidden enemies are dropped, and the index moves back so the next entry is
+                // not skipped.
                 if (this.enemyList[i].Equals(null) || this.enemyList[i].GetGameObject() == null ||
                     !this.enemyList[i].GetGameObject().activeSelf)
                 {
                     this.enemyList.RemoveAt(i);
+                    i--;
                     continue;
                 }
 
