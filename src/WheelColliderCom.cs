@@ -28,7 +28,7 @@ public class WheelColliderCom : MonoBehaviour
         if (hit != null)
         {
             // Only the spark from the latest entry is moved.
-            muzzleEff.position = transform.TransformPoint(transform.localPosition + direction * radius);
+            muzzleEff.position = transform.position + direction * radius;
             
         }
     }
