@@ -83,7 +83,7 @@ public class WheelPlaneSkillCom : PlaneSkillCom
 
             if (Vector3.Distance(wheelRightPos.position, wheelCom.wheelRight.transform.parent.position) >= 0.05f)
             {
-                Vector3 pos = wheelCom.wheelRight.transform.position;
+                Vector3 pos = wheelCom.wheelRight.transform.parent.position;
 
                 pos.x = Mathf.Lerp(wheelCom.wheelRight.transform.parent.position.x, wheelRightPos.position.x, 0.05f);
                 pos.y = Mathf.Lerp(wheelCom.wheelRight.transform.parent.position.y, wheelRightPos.position.y, 0.05f);
