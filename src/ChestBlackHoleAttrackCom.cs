@@ -28,12 +28,13 @@ public class ChestBlackHoleAttrackCom : MonoBehaviour
         {
             for (int i = 0; i < this.enemyList.Count; i++)
             {
-                // Dead or hidden enemies are dropped; the index is not moved back, so the next
-                // entry is skipped for that frame.
+                // Dead or hidden enemies are dropped, and the index moves back so the next entry is
+                // not skipped.
                 if (this.enemyList[i].Equals(null) || this.enemyList[i].GetGameObject() == null ||
                     !this.enemyList[i].GetGameObject().activeSelf)
                 {
                     this.enemyList.RemoveAt(i);
+                    i--;
                     continue;
                 }
 
@@ -73,9 +74,8 @@ public class ChestBlackHoleAttrackCom : MonoBehaviour
         else
         {
             
-            // The flag follows the last collider reported in a frame, so a non-hittable overlap
-            // can switch the pull off.
-            haveEnemyBeAttracted = false;
+            // A non-hittable overlap switches the pull off only when no tracked hittable is left.
+            haveEnemyBeAttracted = this.enemyList.Count > 0;
         }
     }
 
