@@ -30,13 +30,9 @@ public class TouchCheckerCom : MonoBehaviour
             // Input over a UI collider raises no event but the release. A press there still sets
             // lastTouch, so a drag that leaves the UI sends its own change, not one from an earlier
             // touch.
-            if (hit.collider != null)
+            if (hit.collider != null && !Input.GetMouseButtonUp(0))
             {
-                if (Input.GetMouseButtonUp(0))
-                {
-                    EvtDispatcher.Trigger(Events.OnTouchEnd);
-                }
-                else if (Input.GetMouseButtonDown(0))
+                if (Input.GetMouseButtonDown(0))
                 {
                     RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTrans, Input.mousePosition, cam, out lastTouch);
                 }
