@@ -73,7 +73,7 @@ public class ThunderPlaneShootSkillCom : PlaneSkillCom
 
     void Update()
     {
-        if (isFiringSkill)
+        if (isFiringSkill && UnityUtils.NotNull(skillWeapon))
         {
             if (TimeScaleStatic.inst.GetGameTime() - startSkillTime <= SKILL_DURATION)
             {

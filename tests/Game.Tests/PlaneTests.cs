@@ -32,14 +32,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Sees the pilot's plane on the start screen, starts its chapter after 4 s there (the Thunder spray's
-        /// clock starts with the app), holds a finger still and returns the play field screened every 0.1 s for
-        /// the seconds given, in which the plane lives (revived if it is hit, when revive is set).
+        /// Sees the pilot's plane on the start screen, starts its chapter after the seconds given there (4 unless
+        /// told), holds a finger still and returns the play field screened every 0.1 s for the seconds given,
+        /// in which the plane lives (revived if it is hit, when revive is set).
         /// </summary>
-        static List<Thing[]> Fly(int id, int rateLv, double seconds, bool revive = false, int chapter = 1)
+        static List<Thing[]> Fly(int id, int rateLv, double seconds, bool revive = false, int chapter = 1, double start = 4)
         {
             var s = Pilot(id, rateLv, chapter);
-            var play = new StringBuilder($"wait 4\nscreen {P}/PlaneRoot/PlaneRoot\nclick {P}/Middle/NormalModeBtn\nwait 1.5\n" +
+            var play = new StringBuilder($"wait {start}\nscreen {P}/PlaneRoot/PlaneRoot\nclick {P}/Middle/NormalModeBtn\nwait 1.5\n" +
                 $"press {Hold}\nwait 0.2\ntouch 360 640\n");
             for (int i = 0; i < seconds * 10; i++)
                 play.Append("wait 0.1\nscreen UIRoot/Canvas/GamePanel/MiddleRoot\n" + (revive ? "click UIRoot/Canvas/GameRebornPanel/VideoBtn\n" : ""));
@@ -146,11 +146,16 @@ namespace Game.Tests
         [Fact]
         public void ThunderSpraysAllColourBulletsForSixSeconds()
         {
-            var f = Fly(1, 1, 12);
-            int[] on = Came(f, "plane_thunder(Clone)/SkillWeapon");
-            Assert.InRange(Seconds(on), 5.8, 6.3);
-            Assert.Contains(on, i => Named(f[i], "BulletLayer/bullet2/Skins/All").Any());
-            Assert.True(Hits(f, "plane_thunder(Clone)/SkillWeapon") > 0);
+            // Issue 24: a flight begun within a second of the start fills the bar while the game clock is under
+            // the spray's 6 s, and the 0.5 s before the spray must throw nothing (Played fails on an exception).
+            foreach (double start in new[] { 4, 0.8 })
+            {
+                var f = Fly(1, 1, 12, start: start);
+                int[] on = Came(f, "plane_thunder(Clone)/SkillWeapon");
+                Assert.InRange(Seconds(on), 5.8, 6.3);
+                Assert.Contains(on, i => Named(f[i], "BulletLayer/bullet2/Skins/All").Any());
+                Assert.True(Hits(f, "plane_thunder(Clone)/SkillWeapon") > 0);
+            }
         }
 
         [Fact]
