@@ -37,9 +37,9 @@ public class Boss1Com : BaseBossCom
     /// <summary>
     /// Each weak point gets a third of the total, e.g. 300 gives 100 to red, yellow and blue.
     /// </summary>
-    public override void SetHP(float num)
+    public override void SetHP(float newHp)
     {
-        hp = num;
+        hp = newHp;
         redBall.Init(hp / 3, eColor.Red, OnBallDead);
         yellowBall.Init(hp / 3, eColor.Yellow, OnBallDead);
         blueBall.Init(hp / 3, eColor.Blue, OnBallDead);
@@ -57,9 +57,9 @@ public class Boss1Com : BaseBossCom
     /// <summary>
     /// A blast shows for every destroyed ball; the boss dies only when the last of the three goes.
     /// </summary>
-    private void OnBallDead(StopBallCom s)
+    private void OnBallDead(StopBallCom ball)
     {
-        EvtDispatcher.Trigger(Events.OnCreateBlast, GamePanel.GetEffectLayerTransform().InverseTransformPoint(s.transform.position), s.GetColor(), 3);
+        EvtDispatcher.Trigger(Events.OnCreateBlast, GamePanel.GetEffectLayerTransform().InverseTransformPoint(ball.transform.position), ball.GetColor(), 3);
         if (redBall.IsDead() && yellowBall.IsDead() && blueBall.IsDead())
         {
             SetIsDead(true);

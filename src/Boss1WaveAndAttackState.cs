@@ -53,16 +53,16 @@ public class Boss1WaveAndAttackState : BaseState
     }
     void RefreshPath()
     {
-        float rangeTpye = 0;
+        float side = 0;
         if (boss.transform.localPosition.x == 0)
         {
-            rangeTpye = RandomUtils.GetRandomSign();
+            side = RandomUtils.GetRandomSign();
         }
         else
         {
-            rangeTpye = -Mathf.Sign(boss.transform.localPosition.x);
+            side = -Mathf.Sign(boss.transform.localPosition.x);
         }
-        nextTargetPos = startPos + new Vector3(rangeTpye * UnityEngine.Random.Range(280f, 320f), 0, 0);
+        nextTargetPos = startPos + new Vector3(side * UnityEngine.Random.Range(280f, 320f), 0, 0);
         bezier = new Bezier(boss.transform.localPosition, nextTargetPos, 
             GetMiddlePos(boss.transform.localPosition, nextTargetPos), BOSS_PATROL_SEC);
         startBezierTime = MonoSingleton<TimeScaleStatic>.inst.GetEnemyTime();

@@ -13,7 +13,7 @@ public class Boss2ChangeColorAndAttackState : BaseState
     private const float WAIT_TIME = 4f;
     int enemyId;
     List<int> allEnemyIds;
-    int createdEnemies;
+    int enemiesToCreate;
     int createEnemyCountOnTime = 8;
     float lastCreateEnemyTime;
     float randCreateEnemyGap;
@@ -122,8 +122,8 @@ public class Boss2ChangeColorAndAttackState : BaseState
     {
         currentStep = 2;
         // At half health or below, the burst doubles to 16 enemies.
-        bool redType = boss.GetHP() / boss.GetMaxHP() <= 0.5f;
-        createdEnemies = redType ? createEnemyCountOnTime*2 : createEnemyCountOnTime;
+        bool halfHealth = boss.GetHP() / boss.GetMaxHP() <= 0.5f;
+        enemiesToCreate = halfHealth ? createEnemyCountOnTime*2 : createEnemyCountOnTime;
         enemyId = allEnemyIds[UnityEngine.Random.Range(0, allEnemyIds.Count)];
     }
 
@@ -131,10 +131,10 @@ public class Boss2ChangeColorAndAttackState : BaseState
     {
         lastCreateEnemyTime = MonoSingleton<TimeScaleStatic>.inst.GetEnemyTime();
         EvtDispatcher.Trigger(Events.OnCreateEnemy, enemyId, GamePanel.GetEnemyRandomBirthPos(), boss.GetColor());
-        createdEnemies--;
+        enemiesToCreate--;
 
         // A burst count of zero would never reach this check, since the count only goes down.
-        if (createdEnemies == 0)
+        if (enemiesToCreate == 0)
         {
             currentStep = 3;
             startWaitTime = MonoSingleton<TimeScaleStatic>.inst.GetEnemyTime();

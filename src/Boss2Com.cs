@@ -48,15 +48,15 @@ public class Boss2Com : BaseBossCom
     public override void BeHit(eHitComType comFrom, float atk, Vector3 pos)
     {
         Mgr.audioMgr.PlayEnemyBeHit();
-        float t = atk;
+        float damage = atk;
 
         // Reduced hits deal a third of the damage but never less than 1, e.g. 9 becomes 3 and 2
         // becomes 1.
         if (damReduction)
-            t = Mathf.Clamp(t / 3, 1, float.MaxValue);
+            damage = Mathf.Clamp(damage / 3, 1, float.MaxValue);
            
 
-        SetHP(hp - t);
+        SetHP(hp - damage);
         PlayBeHitEffect(comFrom, pos, GamePanel.GetEffectLayerTransform());
         EvtDispatcher.Trigger(Events.OnBossBeHit, this, pos);
     }
