@@ -123,7 +123,7 @@ public class BossChapterStartGameState : BaseState {
 				}
 			}
 			for (int i = 0; i < chapter.targets.Count; i++) {
-				IHitable hit = (IHitable)chapter.targets [i];
+				IHitable hit = chapter.targets [i];
 				if (hit.CanHit () && GameStatic.IsColorCanShoot (color, hit.GetColor ())) {
 					// Range is measured to the edge of the hit point, not its center, and clamped
 					// at 0. For example, a center 300 away with radius 120 gives 180, so a large
@@ -209,11 +209,11 @@ public class ChapterEndGameState : BaseState {
 			// On a win the progress text is forced to 100.
 			chapterInfoCom.progress.text = (100).ToString();
 			HideRewardArea();
-			ChangeInFoText();
+			ChangeInfoText();
 		}
 	}
 
-	private void ChangeInFoText()
+	private void ChangeInfoText()
 	{
 		chapterInfoCom.ShowRewardArea=ShowRewardArea;
 		chapterInfoCom.ShowPassAnim();
@@ -256,8 +256,8 @@ public class ChapterEndGameState : BaseState {
 		chapter.DisposeEnemies();    
 		EvtDispatcher.Trigger(Events.OnChapterEnd);
 		Mgr.uiMgr.Close<ChapterEndPanel> (false);
-		long CurrentCoin = SaveStatic.GetCoin ();
-		SaveStatic.SetCoin (totalCoin + CurrentCoin);
+		long currentCoin = SaveStatic.GetCoin ();
+		SaveStatic.SetCoin (totalCoin + currentCoin);
 	}
 
 
@@ -466,13 +466,13 @@ public class ChapterStartGameState : BaseState {
 			int createIndex = Random.Range(0,enemiesInChapter.Count);
 			int createId=enemiesInChapter[createIndex];		
 			EnemyModel enemy=DicStatic.GetEnemyById(createId);
-			float tmpEnemyHP=chapter.lastEnemyHP - chapter.model.GetOneEnemyHP(enemy.GetEnemyType());
+			float hpLeftAfterOne=chapter.lastEnemyHP - chapter.model.GetOneEnemyHP(enemy.GetEnemyType());
 			// If the remaining HP budget cannot cover one more enemy of this type, the last enemy
 			// gets exactly what is left; -1 means it spawns with its default HP. For example, with
-			// 30 left and 50 per enemy, tmp is -20, so an enemy with 30 HP spawns and the budget
-			// drops to 0. With 200 left, tmp is 150, so a default enemy spawns and its own HP is
+			// 30 left and 50 per enemy, that leaves -20, so an enemy with 30 HP spawns and the budget
+			// drops to 0. With 200 left, that leaves 150, so a default enemy spawns and its own HP is
 			// subtracted.
-			float curEnemyHP=(tmpEnemyHP<0?chapter.lastEnemyHP:-1);
+			float curEnemyHP=(hpLeftAfterOne<0?chapter.lastEnemyHP:-1);
 			if (curEnemyHP!=-1) {
 				EnemyCom lastEnemy = chapter.AddEnemy (createId, GamePanel.GetEnemyRandomBirthPos(),true,isChest,currentEnemyColor,curEnemyHP,curEnemyHP);
 				chapter.lastEnemyHP -= lastEnemy.GetHP ();
@@ -619,15 +619,15 @@ public class Tutorial1ChapterEndState : BaseState {
 	}
 
 	private void ShowGuidePanel(){
-		ChapterEndPanel p = Mgr.uiMgr.Add<ChapterEndPanel> ();
-		p.isTutorial = true;
-		p.isWin = true;
-		p.ChangeTitle ();
+		ChapterEndPanel endPanel = Mgr.uiMgr.Add<ChapterEndPanel> ();
+		endPanel.isTutorial = true;
+		endPanel.isWin = true;
+		endPanel.ChangeTitle ();
 		// The panel shows 30 coins, the button is relabeled X2 and OnPass grants 60, so the shown
 		// reward is doubled.
-		p.ShowEndPanel (coin);
+		endPanel.ShowEndPanel (coin);
 		GuidePanel guidePanel=Mgr.uiMgr.Add<GuidePanel>();
-		GameObject guideBtn=guidePanel.MakeButton(p.m_panel.WatchVideoBtn.gameObject,Mgr.localizationMgr.GetStr("GuideTxt1"),OnPass);
+		GameObject guideBtn=guidePanel.MakeButton(endPanel.m_panel.WatchVideoBtn.gameObject,Mgr.localizationMgr.GetStr("GuideTxt1"),OnPass);
 		// Rolling number animations are turned off so the fixed X2 label is not overwritten.
 		guideBtn.IterateGameObject(g=>
 		{
@@ -646,8 +646,8 @@ public class Tutorial1ChapterEndState : BaseState {
 		Mgr.uiMgr.Close<ChapterEndPanel>(false);
 		Mgr.uiMgr.Close<GuidePanel>(false);
 		EvtDispatcher.Trigger(Events.OnChapterEnd);
-		long c = SaveStatic.GetCoin ();
-		SaveStatic.SetCoin (60 + c);
+		long currentCoin = SaveStatic.GetCoin ();
+		SaveStatic.SetCoin (60 + currentCoin);
 		// Passing through the guide button counts as one reward video watched.
 		SaveStatic.SetRewardVideoWatchedNum(1);
 	}
@@ -713,7 +713,7 @@ public class Tutorial1ChapterStartState : BaseState {
 		currentTutorial = 2;
 		// Step 2 uses one blue enemy while the plane is blue, then the station is rebuilt with red
 		// and blue.
-		CreateOnEnemy (new List<eColor> {eColor.Blue});
+		CreateOneEnemy (new List<eColor> {eColor.Blue});
 		ChangeColorStateColor ();
 		tutorialPnl.ShowTutorial2 ();
 		tutorialPnl.onClickCloseCb = OnFinish2;
@@ -725,7 +725,7 @@ public class Tutorial1ChapterStartState : BaseState {
 		// Step 3 spawns ten enemies, each randomly red or blue, and winning needs all of them
 		// gone.
 		for (int i = 0; i < 10; i++) {
-			CreateOnEnemy (new List<eColor> {eColor.Blue,eColor.Red});
+			CreateOneEnemy (new List<eColor> {eColor.Blue,eColor.Red});
 		}
 		tutorialPnl.ShowTutorial3 ();
 		chapter.planeCom.skill.AddDeltaTime ();
@@ -803,7 +803,7 @@ public class Tutorial1ChapterStartState : BaseState {
 		}
 	}
 
-	private void CreateOnEnemy(List<eColor> colors){
+	private void CreateOneEnemy(List<eColor> colors){
 		int createIndex = Random.Range(0,enemiesInChapter.Count);
 		int createId=enemiesInChapter[createIndex];
 		// The -1 HP values let the enemy use its default HP, as in CreateEnemy.
@@ -927,8 +927,8 @@ public class EndlessChapterEndGameState : BaseState {
 	void OnPass(long totalCoin){
 		EvtDispatcher.Trigger(Events.OnChapterEnd);
 		Mgr.uiMgr.Close<EndlessChapterEndPanel> (false);
-		long CurrentCoin = SaveStatic.GetCoin ();
-		SaveStatic.SetCoin (totalCoin + CurrentCoin);
+		long currentCoin = SaveStatic.GetCoin ();
+		SaveStatic.SetCoin (totalCoin + currentCoin);
 	}
 	public override void Execute(){
 	}
