@@ -265,8 +265,8 @@ public class ChapterCom : BaseFSMCom
     {
         Vector3 pos = (Vector3)args[0];
         eColor c = (eColor)args[1];
-        int ownId = (int)args[2];
-        effectFactory.PlayBlast(pos, GamePanel.GetEffectLayerTransform(), c, ownId);
+        int level = (int)args[2];
+        effectFactory.PlayBlast(pos, GamePanel.GetEffectLayerTransform(), c, level);
     }
 
     /// <summary>
@@ -418,7 +418,7 @@ public class ChapterCom : BaseFSMCom
     /// </summary>
     public virtual void CreateChest<T>(Vector3 pos) where T : BaseChestCom
     {
-        BaseChestCom chest = (T)chestFactory.CreateChest<T>();
+        BaseChestCom chest = chestFactory.CreateChest<T>();
         chest.transform.SetParent(gamePanelCom.objectLyr);
         chest.transform.localPosition = pos;
         chest.destination = planeCom.transform.localPosition;
@@ -505,10 +505,10 @@ public class ChapterCom : BaseFSMCom
             long chapterCoin = GetChapterCoin();
             if (chapterCoin != targetCoin)
             {
-                long number = chapterCoin - targetCoin;
+                long gain = chapterCoin - targetCoin;
                 targetCoin = chapterCoin;
                 // At most 6 sprites carry the coin gain.
-                int spriteNum = (int)Math.Min(number, 6);
+                int spriteNum = (int)Math.Min(gain, 6);
                 if (GetCurrentState() is ChapterStartGameState)
                 {
                     RefreshPnl(GetChapterPercent());
@@ -518,7 +518,7 @@ public class ChapterCom : BaseFSMCom
                         // Each arriving sprite adds its share rounded up, capped at the coins
                         // granted, so the sprites together reach them exactly: a gain of 10 flies
                         // 6 sprites of 2, and the cap stops the total at 10.
-                        currentCoin = Math.Min(currentCoin + (number + spriteNum - 1) / spriteNum, targetCoin);    
+                        currentCoin = Math.Min(currentCoin + (gain + spriteNum - 1) / spriteNum, targetCoin);    
                         if (Mathf.Abs(currentCoin - chapterCoin) < 1)
                         {
                             currentCoin = chapterCoin;
