@@ -102,7 +102,7 @@ public class EndlessChapterCom : ChapterCom
                 go.transform.SetParent(gamePanelCom.objectLyr);
                 go.name = "Group";
                 go.Reset();
-                GroupControlCom groupControl = go.GetMissingComponent<GroupControlCom>();
+                go.GetMissingComponent<GroupControlCom>();
 
                 this.AddEnemyGroup(eAttr.id, 1, go, eAttr.hp, eColor.All);
             }
@@ -110,7 +110,7 @@ public class EndlessChapterCom : ChapterCom
             {
                 GameObject go = eAttr.enemyObj.transform.parent.gameObject;
                 go.Reset();
-                GroupControlCom groupControl = eAttr.enemyObj.transform.parent.GetComponent<GroupControlCom>() as GroupControlCom;
+                GroupControlCom groupControl = eAttr.enemyObj.transform.parent.GetComponent<GroupControlCom>();
                 groupControl.StopCurrentState();
                 groupControl.Move();
                 eAttr.enemyObj.transform.parent.gameObject.SetActive(true);
@@ -145,26 +145,26 @@ public class EndlessChapterCom : ChapterCom
     /// </summary>
     void OnRewardStopBallDead(object[] args)
     {
-        RewardStopBallCom targetRSBC = (RewardStopBallCom)args[0];
-        RemoveTarget(targetRSBC);
+        RewardStopBallCom ball = (RewardStopBallCom)args[0];
+        RemoveTarget(ball);
 
         this.destroyedBallNum += 1;
 
         // Add score
-        long addValue = Convert.ToInt64(targetRSBC.GetMaxHp() * ADDSCORE_RATE);
+        long addValue = Convert.ToInt64(ball.GetMaxHp() * ADDSCORE_RATE);
         // Score per kill is half the max HP, never less than 1; for example max HP 30 adds 15, and
         // max HP 1 adds 1.
         addValue = addValue > 1 ? addValue : 1;
         this.totalScore += addValue;
 
         // Create Coin
-        int num = UnityEngine.Random.Range(1, 4);
+        int spriteNum = UnityEngine.Random.Range(1, 4);
         CreateSprite(
             GamePanel.GetEffectLayerTransform().InverseTransformPoint(
-                targetRSBC.transform.position
+                ball.transform.position
             ),
-            num,
-            targetRSBC.GetColor(),
+            spriteNum,
+            ball.GetColor(),
             () =>
             {
                 this.pnl.SetTotalScoreAndCoin(this.totalCoin, this.totalScore);
@@ -208,12 +208,12 @@ public class EndlessChapterCom : ChapterCom
             this.totalScore += addValue;
 
             // Create Coin
-            int num = UnityEngine.Random.Range(1, 4);
+            int spriteNum = UnityEngine.Random.Range(1, 4);
             CreateSprite(
                 GamePanel.GetEffectLayerTransform().InverseTransformPoint(
                     enemy.transform.position
                 ),
-                num,
+                spriteNum,
                 enemy.currentColor,
                 () =>
                 {
@@ -292,9 +292,9 @@ public class EndlessChapterCom : ChapterCom
     {
         // Coin payout grows exponentially with score: score 0 gives 5*1.07 plus 5..24, about
         // 10..29 coins; score 1200 adds about 9.8 + 10 more.
-        int num = (int)(5 * Mathf.Pow(1.07f, 1 + totalScore / 120f) + UnityEngine.Random.Range(5, 25) + totalScore/120f);
+        int coin = (int)(5 * Mathf.Pow(1.07f, 1 + totalScore / 120f) + UnityEngine.Random.Range(5, 25) + totalScore/120f);
 
-        return Convert.ToInt64(num);
+        return Convert.ToInt64(coin);
     }
 
     void SetCanExistBallNum()
