@@ -23,8 +23,8 @@ public class EnemyCom : BaseFSMCom, IHitable
 
 	private bool beCountedInChapter = true;
 
-	private bool invicible = true;
-	private float endInvicTime;
+	private bool invincible = true;
+	private float invincibleEndTime;
 
     private Transform skinRed;
 	private Transform skinBlue;
@@ -66,10 +66,10 @@ public class EnemyCom : BaseFSMCom, IHitable
 		InitSkin();
 		InitCollider2D();
 
-		Transform hpT = transform.Find("HP");
-		if (hpT != null)
+		Transform hpTrans = transform.Find("HP");
+		if (hpTrans != null)
 		{
-			hptxt = hpT.GetComponent<Text>();
+			hptxt = hpTrans.GetComponent<Text>();
 		}
 
 		eftCom = gameObject.GetMissingComponent<EnemyEffectCom>();
@@ -101,7 +101,7 @@ public class EnemyCom : BaseFSMCom, IHitable
     {
 		// The deadline is measured on the enemy clock, so pausing or scaling enemy time also
 		// stretches the invincibility window.
-		endInvicTime = TimeScaleStatic.inst.GetEnemyTime() + sec;
+		invincibleEndTime = TimeScaleStatic.inst.GetEnemyTime() + sec;
     }
 
     protected virtual void InitAI()
@@ -115,7 +115,7 @@ public class EnemyCom : BaseFSMCom, IHitable
 
 		// Recomputed every frame; SetHP reads this flag, so a hit that lands before the first
 		// Update after Invincible() is still checked against the old value.
-		invicible = TimeScaleStatic.inst.GetEnemyTime() < endInvicTime;
+		invincible = TimeScaleStatic.inst.GetEnemyTime() < invincibleEndTime;
 
         // Within 0.2 s of the last hit the enemy is slowed: to 0.7 of its speed after a plane hit
         // and 0.4 after a wheel hit. A hit from any other source leaves the speed factor
@@ -275,22 +275,22 @@ public class EnemyCom : BaseFSMCom, IHitable
     /// Lowering health is ignored while invincible, but raising it is always accepted. The first
     /// value set also becomes the max HP, because max HP starts at -1.
     /// </summary>
-    public virtual void SetHP(float num)
+    public virtual void SetHP(float newHp)
 	{
-		if (num < GetHP() && invicible)
+		if (newHp < GetHP() && invincible)
 		{
 			return;
 		}
 
         // Health is clamped at 0, so overkill damage never stores a negative value.
-        num = Mathf.Max(num, 0);
+        newHp = Mathf.Max(newHp, 0);
 
 		if (GetMaxHP() == -1)
         {
-			SetMaxHP(num);
+			SetMaxHP(newHp);
         }
 
-		hp = num;
+		hp = newHp;
 		// The text shows the ceiling, so 0.3 HP still reads as 1 and the enemy only reads 0 once
 		// it is dead.
 		hptxt.text = StringUtils.GetNumStr(Mathf.Ceil(hp));
