@@ -46,8 +46,7 @@ public class EnemyDeadState : BaseState
 
             
 
-            eColor eC = enemy.currentColor;
-            var t_eft = enemy.eftCom.PlayBlastPrefab(enemy.transform.localPosition, GamePanel.GetEffectLayerTransform(), eC, enemy.model.GetEnemyType());
+            enemy.eftCom.PlayBlastPrefab(enemy.transform.localPosition, GamePanel.GetEffectLayerTransform(), enemy.currentColor, enemy.model.GetEnemyType());
         }
         //播放敌人死亡声音
         Mgr.audioMgr.PlayEnemyDead();
@@ -66,10 +65,10 @@ public class EnemyDeadState : BaseState
     void ChangeBlastColor(Transform t, eColor eC)
     {
         Color c = GameStatic.GetColor(eC);
-        var pSs = t.GetComponentsInChildren<ParticleSystem>();
-        for (int i = 0; i < pSs.Length; i++)
+        var particleSystems = t.GetComponentsInChildren<ParticleSystem>();
+        for (int i = 0; i < particleSystems.Length; i++)
         {
-            ParticleSystem.MainModule main = pSs[i].main;
+            ParticleSystem.MainModule main = particleSystems[i].main;
             main.startColor = c;
         }
     }
