@@ -8,7 +8,7 @@ public class EnemyEffectCom : EffectCom
     public bool canBeHitScale = true;
     private float lastBeHitTime;
 	private float lastChangeScaleTime;
-    private int beHitTime;
+    private int beHitCount;
 
     Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
@@ -32,19 +32,19 @@ public class EnemyEffectCom : EffectCom
         {
             if (g.GetComponent<ParticleSystem>() != null)
             {
-                var v = g.GetComponent<ParticleSystem>().main;
+                var main = g.GetComponent<ParticleSystem>().main;
 
                 // Particle start colour is tinted to the enemy's colour on every child system.
-                v.startColor = GameStatic.GetColor(c);
+                main.startColor = GameStatic.GetColor(c);
             }
         });
 
-        AutoDestroyCom a = eff.gameObject.GetMissingComponent<AutoDestroyCom>();
-		a.Reset();
-        a.duration = 0.5f;
+        AutoDestroyCom autoDestroy = eff.gameObject.GetMissingComponent<AutoDestroyCom>();
+		autoDestroy.Reset();
+        autoDestroy.duration = 0.5f;
 
 		lastBeHitTime = TimeScaleStatic.inst.GetEnemyTime();
-        beHitTime++;
+        beHitCount++;
     }
 
 	public Transform PlayBlastPrefab(Vector3 p, Transform t, eColor c, eEnemyType et)
@@ -86,11 +86,11 @@ public class EnemyEffectCom : EffectCom
 			// Each hit queues one scale toggle between 1 and 0.9. Toggles happen at most every
 			// 0.05 s, and only within 0.15 s of the last hit, so at most about three flips play.
 			// After that the count is reset and the scale is forced back to 1.
-			if (beHitTime > 0 && TimeScaleStatic.inst.GetEnemyTime() - lastBeHitTime < 0.15f)
+			if (beHitCount > 0 && TimeScaleStatic.inst.GetEnemyTime() - lastBeHitTime < 0.15f)
 			{
 				if (TimeScaleStatic.inst.GetEnemyTime() - lastChangeScaleTime > 0.05f)
 				{
-					beHitTime--;
+					beHitCount--;
 					lastChangeScaleTime = TimeScaleStatic.inst.GetEnemyTime();
 					// This compares against Vector3.one exactly, so any other starting scale is
 					// first snapped to 0.9.
@@ -99,7 +99,7 @@ public class EnemyEffectCom : EffectCom
 			}
 			else
 			{
-				beHitTime = 0;
+				beHitCount = 0;
 				gameObject.transform.localScale = Vector3.one;
 			}
         }
