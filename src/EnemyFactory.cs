@@ -10,10 +10,10 @@ public class EnemyFactory
     /// </summary>
     public EnemyFactory()
     {
-        List<EnemyData> temp = Mgr.protoMgr.GetData().m_EnemyData;
-        for (int i = 0; i < temp.Count; i++)
+        List<EnemyData> protoEnemies = Mgr.protoMgr.GetData().m_EnemyData;
+        for (int i = 0; i < protoEnemies.Count; i++)
         {
-            enemyDatas.Add(temp[i].Clone());
+            enemyDatas.Add(protoEnemies[i].Clone());
         }
     }
 
@@ -38,42 +38,42 @@ public class EnemyFactory
         return enemyModel.GetEnemyType();
 
     }
-    public EnemyCom GetEnemyComById(int id ,Transform root ,Vector3 localpos)
+    public EnemyCom GetEnemyComById(int id ,Transform root ,Vector3 localPos)
     {
         EnemyData data = GetEnemyDataById(id);
         EnemyModel enemyModel = new EnemyModel(data);
         // Each call instantiates a new enemy, with no pooling.
-        GameObject prefab = MonoBehaviour.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, enemyModel.GetPrefabName()));
-        prefab.transform.SetParent(root);
-        prefab.transform.localScale = Vector3.one;
+        GameObject enemyObj = MonoBehaviour.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, enemyModel.GetPrefabName()));
+        enemyObj.transform.SetParent(root);
+        enemyObj.transform.localScale = Vector3.one;
         // The scale is reset after parenting so the parent's scale does not carry over into the
         // instance.
-        prefab.transform.localPosition = localpos;
+        enemyObj.transform.localPosition = localPos;
         EnemyCom comp =null;
         // Picks the component class from the model's type. The component is added only when the
         // prefab does not already have it.
         switch (enemyModel.GetEnemyType())
         {
             case eEnemyType.Small:
-                comp = prefab.gameObject.GetMissingComponent<SmallEnemyCom>();
+                comp = enemyObj.GetMissingComponent<SmallEnemyCom>();
                 break;
             case eEnemyType.Normal:
-                comp = prefab.gameObject.GetMissingComponent<NormalEnemyCom>();
+                comp = enemyObj.GetMissingComponent<NormalEnemyCom>();
                 break;
             case eEnemyType.Elite:
-                comp = prefab.gameObject.GetMissingComponent<EliteEnemyCom>();
+                comp = enemyObj.GetMissingComponent<EliteEnemyCom>();
                 break;
             case eEnemyType.Boss1:
-                comp = prefab.gameObject.GetMissingComponent<Boss1Com>();
+                comp = enemyObj.GetMissingComponent<Boss1Com>();
                 break;
             case eEnemyType.Boss2:
-                comp = prefab.gameObject.GetMissingComponent<Boss2Com>();
+                comp = enemyObj.GetMissingComponent<Boss2Com>();
                 break;
             case eEnemyType.Group1:
-                comp = prefab.gameObject.GetMissingComponent<RewardChapterBallCircleCom>();
+                comp = enemyObj.GetMissingComponent<RewardChapterBallCircleCom>();
                 break;
             case eEnemyType.Group2:
-                comp = prefab.gameObject.GetMissingComponent<RewardChapterBallGooseCom>();
+                comp = enemyObj.GetMissingComponent<RewardChapterBallGooseCom>();
                 break;
             default:
                 break;
