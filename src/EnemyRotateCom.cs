@@ -18,9 +18,7 @@ public class EnemyRotateCom : MonoBehaviour
         //子物体与父物体的方向根据随机值判定
         if (randomRotateDirection)
         {
-            int num = 0;
-            num = UnityEngine.Random.Range(1, 3);
-            direction = num % 2 == 1 ? -1 : 1;
+            direction = UnityEngine.Random.Range(1, 3) % 2 == 1 ? -1 : 1;
         }
         else
             direction = 1;
@@ -37,6 +35,6 @@ public class EnemyRotateCom : MonoBehaviour
     {
         // Spin uses enemy time, so it pauses and scales together with the other enemy motion.
         transform.localEulerAngles = transform.localEulerAngles + Vector3.forward * speed * 
-            (float)direction * MonoSingleton<TimeScaleStatic>.inst.GetEnemyTimeDeltaTime();
+            direction * MonoSingleton<TimeScaleStatic>.inst.GetEnemyTimeDeltaTime();
     }
 }

@@ -32,7 +32,7 @@ public class NormalChapterCom : ChapterCom
             eColor color = (eColor)args[2];
 
             // -1 HP values are passed so AddEnemy chooses its own HP.
-            EnemyCom enemy = this.AddEnemy(id, birthPos, false, false, color, -1f, -1f);
+            this.AddEnemy(id, birthPos, false, false, color, -1f, -1f);
         }
     }
 }
