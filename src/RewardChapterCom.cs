@@ -75,15 +75,15 @@ public class RewardChapterCom : ChapterCom
             {
                 this.AddCoin(enemy);
 
-                long number = coinNum;
-                if (number != this.targetCoin)
+                long granted = coinNum;
+                if (granted != this.targetCoin)
                 {
 
-                    long num = number - this.targetCoin;
-                    this.targetCoin = number;
+                    long gain = granted - this.targetCoin;
+                    this.targetCoin = granted;
 
                     // At most 6 coin sprites carry the gained amount.
-                    int spriteNum = (int)Math.Min(num, 6);
+                    int spriteNum = (int)Math.Min(gain, 6);
                     this.RefreshPnl(this.GetChapterPercent());
 
                     CreateSprite(
@@ -97,10 +97,10 @@ public class RewardChapterCom : ChapterCom
                             Mgr.audioMgr.PlayGetCoin();
                             // Each arriving sprite adds its share rounded up, capped at the coins
                             // granted, so the sprites together reach them exactly.
-                            this.currentCoin = Math.Min(this.currentCoin + (num + spriteNum - 1) / spriteNum, this.targetCoin);
-                            if (Mathf.Abs((float)(this.currentCoin - number)) < 1)
+                            this.currentCoin = Math.Min(this.currentCoin + (gain + spriteNum - 1) / spriteNum, this.targetCoin);
+                            if (Mathf.Abs(this.currentCoin - granted) < 1)
                             {
-                                this.currentCoin = number;
+                                this.currentCoin = granted;
                             }
                             this.RefreshChapterIncome(this.currentCoin);
                         }
@@ -152,9 +152,9 @@ public class RewardChapterCom : ChapterCom
 
     void OnRewardStopBallDead(object[] args)
     {
-        RewardStopBallCom targetRSBC = (RewardStopBallCom)args[0];
+        RewardStopBallCom ball = (RewardStopBallCom)args[0];
 
-        int weightValue = targetRSBC.weight;
+        int weightValue = ball.weight;
 
         if (this.GetCurrentState() is RewardChapterStartGameState)
         {
@@ -165,29 +165,29 @@ public class RewardChapterCom : ChapterCom
 
            // Each stop ball pays the same 3% as a small enemy.
            this.coinNum += Convert.ToInt64(this.initReward * 0.03f);
-            long number = coinNum;
-            if (number != this.targetCoin)
+            long granted = coinNum;
+            if (granted != this.targetCoin)
             {
 
-                long num = number - this.targetCoin;
-                this.targetCoin = number;
+                long gain = granted - this.targetCoin;
+                this.targetCoin = granted;
 
-                int spriteNum = (int)Math.Min(num, 6);
+                int spriteNum = (int)Math.Min(gain, 6);
                 this.RefreshPnl(this.GetChapterPercent());
 
                 CreateSprite(
                     GamePanel.GetEffectLayerTransform().InverseTransformPoint(
-                        targetRSBC.transform.position
+                        ball.transform.position
                     ),
                     spriteNum,
-                    targetRSBC.GetColor(),
+                    ball.GetColor(),
                     () =>
                     {
                         Mgr.audioMgr.PlayGetCoin();
-                        this.currentCoin = Math.Min(this.currentCoin + (num + spriteNum - 1) / spriteNum, this.targetCoin);
-                        if (Mathf.Abs((float)(this.currentCoin - number)) < 1)
+                        this.currentCoin = Math.Min(this.currentCoin + (gain + spriteNum - 1) / spriteNum, this.targetCoin);
+                        if (Mathf.Abs(this.currentCoin - granted) < 1)
                         {
-                            this.currentCoin = number;
+                            this.currentCoin = granted;
                         }
                         this.RefreshChapterIncome(this.currentCoin);
                     }
