@@ -39,11 +39,11 @@ public class RewardChapterBallCom : EnemyCom
         centerObj = transform.Find("Skins/Init");
         centerBallCom = centerObj.GetComponent<RewardStopBallCom>();
         RewardStopBallCom[] comList = rotateObj.GetComponentsInChildren<RewardStopBallCom>();
-        List<RewardStopBallCom> temList = new List<RewardStopBallCom>(comList);
+        List<RewardStopBallCom> orbs = new List<RewardStopBallCom>(comList);
         stopBallList = new List<RewardStopBallCom>();
-        for (int i = 0; i < temList.Count; i++)
+        for (int i = 0; i < orbs.Count; i++)
         {
-            stopBallList.Add(temList[i]);
+            stopBallList.Add(orbs[i]);
         }
         // The center orb is added last; SetColor and SetHP therefore reach it twice, once directly
         // and once through the list.
@@ -83,13 +83,13 @@ public class RewardChapterBallCom : EnemyCom
     /// <summary>
     /// The dead callback is wired here, so orbs only report their death once SetHP has run.
     /// </summary>
-    public override void SetHP(float num)
+    public override void SetHP(float newHp)
     {
-        centerBallCom.SetHp(num);
+        centerBallCom.SetHp(newHp);
         for (int i = 0; i < stopBallList.Count; i++)
         {
             stopBallList[i].onDeadCb = OnBallDead;
-            stopBallList[i].SetHp(num);
+            stopBallList[i].SetHp(newHp);
         }
     }
     public override void BeHit(eHitComType comFrom, float atk, Vector3 pos)
@@ -116,18 +116,18 @@ public class RewardChapterBallCom : EnemyCom
     /// <summary>
     /// 当小球在大球上打死
     /// </summary>
-    public void OnBallDead(RewardStopBallCom s)
+    public void OnBallDead(RewardStopBallCom ball)
     {
         
         // Position is taken before Destroy, while the transform still exists.
-        Vector3 effPos = GamePanel.GetObjectLayerTransform().InverseTransformPoint(s.transform.position);
+        Vector3 effPos = GamePanel.GetObjectLayerTransform().InverseTransformPoint(ball.transform.position);
         effPos.z = -1;
-        stopBallList.Remove(s);
+        stopBallList.Remove(ball);
         if (removeStopBall != null)
         {
-            removeStopBall(s);
+            removeStopBall(ball);
         }
-        s.Destroy();
+        ball.Destroy();
         if (stopBallList.Count == 0)
         {
             haveArrivedPos[offset - 1] = true;
@@ -141,12 +141,12 @@ public class RewardChapterBallCom : EnemyCom
         else
         {
             PlayBlastEff(effPos);
-            EvtDispatcher.Trigger(Events.OnRewardStopBallDead, s);
+            EvtDispatcher.Trigger(Events.OnRewardStopBallDead, ball);
         }
     }
     private void PlayBlastEff( Vector3 pos)
     {
-        Transform effTran = eftCom.PlayBlastPrefab(pos, GamePanel.GetEffectLayerTransform(), currentColor, eEnemyType.Small);
+        eftCom.PlayBlastPrefab(pos, GamePanel.GetEffectLayerTransform(), currentColor, eEnemyType.Small);
     }
     public override void Dead(bool isDeadBecausePlayer)
     {
