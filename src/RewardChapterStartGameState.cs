@@ -61,10 +61,10 @@ public class RewardChapterStartGameState : BaseState
         if (chapter.canNotPlaying) return;
         // The elapsed time is measured from startTime, which is set only when the warning tip
         // finishes. For example, 15 s into a 30 s round gives progress 0.5 and 15 s shown.
-        var progrss = Time.time - chapter.startTime;
-        chapter.progress = (progrss) / chapter.totalChapterTime;
+        var elapsed = Time.time - chapter.startTime;
+        chapter.progress = elapsed / chapter.totalChapterTime;
         chapter.ChangeProgressType();
-        chapter.RefreshRewardTime(chapter.totalChapterTime - progrss);
+        chapter.RefreshRewardTime(chapter.totalChapterTime - elapsed);
 
         // canNotPlaying is set before EndGame so that later frames return early and the round is
         // not ended twice.
@@ -173,16 +173,16 @@ public class RewardChapterStartGameState : BaseState
         bool hasChest = false;
         if (hasChest) createdEnemy = 0;
         if (normalEnemyList.Count <= 0) return;
-        var enemyNumIndex = UnityEngine.Random.Range(0, normalEnemyList.Count);
-        var enemyIndex = normalEnemyList[enemyNumIndex];
-        EnemyModel enemy = DicStatic.GetEnemyById(enemyIndex);
+        var index = UnityEngine.Random.Range(0, normalEnemyList.Count);
+        var enemyId = normalEnemyList[index];
+        EnemyModel enemy = DicStatic.GetEnemyById(enemyId);
         var color = chapter.GetChapterColors()[UnityEngine.Random.Range(0, chapter.GetChapterColors().Count)];
         // Reward-round enemies get their normal HP divided by 30, for example 600 becomes 20. This
         // HP is also subtracted from lastEnemyHP. The model's -1 is tested before the division.
         var hp = chapter.model.GetOneEnemyHP(enemy.GetEnemyType());
         if (hp != -1)
         {
-            var enemyCom = chapter.AddEnemy(enemyIndex, GamePanel.GetEnemyRandomBirthPos(), true,
+            var enemyCom = chapter.AddEnemy(enemyId, GamePanel.GetEnemyRandomBirthPos(), true,
                             hasChest, color, hp / ENEMY_HP_REDUCE_RATE, hp / ENEMY_HP_REDUCE_RATE);
             enemyList.Add(enemyCom);
             // Only newly created enemies draw from the HP budget; respawned ones were already
@@ -191,7 +191,7 @@ public class RewardChapterStartGameState : BaseState
         }
         else
         {
-            var enemyCom = chapter.AddEnemy(enemyIndex, GamePanel.GetEnemyRandomBirthPos(), true,
+            var enemyCom = chapter.AddEnemy(enemyId, GamePanel.GetEnemyRandomBirthPos(), true,
                             hasChest, eColor.All, -1, -1);
             enemyList.Add(enemyCom);
             chapter.lastEnemyHP -= enemyCom.GetHP();
@@ -224,11 +224,11 @@ public class RewardChapterStartGameState : BaseState
             }
         }
     }
-    private void AddEnemyGroup(int num, int groupCount, GameObject g)
+    private void AddEnemyGroup(int enemyId, int groupCount, GameObject g)
     {
-        var com = g.GetMissingComponent<GroupControlCom>();
-        chapter.AddEnemyGroup(num, groupCount, g);
-        chapter.rewardChapter = com;
+        var groupControl = g.GetMissingComponent<GroupControlCom>();
+        chapter.AddEnemyGroup(enemyId, groupCount, g);
+        chapter.rewardChapter = groupControl;
     }
 
     //更新飞机的目标
@@ -238,7 +238,7 @@ public class RewardChapterStartGameState : BaseState
         if (chapter.rewardChapter == null) return;
         float minDistance = float.MaxValue;
         IHitable target = null;
-        var c = chapter.planeCom.GetColor();
+        var planeColor = chapter.planeCom.GetColor();
         // targets is rebuilt each frame from live enemies plus active group balls, and the same
         // list is handed to the plane; enemies killed since leave enemyList first.
         chapter.targets.Clear();
@@ -254,7 +254,7 @@ public class RewardChapterStartGameState : BaseState
         }
         for (int i = 0; i < chapter.targets.Count; i++)//这里读取到的必须是实例的列表
         {
-            if (chapter.targets[i].CanHit() && GameStatic.IsColorCanShoot(c, chapter.targets[i].GetColor()))
+            if (chapter.targets[i].CanHit() && GameStatic.IsColorCanShoot(planeColor, chapter.targets[i].GetColor()))
             {
                 float distance = Vector3.Distance(chapter.targets[i].GetLocalPos(), chapter.planeCom.transform.localPosition);
                 // The nearest hittable target within attack range whose colour this plane may
