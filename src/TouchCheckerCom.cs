@@ -8,7 +8,7 @@ public class TouchCheckerCom : MonoBehaviour
 {
     RectTransform rectTrans;
 
-    Vector2 vecMouse;
+    Vector2 touchPos;
     Vector2 lastTouch;
 
     Camera cam;
@@ -45,17 +45,17 @@ public class TouchCheckerCom : MonoBehaviour
             }
             else if (Input.GetMouseButtonDown(0))
             {
-                RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTrans, Input.mousePosition, cam, out vecMouse);
-                EvtDispatcher.Trigger(Events.OnTouchStart, vecMouse);
-                lastTouch = vecMouse;
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTrans, Input.mousePosition, cam, out touchPos);
+                EvtDispatcher.Trigger(Events.OnTouchStart, touchPos);
+                lastTouch = touchPos;
             }
             else if (Input.GetMouseButton(0))
             {
-                RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTrans, Input.mousePosition, cam, out vecMouse);
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTrans, Input.mousePosition, cam, out touchPos);
                 // The drag is sent as the change since the last frame, which StarBgCom uses as its
                 // move delta.
-                EvtDispatcher.Trigger(Events.OnTouch, vecMouse - lastTouch);
-                lastTouch = vecMouse;
+                EvtDispatcher.Trigger(Events.OnTouch, touchPos - lastTouch);
+                lastTouch = touchPos;
             }
         }
     }
