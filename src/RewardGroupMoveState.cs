@@ -12,9 +12,9 @@ public class RewardGroupMoveState : BaseState
     private List<RewardChapterBallCom> reward;
     private List<RewardChapterBallCom> finishMoveReward;
 
-    public RewardGroupMoveState(GroupControlCom re)
+    public RewardGroupMoveState(GroupControlCom groupControl)
     {
-        rewardChapter = re;
+        rewardChapter = groupControl;
     }
 
     public override void Enter()
@@ -124,14 +124,14 @@ public class RewardGroupMoveState : BaseState
     /// Clears its callback so a ball cannot finish twice, then parks it far off screen and starts
     /// the next ball.
     /// </summary>
-    public void FinishMove(RewardChapterBallCom re)
+    public void FinishMove(RewardChapterBallCom ball)
     {
-        finishMoveReward.Add(re);
+        finishMoveReward.Add(ball);
 
-        re.isFinishMove = null;
-        re.gameObject.SetActive(false);
-        EvtDispatcher.Trigger(Events.OnRemoveEnemyGroup, re);
-        re.transform.localPosition = new Vector3(-10 * Screen.width, 0, 0);
+        ball.isFinishMove = null;
+        ball.gameObject.SetActive(false);
+        EvtDispatcher.Trigger(Events.OnRemoveEnemyGroup, ball);
+        ball.transform.localPosition = new Vector3(-10 * Screen.width, 0, 0);
 
         MoveRewardEnermy();
     }

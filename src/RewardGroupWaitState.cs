@@ -10,9 +10,9 @@ public class RewardGroupWaitState : BaseState
     private GroupControlCom rewardChapterControlCom;
 
 
-    public RewardGroupWaitState(GroupControlCom re)
+    public RewardGroupWaitState(GroupControlCom groupControl)
     {
-        rewardChapterControlCom = re;
+        rewardChapterControlCom = groupControl;
     }
 
     /// <summary>
