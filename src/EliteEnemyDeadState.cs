@@ -28,10 +28,10 @@ public class EliteEnemyDeadState : EnemyDeadState
         int createNum = UnityEngine.Random.Range(1, 3);
         for (int i = 0; i < createNum; i++)
         {
-            Vector2 r = UnityEngine.Random.insideUnitCircle * SMALL_ENEMY_BORN_RADIUS;
+            Vector2 offset = UnityEngine.Random.insideUnitCircle * SMALL_ENEMY_BORN_RADIUS;
             // Delays start at 0.2 s and step by 0.1 s, so spawns come after the base death effects
             // and are staggered.
-            DelayCreateSmallEnemy(0.1f * (i + 2), enemyId, new Vector3(r.x, r.y, 0) + enemy.transform.localPosition, enemy.GetColor());
+            DelayCreateSmallEnemy(0.1f * (i + 2), enemyId, new Vector3(offset.x, offset.y, 0) + enemy.transform.localPosition, enemy.GetColor());
         }
 
     }

@@ -101,9 +101,9 @@ public class EndlessChapterStartGameState : BaseState
 
     void AddEnemy( List<int> endlessEnemy , GameObject g){
 
-        EndlessChapterControlCom ecc = g.GetMissingComponent<EndlessChapterControlCom>();
-        ecc.endlessEnemyType = new List<int>(endlessEnemy);
-        chapter.endlessChapterControl = ecc;
+        EndlessChapterControlCom control = g.GetMissingComponent<EndlessChapterControlCom>();
+        control.endlessEnemyType = new List<int>(endlessEnemy);
+        chapter.endlessChapterControl = control;
 
         // EndGame clears this callback before ending, so a second trigger from the control
         // component does nothing.

@@ -28,12 +28,12 @@ public class EnemyFlyToDirState : BaseState {
     private bool startMove = false;
     private bool needChangeDirection = false;
 
-    public EnemyFlyToDirState(EnemyCom e, Transform t, float sp)
+    public EnemyFlyToDirState(EnemyCom e, Transform t, float speedRate)
 	{
 		enemyCom = e;
         target = t;
 
-        speedRateWithChapter = sp;
+        speedRateWithChapter = speedRate;
     }
 
 	public override void Enter() {
