@@ -35,7 +35,6 @@ public class BulletFactory
         muzzleEffPrefab.SetActive(false);
     }
 
-    //done
     public BulletCom CreatBullet(Vector3 startPos, Vector3 direction,
             eColor color, float bulletAtk, Transform parent, float speed, string name)
     {
@@ -97,7 +96,6 @@ public class BulletFactory
         AutoDestroyCom.AutoDestroy(t.gameObject, 1);
     }
 
-    //done
     public static void UnSpawn(Transform t)
     {
         // Ignores transforms that were not spawned from a known pool, so calling this twice on the
@@ -109,7 +107,6 @@ public class BulletFactory
         }
     }
 
-    //done
     public void Dispose()
     {
         // The keys are copied into a list first, so disposing pools does not touch the dictionary
