@@ -29,7 +29,7 @@ public class BlackHolePlaneSkillCom : PlaneSkillCom
 	{
 		base.Init(effCom);
 		AddListener();
-		skillCD = 5f;
+		skillCD = SKILL_DURATION;
 		bombPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "bomb");
 		bombList = new List<GameObject>();
 	}
@@ -59,7 +59,7 @@ public class BlackHolePlaneSkillCom : PlaneSkillCom
 		{
 			return;
 		}
-		explodeObj = UnityEngine.Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, "blackHole"));
+		explodeObj = UnityEngine.Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, ENEMYBLAST_EFF_NAME));
 		explodeObj.transform.SetParent(bombCom.transform.parent);
 		explodeObj.transform.localScale = Vector3.one * 0.6f;
 		explodeObj.transform.localPosition = bombCom.transform.localPosition;
@@ -78,24 +78,23 @@ public class BlackHolePlaneSkillCom : PlaneSkillCom
 		base.TriggerSkill();
 		Mgr.audioMgr.PlayTriggerSkill();
 		startTime = TimeScaleStatic.inst.GetGameTime();
-		GameObject gameObject = UnityEngine.Object.Instantiate(bombPrefab);
-		gameObject.transform.SetParent(GamePanel.GetBulletLayerTransform());
-		gameObject.gameObject.Reset();
-		gameObject.transform.localPosition = base.transform.localPosition;
-		BombCom bombCom = gameObject.AddComponent<BombCom>();
+		GameObject bomb = UnityEngine.Object.Instantiate(bombPrefab);
+		bomb.transform.SetParent(GamePanel.GetBulletLayerTransform());
+		bomb.Reset();
+		bomb.transform.localPosition = base.transform.localPosition;
+		BombCom bombCom = bomb.AddComponent<BombCom>();
 		Vector3 arrivePos = GetArrivePos();
-		gameObject.transform.up = (arrivePos - gameObject.transform.localPosition).normalized;
+		bomb.transform.up = (arrivePos - bomb.transform.localPosition).normalized;
 		// Bomb damage is skillAtk / 5, never below 1.
 		bombCom.StartMove(Mathf.Max(1f, skillAtk / 5f), arrivePos);
-		bombList.Add(gameObject);
+		bombList.Add(bomb);
 	}
 
 	private Vector3 GetArrivePos()
 	{
 		// Target lies 300 to 450 units straight ahead of the plane, in local space.
-		float num = UnityEngine.Random.Range(300f, 450f);
-		Vector3 result = base.transform.up * num + base.transform.localPosition;
-		return result;
+		float distance = UnityEngine.Random.Range(300f, 450f);
+		return base.transform.up * distance + base.transform.localPosition;
 	}
 
 	/// <summary>

@@ -32,11 +32,11 @@ public class BombPlaneSkillCom : PlaneSkillCom
 	{
 		base.Init(effCom);
 		AddListener();
-		skillCD = 5f;
+		skillCD = SKILL_DURATION;
 		bombPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "bomb");
 		bombList = new List<GameObject>();
 		bombPos = base.transform.Find("BombPos");
-		bombPos.localPosition = Vector3.up * 400f;
+		bombPos.localPosition = Vector3.up * SKILL_RANGE;
 	}
 
 	public override int GetMaxShootTime()
@@ -64,12 +64,12 @@ public class BombPlaneSkillCom : PlaneSkillCom
 		{
 			return;
 		}
-		GameObject obj = UnityEngine.Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, "chestBombExplode"));
-		obj.transform.SetParent(bombCom.transform.parent);
-		obj.transform.localScale = Vector3.one;
-		obj.transform.localPosition = bombCom.transform.localPosition;
+		GameObject explode = UnityEngine.Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, ENEMYBLAST_EFF_NAME));
+		explode.transform.SetParent(bombCom.transform.parent);
+		explode.transform.localScale = Vector3.one;
+		explode.transform.localPosition = bombCom.transform.localPosition;
 		Mgr.audioMgr.PlayChestBombExplode();
-		ChestExplodeCom chestExplodeCom = obj.AddComponent<ChestExplodeCom>();
+		ChestExplodeCom chestExplodeCom = explode.AddComponent<ChestExplodeCom>();
 		// Each explosion deals skillAtk / 5, never below 1, for half a second.
 		chestExplodeCom.atk = Mathf.Max(1f, skillAtk / 5f);
 		chestExplodeCom.duration = 0.5f;
@@ -82,17 +82,17 @@ public class BombPlaneSkillCom : PlaneSkillCom
 		Mgr.audioMgr.PlayTriggerSkill();
 		startTime = TimeScaleStatic.inst.GetGameTime();
 		// Launches three bombs from the plane, each with its own angle.
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < BOMB_COUNT; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(bombPrefab);
-			gameObject.transform.SetParent(GamePanel.GetBulletLayerTransform());
-			gameObject.gameObject.Reset();
-			gameObject.transform.localPosition = base.transform.localPosition;
-			BombCom bombCom = gameObject.AddComponent<BombCom>();
+			GameObject bomb = UnityEngine.Object.Instantiate(bombPrefab);
+			bomb.transform.SetParent(GamePanel.GetBulletLayerTransform());
+			bomb.Reset();
+			bomb.transform.localPosition = base.transform.localPosition;
+			BombCom bombCom = bomb.AddComponent<BombCom>();
 			Vector3 arrivePos = GetArrivePos();
-			gameObject.transform.up = (arrivePos - gameObject.transform.localPosition).normalized;
+			bomb.transform.up = (arrivePos - bomb.transform.localPosition).normalized;
 			bombCom.StartMove(Mathf.Max(1f, skillAtk / 5f), arrivePos);
-			bombList.Add(gameObject);
+			bombList.Add(bomb);
 		}
 	}
 
@@ -103,23 +103,22 @@ public class BombPlaneSkillCom : PlaneSkillCom
 	private Vector3 GetArrivePos()
 	{
 		bombPos.RotateAround(base.transform.position, Vector3.forward, 0f - preAngle);
-		float num = 0f;
+		float angle = 0f;
 		do
 		{
-			num = UnityEngine.Random.Range(-30f, 30f);
+			angle = UnityEngine.Random.Range(-30f, 30f);
 		}
-		while (Mathf.Abs(preAngle - num) < 5f);
-		preAngle = num;
+		while (Mathf.Abs(preAngle - angle) < 5f);
+		preAngle = angle;
 		bombPos.RotateAround(base.transform.position, Vector3.forward, preAngle);
 		// Converted to bullet-layer space, where the bombs move.
-		Vector3 result = GamePanel.GetBulletLayerTransform().InverseTransformPoint(bombPos.position);
-		return result;
+		return GamePanel.GetBulletLayerTransform().InverseTransformPoint(bombPos.position);
 	}
 
 	private void Update()
 	{
 		// After three explosions a stop is queued each frame until StopSkill resets the counter.
-		if (haveCreatedExplodeNum >= 3)
+		if (haveCreatedExplodeNum >= BOMB_COUNT)
 		{
 			SupportBehavior.inst.AddCbAfter(0.1f, StopSkill);
 		}
