@@ -10,10 +10,10 @@ public class BladeColliderCom : MonoBehaviour
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        IHitable component = collision.GetComponent<IHitable>();
-        if (component != null)
+        IHitable target = collision.GetComponent<IHitable>();
+        if (target != null)
         {
-            component.BeHit(eHitComType.Blade, atk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(component.GetWorldPos()));
+            target.BeHit(eHitComType.Blade, atk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(target.GetWorldPos()));
         }
     }
 }

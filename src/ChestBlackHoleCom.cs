@@ -44,11 +44,11 @@ public class ChestBlackHoleCom : MonoBehaviour
                 GamePanel.GetEffectLayerTransform().InverseTransformPoint(this.transform.position);
             Vector3 hitablePos = GamePanel.GetEffectLayerTransform().InverseTransformPoint(hitable.GetWorldPos());
             Rect hitableRect = hitable.GetGameObject().GetComponent<RectTransform>().rect;
-            float hitableRadiu = (hitableRect.width + hitableRect.height) / 4;
+            float hitableRadius = (hitableRect.width + hitableRect.height) / 4;
 
             // Hit point is moved toward the center by the target's averaged half-size,
             // approximating where its edge faces the hole.
-            Vector3 targetPos = (Vector3.Distance(centerPos, hitablePos) - hitableRadiu) *
+            Vector3 targetPos = (Vector3.Distance(centerPos, hitablePos) - hitableRadius) *
                                 (hitablePos - centerPos).normalized
                                 + centerPos;
 

@@ -38,9 +38,9 @@ public class ChestExplodeCom : MonoBehaviour
                 GamePanel.GetEffectLayerTransform().InverseTransformPoint(this.transform.position);
             Vector3 hitablePos = GamePanel.GetEffectLayerTransform().InverseTransformPoint(hitable.GetWorldPos());
             Rect hitableRect = hitable.GetGameObject().GetComponent<RectTransform>().rect;
-            float hitableRadiu = (hitableRect.width + hitableRect.height) / 4;
+            float hitableRadius = (hitableRect.width + hitableRect.height) / 4;
 
-            Vector3 targetPos = (Vector3.Distance(centerPos, hitablePos) - hitableRadiu) *
+            Vector3 targetPos = (Vector3.Distance(centerPos, hitablePos) - hitableRadius) *
                                 (hitablePos - centerPos).normalized
                                 + centerPos;
 

@@ -42,14 +42,14 @@ public class EnergyBallCom : MonoBehaviour
 	/// </summary>
 	private void OnTriggerEnter2D(Collider2D collision)
 	{
-		IHitable component = collision.GetComponent<IHitable>();
-		if (component != null)
+		IHitable target = collision.GetComponent<IHitable>();
+		if (target != null)
 		{
-			component.BeHit(eHitComType.EnergyBall, atk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(component.GetWorldPos()));
-			component.EnemyReturnDirection();
-			targets.Remove(component);
+			target.BeHit(eHitComType.EnergyBall, atk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(target.GetWorldPos()));
+			target.EnemyReturnDirection();
+			targets.Remove(target);
 		}
-		if (component is BaseBossCom && StopSkillAhead != null)
+		if (target is BaseBossCom && StopSkillAhead != null)
 		{
 			StopSkillAhead();
 		}

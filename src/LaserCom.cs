@@ -24,12 +24,12 @@ public class LaserCom : MonoBehaviour
     /// </summary>
     private void OnTriggerStay2D(Collider2D collision)
     {
-        IHitable component = collision.GetComponent<IHitable>();
-        if (component != null)
+        IHitable target = collision.GetComponent<IHitable>();
+        if (target != null)
         {
             hitAtk = atk - (TimeScaleStatic.inst.GetGameTime() - startTime) / skillCd * atk;
             hitAtk = Mathf.Clamp(hitAtk, 0f, atk);
-            component.BeHit(eHitComType.Laser, hitAtk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(component.GetWorldPos()));
+            target.BeHit(eHitComType.Laser, hitAtk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(target.GetWorldPos()));
         }
     }
 }

@@ -27,12 +27,12 @@ public class RetinueBulletCom : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        IHitable hiter = collision.GetComponent<IHitable>();
-        if (hiter != null)
+        IHitable target = collision.GetComponent<IHitable>();
+        if (target != null)
         {
-            if (hiter.CanHit())
+            if (target.CanHit())
             {
-                hiter.BeHit(eHitComType.Bullet, bulletAtk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(transform.position));
+                target.BeHit(eHitComType.Bullet, bulletAtk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(transform.position));
             }
         }
     }
