@@ -39,12 +39,12 @@ public class FlashCom : MonoBehaviour
 		positions = new Vector3[vectorCount];
 		lineRender = GetComponent<LineRenderer>();
 		lineRender.positionCount = vectorCount;
-		Keyframe key = new Keyframe(0f, 0.5f);
-		Keyframe key2 = new Keyframe(0.1f, 1f);
+		Keyframe startKey = new Keyframe(0f, 0.5f);
+		Keyframe fullKey = new Keyframe(0.1f, 1f);
 		// With 6 nodes the last key is at 0.2, so the width ramps from 0.5 to 1 over the first
 		// tenth.
-		Keyframe key3 = new Keyframe(1f / (float)(vectorCount - 1), 1f);
-		lineRender.widthCurve = new AnimationCurve(key, key2, key3);
+		Keyframe lastKey = new Keyframe(1f / (vectorCount - 1), 1f);
+		lineRender.widthCurve = new AnimationCurve(startKey, fullKey, lastKey);
 		RefreshFlash();
 	}
 
@@ -61,7 +61,7 @@ public class FlashCom : MonoBehaviour
 		positions[vectorCount - 1] = GetToPos();
 		// Every 0.05 game seconds the zigzag is redrawn and the target takes one hit, about 20
 		// hits per second.
-		if (TimeScaleStatic.inst.GetGameTime() - lastRefreshSec >= 0.05f)
+		if (TimeScaleStatic.inst.GetGameTime() - lastRefreshSec >= REFRESH_SEC)
 		{
 			lastRefreshSec = TimeScaleStatic.inst.GetGameTime();
 			RefreshFlash();
@@ -107,14 +107,14 @@ public class FlashCom : MonoBehaviour
 	/// </summary>
 	private void PutFlashNodeToPos(int start, int end, Vector3 startPos, Vector3 endPos)
 	{
-		Vector3 vector = (endPos - startPos) / (float)(end - start + 1);
-		int num = 1;
-		float num2 = vector.magnitude / 2f;
+		Vector3 step = (endPos - startPos) / (end - start + 1);
+		int stepIndex = 1;
+		float jitter = step.magnitude / 2f;
 		for (int i = start; i < end; i++)
 		{
 			Vector2 insideUnitCircle = UnityEngine.Random.insideUnitCircle;
-			positions[i] = startPos + (float)num * vector + new Vector3(insideUnitCircle.x, insideUnitCircle.y, startPos.z) * num2;
-			num++;
+			positions[i] = startPos + stepIndex * step + new Vector3(insideUnitCircle.x, insideUnitCircle.y, startPos.z) * jitter;
+			stepIndex++;
 		}
 	}
 }

@@ -8,11 +8,11 @@ public class FlashFactory
 	/// </summary>
 	public FlashCom GetFlash(Transform parent, Transform weapon, IHitable hitable, float bulletAtk)
 	{
-		GameObject gameObject = Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "flash"));
-		gameObject.transform.SetParent(parent);
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.localPosition = Vector3.zero;
-		FlashCom flashCom = gameObject.AddComponent<FlashCom>();
+		GameObject flash = Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "flash"));
+		flash.transform.SetParent(parent);
+		flash.transform.localScale = Vector3.one;
+		flash.transform.localPosition = Vector3.zero;
+		FlashCom flashCom = flash.AddComponent<FlashCom>();
 		flashCom.from = weapon;
 		flashCom.to = hitable;
 		flashCom.atk = bulletAtk;
