@@ -19,7 +19,7 @@ public class BladePlaneSkillCom : PlaneSkillCom
     public override void Init(PlaneEffectCom effCom)
     {
         base.Init(effCom);
-        skillCD = 8f;
+        skillCD = SKILL_DURATION;
         bladePrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "blade");
     }
 
@@ -63,7 +63,7 @@ public class BladePlaneSkillCom : PlaneSkillCom
     public override void StopSkill()
     {
         base.StopSkill();
-        if (!(blade == null))
+        if (blade != null)
         {
             // Deactivated first so it stops hitting before the deferred Destroy.
             blade.SetActive(false);

@@ -22,7 +22,7 @@ public class EnergyBallPlaneSkillCom : PlaneSkillCom
 	public override void Init(PlaneEffectCom effCom)
 	{
 		base.Init(effCom);
-		skillCD = 6f;
+		skillCD = SKILL_DURATION;
 		energyBallPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "energyBall");
 	}
 

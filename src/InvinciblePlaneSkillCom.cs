@@ -18,7 +18,7 @@ public class InvinciblePlaneSkillCom : PlaneSkillCom
 	public override void Init(PlaneEffectCom effCom)
 	{
 		base.Init(effCom);
-		skillCD = 6f;
+		skillCD = SKILL_DURATION;
 		planeCom = base.transform.GetComponentInChildren<PlaneCom>();
 		protectionPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "protection");
 	}
@@ -40,7 +40,7 @@ public class InvinciblePlaneSkillCom : PlaneSkillCom
 		planeCom.BuffAllColor(skillCD);
 		// Raises bullet damage so the extra over 6 seconds adds up to about skillAtk: per bullet
 		// skillAtk / (6 × bullets per second).
-		planeCom.mainWeapon.SetAtk(SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()) + skillAtk / (6f * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId())));
+		planeCom.mainWeapon.SetAtk(SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()) + skillAtk / (SKILL_DURATION * SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId())));
 		protection = UnityEngine.Object.Instantiate(protectionPrefab);
 		protection.transform.parent = base.transform;
 		protection.Reset();
@@ -61,7 +61,7 @@ public class InvinciblePlaneSkillCom : PlaneSkillCom
 		base.StopSkill();
 		// Bullet damage is restored only if a shield exists, so a stop before any trigger leaves
 		// it unchanged.
-		if (!(protection == null))
+		if (protection != null)
 		{
 			planeCom.mainWeapon.SetAtk(SaveStatic.GetPlaneBulletAtk(SaveStatic.GetCurrentPlaneId()));
 			protection.SetActive(false);

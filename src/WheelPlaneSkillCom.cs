@@ -47,7 +47,7 @@ public class WheelPlaneSkillCom : PlaneSkillCom
         wheelCom = wheelObj.GetComponent<WheelCom>();
         // Damage is skillAtk split over two wheels and eight seconds, floored at 1; skillAtk 160
         // gives 160 / 2 / 8 = 10.
-        wheelCom.atk = Mathf.Max(1, skillAtk / 2f / 8f);
+        wheelCom.atk = Mathf.Max(1, skillAtk / 2f / SKILL_DURATION);
         stoped = false;
     }
 
