@@ -27,11 +27,11 @@ public class PlaneEffectCom : EffectCom
 	{
 		if (trailPrefab == null)
 		{
-			trailPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, "trailEff");
+			trailPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, TRAIL_NAME);
 		}
 		if (prefabTrans == null)
 		{
-			prefabTrans = CreateEffAt(trailPrefab, t, p, Vector3.zero, "trailEff", 0f, -1);
+			prefabTrans = CreateEffAt(trailPrefab, t, p, Vector3.zero, TRAIL_NAME, 0f, -1);
 		}
 		return prefabTrans.gameObject;
 	}
@@ -43,8 +43,8 @@ public class PlaneEffectCom : EffectCom
 	{
 		trailPos = trailTrans;
 		trailParent = GamePanel.GetEffectLayerTransform();
-		GameObject gameObject = PlayTrailEffPrefab(trailPos.localPosition, trailParent);
-		trailEff = gameObject.GetComponent<ParticleSystem>();
+		GameObject trail = PlayTrailEffPrefab(trailPos.localPosition, trailParent);
+		trailEff = trail.GetComponent<ParticleSystem>();
 	}
 
 	protected override void Update()
@@ -52,7 +52,7 @@ public class PlaneEffectCom : EffectCom
 		base.Update();
 		// The trail lives on the effect layer, not under the plane, so its world position is
 		// copied from trailPos every frame.
-		if (!(trailEff == null))
+		if (trailEff != null)
 		{
 			trailEff.transform.position = trailPos.position;
 		}
@@ -67,10 +67,10 @@ public class PlaneEffectCom : EffectCom
 		Color color = GameStatic.GetColor(eC);
 		if (trailEff != null)
 		{
-			ParticleSystem[] componentsInChildren = trailEff.transform.GetComponentsInChildren<ParticleSystem>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			ParticleSystem[] particleSystems = trailEff.transform.GetComponentsInChildren<ParticleSystem>();
+			for (int i = 0; i < particleSystems.Length; i++)
 			{
-				ParticleSystem.MainModule main = componentsInChildren[i].main;
+				ParticleSystem.MainModule main = particleSystems[i].main;
 				main.startColor = color;
 			}
 		}
@@ -84,7 +84,7 @@ public class PlaneEffectCom : EffectCom
 		Debug.Log("Play Blast Effect");
 		string randPowfulBlastEffName = EffectNameStatic.GetRandPowfulBlastEffName();
 		GameObject effPrefab = Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, randPowfulBlastEffName);
-		Transform transform = CreateEffAt(effPrefab, t, p, Vector3.zero, randPowfulBlastEffName, 5f, -1);
+		CreateEffAt(effPrefab, t, p, Vector3.zero, randPowfulBlastEffName, 5f, -1);
 	}
 
 	public void PlayChangeColorEff(eColor c)
@@ -95,12 +95,12 @@ public class PlaneEffectCom : EffectCom
 		}
 		// A new instance on every call, parented to the plane and removed after 1 second, so
 		// repeated calls overlap.
-		GameObject gameObject = UnityEngine.Object.Instantiate(changeColorPrefab);
-		gameObject.transform.SetParent(base.transform);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		AutoDestroyCom.AutoDestroy(gameObject, 1f);
-		ChangeEffectColor(gameObject.transform, c);
+		GameObject effect = UnityEngine.Object.Instantiate(changeColorPrefab);
+		effect.transform.SetParent(base.transform);
+		effect.transform.localPosition = Vector3.zero;
+		effect.transform.localScale = Vector3.one;
+		AutoDestroyCom.AutoDestroy(effect, 1f);
+		ChangeEffectColor(effect.transform, c);
 	}
 
 	public void PlayFireSkillEff()
@@ -111,11 +111,11 @@ public class PlaneEffectCom : EffectCom
 		}
 		// Same pattern as the colour-change effect: parented to the plane and removed after 1
 		// second.
-		GameObject obj = UnityEngine.Object.Instantiate(fireSkillPrefab);
-		obj.transform.SetParent(base.transform);
-		obj.transform.localPosition = Vector3.zero;
-		obj.transform.localScale = Vector3.one;
-		AutoDestroyCom.AutoDestroy(obj, 1f);
+		GameObject effect = UnityEngine.Object.Instantiate(fireSkillPrefab);
+		effect.transform.SetParent(base.transform);
+		effect.transform.localPosition = Vector3.zero;
+		effect.transform.localScale = Vector3.one;
+		AutoDestroyCom.AutoDestroy(effect, 1f);
 	}
 
 	public void Dispose()
