@@ -112,31 +112,30 @@ public class PlaneWeaponCom : MonoBehaviour
         bulletShouldShoot += (bulletPerSec + bulletPlusPreSec) * delta;
 
         // Only whole bullets are fired; the fractional remainder carries over into later calls.
-        int num = (int)(bulletShouldShoot - bulletShooted);
-        if (num >= 1)
+        int bulletCount = (int)(bulletShouldShoot - bulletShooted);
+        if (bulletCount >= 1)
         {
             // An even count is centred by shifting half a slot; with 16-unit spacing, 2 bullets
             // sit at -8 and +8 and 3 bullets at -16, 0 and +16.
-            bool forward = num % 2 == 0;
             Vector3 offset = Vector3.zero;
-            if (forward)
+            if (bulletCount % 2 == 0)
             {
                 // PLANE_HEIGHT / 2 places the spread at the nose of the plane.
-                offset = new Vector3((-(num / 2 - 0.5f)) * 16f, PLANE_HEIGHT / 2, 0);
+                offset = new Vector3((-(bulletCount / 2 - 0.5f)) * 16f, PLANE_HEIGHT / 2, 0);
             }
             else
             {
-                offset = new Vector3((-num / 2) * 16f, PLANE_HEIGHT / 2, 0);
+                offset = new Vector3((-bulletCount / 2) * 16f, PLANE_HEIGHT / 2, 0);
             }
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < bulletCount; i++)
             {
                 EvtDispatcher.Trigger(Events.OnCreateRetinueBullet, transform.TransformPoint(offset), dir, color, atk);
 
                 offset += new Vector3(16f, 0, 0);
             }
             Mgr.audioMgr.PlayShoot();
-            bulletShooted += num;
+            bulletShooted += bulletCount;
 
             if (addSkillProgress)
             {
@@ -154,28 +153,27 @@ public class PlaneWeaponCom : MonoBehaviour
         delta = Mathf.Clamp(delta, 0, 0.1f);
         bulletShouldShoot += (bulletPerSec + bulletPlusPreSec) * delta;
 
-        int num = (int)(bulletShouldShoot - bulletShooted);
-        if (num >= 1)
+        int bulletCount = (int)(bulletShouldShoot - bulletShooted);
+        if (bulletCount >= 1)
         {
-            bool forward = num % 2 == 0;
             Vector3 offset = Vector3.zero;
-            if (forward)
+            if (bulletCount % 2 == 0)
             {
-                offset = new Vector3((-(num / 2 - 0.5f)) * 16f, PLANE_HEIGHT / 2, 0);
+                offset = new Vector3((-(bulletCount / 2 - 0.5f)) * 16f, PLANE_HEIGHT / 2, 0);
             }
             else
             {
-                offset = new Vector3((-num / 2) * 16f, PLANE_HEIGHT / 2, 0);
+                offset = new Vector3((-bulletCount / 2) * 16f, PLANE_HEIGHT / 2, 0);
             }
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < bulletCount; i++)
             {
                 EvtDispatcher.Trigger(Events.OnCreateBullet, transform.TransformPoint(offset), dir, color, atk, bulletPrefabName);
 
                 offset += new Vector3(16f, 0, 0);
             }
             Mgr.audioMgr.PlayShoot();
-            bulletShooted += num;
+            bulletShooted += bulletCount;
 
             if (addSkillProgress)
             {
