@@ -204,7 +204,7 @@ public class PlaneCom : BaseFSMCom
     /// </summary>
     public void FlyAndAtk()
     {
-        ((RectTransform)atkRange).gameObject.SetActive(true);
+        atkRange.gameObject.SetActive(true);
         effCom.InitTrailEff(trailPos);
         ChangeState(new PlaneFlyAndAtkState(this));
     }
@@ -243,12 +243,12 @@ public class PlaneCom : BaseFSMCom
     /// <summary>
     /// Each weapon is checked separately, as secondWeapon may be absent.
     /// </summary>
-    public void SetWeaponEnable(bool flag)
+    public void SetWeaponEnable(bool enable)
     {
         if(mainWeapon.NotNull())
-        mainWeapon.SetCanHit(flag);
+        mainWeapon.SetCanHit(enable);
         if (secondWeapon.NotNull())
-            secondWeapon.SetCanHit(flag);
+            secondWeapon.SetCanHit(enable);
     }
     /// <summary>
     /// 重生
@@ -280,16 +280,16 @@ public class PlaneCom : BaseFSMCom
         // Width and height are twice the attack range, e.g. range 150 gives 300x300; the area
         // stays hidden until FlyAndAtk.
         atkRange.sizeDelta = Vector2.one * GetAtkRange() * 2;
-         ((RectTransform)atkRange).gameObject.SetActive(false);
+         atkRange.gameObject.SetActive(false);
     }
     public PlaneModel GetModel()
     {
         return model;
     }
-    public void SetDead(bool flag)
+    public void SetDead(bool dead)
     {
-        isDead = flag;
-        SetWeaponEnable(!flag);
+        isDead = dead;
+        SetWeaponEnable(!dead);
     }
     public bool IsDead()
     {

@@ -11,10 +11,10 @@ public class PlaneFactory
     /// </summary>
     public PlaneFactory()
     {
-        List<PlaneData> temp = Mgr.protoMgr.GetData().m_PlaneData;
-        for (int i = 0; i < temp.Count; i++)
+        List<PlaneData> protoPlaneDatas = Mgr.protoMgr.GetData().m_PlaneData;
+        for (int i = 0; i < protoPlaneDatas.Count; i++)
         {
-            planeDatas.Add(temp[i].Clone());
+            planeDatas.Add(protoPlaneDatas[i].Clone());
         }
     }
 
@@ -37,51 +37,51 @@ public class PlaneFactory
         PlaneData data = GetPlaneDataById(id);
         PlaneModel planeModel = new PlaneModel(data);
         // Each call instantiates a new plane, with no pooling.
-        GameObject prefab = MonoBehaviour.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, planeModel.GetPrefabName()));
-        prefab.transform.SetParent(root);
-        prefab.transform.localScale = Vector3.one;
+        GameObject planeObj = MonoBehaviour.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, planeModel.GetPrefabName()));
+        planeObj.transform.SetParent(root);
+        planeObj.transform.localScale = Vector3.one;
         // The local position is applied after SetParent, so localpos is relative to root.
-        prefab.transform.localPosition = localpos;
-        PlaneCom comp = null;
+        planeObj.transform.localPosition = localpos;
+        PlaneCom plane = null;
         // Picks the component class from the plane type. The component is added only when the
         // prefab does not already have it.
         switch (planeModel.GetPlaneType())
         {
             case ePlaneType.Normal:
-                comp = prefab.gameObject.GetMissingComponent<NormalPlaneCom>();
+                plane = planeObj.GetMissingComponent<NormalPlaneCom>();
                 break;
             case ePlaneType.Thunder:
-                comp = prefab.gameObject.GetMissingComponent<ThunderPlaneCom>();
+                plane = planeObj.GetMissingComponent<ThunderPlaneCom>();
                 break;
             case ePlaneType.Wheel:
-                comp = prefab.gameObject.GetMissingComponent<WheelPlaneCom>();
+                plane = planeObj.GetMissingComponent<WheelPlaneCom>();
                 break;
             case ePlaneType.Bomb:
-                comp = prefab.gameObject.GetMissingComponent<BombPlaneCom>();
+                plane = planeObj.GetMissingComponent<BombPlaneCom>();
                 break;
             case ePlaneType.BlackHole:
-                comp = prefab.gameObject.GetMissingComponent<BlackHolePlaneCom>();
+                plane = planeObj.GetMissingComponent<BlackHolePlaneCom>();
                 break;
             case ePlaneType.Blade:
-                comp = prefab.gameObject.GetMissingComponent<BladePlaneCom>();
+                plane = planeObj.GetMissingComponent<BladePlaneCom>();
                 break;
             case ePlaneType.Retinue:
-                comp = prefab.gameObject.GetMissingComponent<RetinuePlaneCom>();
+                plane = planeObj.GetMissingComponent<RetinuePlaneCom>();
                 break;
             case ePlaneType.EnergyBall:
-                comp = prefab.gameObject.GetMissingComponent<EnergyBallPlaneCom>();
+                plane = planeObj.GetMissingComponent<EnergyBallPlaneCom>();
                 break;
             case ePlaneType.White:
-                comp = prefab.gameObject.GetMissingComponent<WhitePlaneCom>();
+                plane = planeObj.GetMissingComponent<WhitePlaneCom>();
                 break;
             case ePlaneType.Invincible:
-                comp = prefab.gameObject.GetMissingComponent<InvinciblePlaneCom>();
+                plane = planeObj.GetMissingComponent<InvinciblePlaneCom>();
                 break;
             default:
                 break;
         }
-        comp.SetModel(planeModel);
-        return comp;
+        plane.SetModel(planeModel);
+        return plane;
     }
 
     public void Dispose()
