@@ -53,9 +53,9 @@ public class ItemCom : MonoBehaviour
         SetGiftItems(gifts);
     }
 
-    private void SetNewTip(bool flag)
+    private void SetNewTip(bool show)
     {
-        newTipGo.SetActive(flag);
+        newTipGo.SetActive(show);
     }
 
     private void OnClickAD()
@@ -72,21 +72,21 @@ public class ItemCom : MonoBehaviour
     private void SetGiftItems(List<ShopItemData> datas)
     {
         var unlockeds = Mgr.saveMgr.Load<PlayerInfo>().unlockedItemsInShop;
-        var num = SaveStatic.GetRewardVideoWatchedNum();
+        var watchedNum = SaveStatic.GetRewardVideoWatchedNum();
         for (int i = 0; i < datas.Count; ++i)
         {
             var hasGot = unlockeds.Contains(datas[i].id);
             // Chest y is the fraction of the way between the two requirements, mapped from 85 down
             // to -65. For last 5, current 12 and chest 8: x = 3/7 ≈ 0.43, y ≈ 20.7.
             var x = (float)(datas[i].adNum - lastADReq) / (currentADReq - lastADReq);
-            var posx = (85 - 150 * (float)x);
+            var posY = (85 - 150 * x);
             var go = GameObject.Instantiate(giftPrefab, chestRoot.transform);
             // The name carries the shop id; SetUnlockedList, SetCurrentADNum and the click handler
             // parse it back.
             go.name = datas[i].id.ToString();
-            SetGiftGo(go, num >= datas[i].adNum, hasGot);
+            SetGiftGo(go, watchedNum >= datas[i].adNum, hasGot);
             go.transform.localScale = Vector3.one;
-            go.transform.localPosition = new Vector3(-175, posx, 0);
+            go.transform.localPosition = new Vector3(-175, posY, 0);
             go.transform.Find("ADNumTxt").GetComponent<Text>().text = datas[i].adNum.ToString();
             go.SetActive(true);
             giftGos.Add(go);
@@ -158,13 +158,13 @@ public class ItemCom : MonoBehaviour
     /// isn't unlocked, else select. Below it, the locked icon shows before the previous plane's
     /// requirement and the counter shows between the two.
     /// </summary>
-    public void RefreshPlaneButton(int num)
+    public void RefreshPlaneButton(int adNum)
     {
         var id = Mgr.protoMgr.GetData().m_PlaneData.Find(p => p.Id == data.itemValue).Id;
         var unlockeds = SaveStatic.GetUnlockedPlanes();
         var canGet = !unlockeds.Contains(id);
-        currentADTxt.text = num.ToString();
-        if (num >= currentADReq)
+        currentADTxt.text = adNum.ToString();
+        if (adNum >= currentADReq)
         {
             buyBtn.gameObject.SetActive(canGet);
             newTipGo.SetActive(canGet);
@@ -178,9 +178,9 @@ public class ItemCom : MonoBehaviour
             newTipGo.SetActive(false);
             buyBtn.gameObject.SetActive(false);
             selectBtn.gameObject.SetActive(false);
-            lockedGo.SetActive(num < lastADReq);
-            untilADGo.gameObject.SetActive(num >= lastADReq);
-            currentADGo.SetActive(num >= lastADReq);
+            lockedGo.SetActive(adNum < lastADReq);
+            untilADGo.gameObject.SetActive(adNum >= lastADReq);
+            currentADGo.SetActive(adNum >= lastADReq);
         }
     }
 
@@ -234,9 +234,9 @@ public class ItemCom : MonoBehaviour
             currentADGo.SetActive(false);
         }
         // Marker y runs 75 down to -75 along the bar. Because x is clamped, it stops at the ends.
-        var posx = (75 - 150 * (float)x);
+        var posY = (75 - 150 * x);
         currentADNumTxt.text = adNum.ToString();
-        currentADGo.transform.localPosition = new Vector3(-250, posx, 0);
+        currentADGo.transform.localPosition = new Vector3(-250, posY, 0);
     }
 
     /// <summary>
