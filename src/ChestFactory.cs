@@ -35,9 +35,9 @@ public class ChestFactory
             if (item.Key == typeof(T))
                 path = item.Value;
         }
-        GameObject o = MonoBehaviour.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, path));
+        GameObject chest = MonoBehaviour.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, path));
         // Adds T if the prefab does not already carry it.
-        return o.GetMissingComponent<T>();
+        return chest.GetMissingComponent<T>();
     }
 
     public void Dispose()

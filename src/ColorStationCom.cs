@@ -101,25 +101,25 @@ public class ColorStationCom : MonoBehaviour
 
         for (int i = 0; i < colors.Count; i++)
         {
-            Collider2DTriggerCom someCom = null;
+            Collider2DTriggerCom zone = null;
             switch (colors[i])
             {
                 case eColor.Blue:
-                    someCom = blue;
+                    zone = blue;
                     break;
                 case eColor.Red:
-                    someCom = red;
+                    zone = red;
                     break;
                 case eColor.Yellow:
-                    someCom = yellow;
+                    zone = yellow;
                     break;
-                // eColor.All leaves someCom null, so the lines below throw a
+                // eColor.All leaves zone null, so the lines below throw a
                 // NullReferenceException.
                 case eColor.All:
                     break;
             }
-            someCom.transform.parent.position = pos[i].position;
-            someCom.transform.parent.gameObject.SetActive(true);
+            zone.transform.parent.position = pos[i].position;
+            zone.transform.parent.gameObject.SetActive(true);
         }
         transform.localPosition = localPos;
     }

@@ -38,16 +38,15 @@ public class ExplodeChestCom : BaseChestCom
     {
         GameObject explode =
             Object.Instantiate(
-                Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, ENEMYBLAST_EFF_NAME)) as
-                GameObject;
+                Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, ENEMYBLAST_EFF_NAME));
         explode.transform.SetParent(this.transform.parent);
         explode.transform.localScale = Vector3.one;
         explode.transform.localPosition = this.transform.localPosition;
         Mgr.audioMgr.PlayChestExplode();
-        ChestExplodeCom enCom = explode.AddComponent<ChestExplodeCom>();
+        ChestExplodeCom explodeCom = explode.AddComponent<ChestExplodeCom>();
         // Damage is chapter id / 8 with integer division, minimum 1: chapter 20 gives 2.
-        enCom.atk = Mathf.Max(SaveStatic.GetCurrentChapterId() / 8, 1);
+        explodeCom.atk = Mathf.Max(SaveStatic.GetCurrentChapterId() / 8, 1);
         // Set during the trigger so the skill UI shows the explosion's lifetime.
-        this.skillDuration = enCom.duration;
+        this.skillDuration = explodeCom.duration;
     }
 }

@@ -15,13 +15,13 @@ public class InvincibleBuff : BaseBuff
     bool showFade = true;
 
     /// <summary>
-    /// f false gives invincibility without the blinking fade.
+    /// fade false gives invincibility without the blinking fade.
     /// </summary>
-    public InvincibleBuff(PlaneCom p, float sec, bool f = true)
+    public InvincibleBuff(PlaneCom p, float sec, bool fade = true)
     {
         plane = p;
         this.duration = sec;
-        showFade = f;
+        showFade = fade;
     }
     public override void Start()
     {
@@ -50,8 +50,8 @@ public class InvincibleBuff : BaseBuff
 
     private void StartColor()
     {
-        Transform obj = plane.GetCurrentSkin();
-        skin = obj.GetComponent<Image>();
+        Transform currentSkin = plane.GetCurrentSkin();
+        skin = currentSkin.GetComponent<Image>();
         // Loops alpha between current and 0.5 every half second until killed.
         tween = skin.DOFade(0.5f, 0.5f).SetLoops(-1, LoopType.Yoyo);
         startColor = plane.GetColor();
