@@ -57,7 +57,6 @@ public class RetinueAttackState : BaseState
         if (retinueCom.currentTarget != null && MonoSingleton<TimeScaleStatic>.inst.GetGameTime() - retinueCom.lastShootTime >= retinueCom.attackCD)
         {
             retinueCom.lastShootTime = MonoSingleton<TimeScaleStatic>.inst.GetGameTime();
-            GamePanel gamePanel = Mgr.uiMgr.Get<GamePanel>();
 
             retinueCom.mainWeapon.RetinueShoot(retinueCom.transform.up);
         }

@@ -23,33 +23,33 @@ public class RetinueBulletFactory
 
     public RetinueBulletCom CreatBullet(Vector3 startPos, Vector3 direction, float bulletAtk, Transform parent, float speed)
     {
-        Transform go = null;
+        Transform bulletTrans = null;
         RetinueBulletCom bullet = null;
 
         if (!PoolManager.inst.HasPool(prefabName))
         {
             PoolManager.inst.AddPool(prefabName, bulletPrefab);
-            go = PoolManager.inst.Spawn(prefabName);
+            bulletTrans = PoolManager.inst.Spawn(prefabName);
         }
         else
         {
-            go = PoolManager.inst.Spawn(prefabName);
+            bulletTrans = PoolManager.inst.Spawn(prefabName);
         }
 
-        go.SetParent(parent);
-        go.localScale = Vector3.one;
+        bulletTrans.SetParent(parent);
+        bulletTrans.localScale = Vector3.one;
         // The name is reset so the name-based lookup in UnSpawn matches the pool key.
-        go.name = prefabName;
-        go.position = startPos;
+        bulletTrans.name = prefabName;
+        bulletTrans.position = startPos;
 
-        bullet = go.gameObject.GetMissingComponent<RetinueBulletCom>();
+        bullet = bulletTrans.gameObject.GetMissingComponent<RetinueBulletCom>();
         bullet.speed = speed;
         bullet.bulletAtk = bulletAtk;
 
         bullet.direction = direction.normalized;
 
         bullet.tag = "Bullet";
-        go.gameObject.SetActive(true);
+        bulletTrans.gameObject.SetActive(true);
 
         return bullet;
     }

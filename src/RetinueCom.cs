@@ -39,10 +39,10 @@ public class RetinueCom : BaseFSMCom
         firePos = transform.Find("FirePos");
     }
 
-    public void Init(float atk, int p)
+    public void Init(float atk, int bulletPerSec)
     {
         this.atk = atk;
-        bulletPerSec = p;
+        this.bulletPerSec = bulletPerSec;
         InitWeapons();
     }
 
@@ -80,7 +80,7 @@ public class RetinueCom : BaseFSMCom
     private void RefreshPlaneTarget()
     {
         float minDistance = float.MaxValue;
-        IHitable minTranform = null;
+        IHitable nearestTarget = null;
         if (targets == null)
         {
             return;
@@ -97,12 +97,12 @@ public class RetinueCom : BaseFSMCom
                 if (distance < minDistance)
                 {
                     minDistance = distance;
-                    minTranform = targets[i];
+                    nearestTarget = targets[i];
                 }
             }
         }
         // This stays null when no target can be hit.
-        currentTarget = minTranform;
+        currentTarget = nearestTarget;
     }
 
     public void Fly()

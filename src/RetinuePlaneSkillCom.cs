@@ -33,14 +33,14 @@ public class RetinuePlaneSkillCom : PlaneSkillCom
     protected override void TriggerSkill()
     {
         base.TriggerSkill();
-        CreateRetinePlane(Vector3.left);
-        CreateRetinePlane(Vector3.right);
+        CreateRetinuePlane(Vector3.left);
+        CreateRetinuePlane(Vector3.right);
     }
 
-    private void CreateRetinePlane(Vector3 createDirection)
+    private void CreateRetinuePlane(Vector3 createDirection)
     {
         Mgr.audioMgr.PlayTriggerSkill();
-        GameObject go = Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "retinue")) as GameObject;
+        GameObject go = Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "retinue"));
         // The component goes on the "retinue" child, and RetinueCom moves the root to the plane's
         // position.
         RetinueCom retinuePlane = go.transform.Find("retinue").gameObject.AddComponent<RetinueCom>();

@@ -82,12 +82,12 @@ public class ThunderPlaneSkillCom : PlaneSkillCom
             {
                 lastCheckEnemyTime = TimeScaleStatic.inst.GetGameTime();
 
-                List<MonoBehaviour> temp = new List<MonoBehaviour>(GameObject.FindObjectsOfType<MonoBehaviour>());
-                for (int i = 0; i < temp.Count; i++)
+                List<MonoBehaviour> behaviours = new List<MonoBehaviour>(GameObject.FindObjectsOfType<MonoBehaviour>());
+                for (int i = 0; i < behaviours.Count; i++)
                 {
-                    if (temp[i] is IHitable)
+                    if (behaviours[i] is IHitable)
                     {
-                        IHitable hitable = temp[i] as IHitable;
+                        IHitable hitable = behaviours[i] as IHitable;
                         if (hitable.CanHit())
                         {
                             if (Vector3.Distance(hitable.GetLocalPos(), transform.localPosition) < SKILL_RADUIS)

@@ -48,23 +48,23 @@ public class WheelColliderCom : MonoBehaviour
 
     private Transform CreateMuzzleEff(Transform p, Vector3 pos, Vector3 dir)
     {
-        Transform go = null;
+        Transform spark = null;
 
         if (!PoolManager.inst.HasPool(muzzleEffName))
         {
             // The pool is pre-sized to 5 sparks.
             PoolManager.inst.AddPool(muzzleEffName, muzzleEffPrefab, 5);
         }
-        go = PoolManager.inst.Spawn(muzzleEffName);
+        spark = PoolManager.inst.Spawn(muzzleEffName);
 
-        go.SetParent(p);
-        go.localScale = Vector3.one;
-        go.name = muzzleEffName;
-        go.position = pos;
-        go.up = dir.normalized;
-        go.gameObject.SetActive(true);
+        spark.SetParent(p);
+        spark.localScale = Vector3.one;
+        spark.name = muzzleEffName;
+        spark.position = pos;
+        spark.up = dir.normalized;
+        spark.gameObject.SetActive(true);
         // Each spark is removed after 1 s.
-        AutoDestroyCom.AutoDestroy(go.gameObject, 1);
-        return go;
+        AutoDestroyCom.AutoDestroy(spark.gameObject, 1);
+        return spark;
     }
 }

@@ -107,16 +107,16 @@ public class WhiteLittlePlaneCom : BaseFSMCom
 
     void ShootLightWave()
     {
-        GameObject wheelObj = Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "normalPlaneSkill"));
-        wheelObj.transform.SetParent(transform.parent);
-        wheelObj.transform.localScale = Vector3.one;
-        wheelObj.transform.localPosition = transform.localPosition;
+        GameObject waveObj = Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "normalPlaneSkill"));
+        waveObj.transform.SetParent(transform.parent);
+        waveObj.transform.localScale = Vector3.one;
+        waveObj.transform.localPosition = transform.localPosition;
         // Only one light wave is kept; the previous one is destroyed when a new one fires.
         if (skillLightWave != null)
         {
             Destroy(skillLightWave.gameObject);
         }
-        skillLightWave = wheelObj.GetMissingComponent<NormalPlaneSkillLightWaveCom>();
+        skillLightWave = waveObj.GetMissingComponent<NormalPlaneSkillLightWaveCom>();
 
         skillLightWave.Init(transform.up, SaveStatic.GetPlaneBulletPerSec(SaveStatic.GetCurrentPlaneId()), SKILL_SPEED);
     }
