@@ -97,20 +97,20 @@ public class BulletCom : MonoBehaviour
     {
         if (!hasAttacked)
         {
-            IHitable c = collision.GetComponent<IHitable>();
+            IHitable target = collision.GetComponent<IHitable>();
       
-            if (c != null)
+            if (target != null)
             {
-                if (GameStatic.IsColorCanShoot(color, c.GetColor()) && c.CanHit())
+                if (GameStatic.IsColorCanShoot(color, target.GetColor()) && target.CanHit())
                 {
-                    c.BeHit(eHitComType.Bullet,bulletAtk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(transform.position));
+                    target.BeHit(eHitComType.Bullet,bulletAtk, GamePanel.GetEffectLayerTransform().InverseTransformPoint(transform.position));
                     // Stops a second trigger in the same frame from hitting again before the
                     // bullet is pooled.
                     hasAttacked = true;
                     Dispose();
                 } else
                 {
-                    Reflactor(c.GetLocalPos());
+                    Reflect(target.GetLocalPos());
                 }
             }
         }
@@ -128,7 +128,7 @@ public class BulletCom : MonoBehaviour
     /// New direction points away from the target's centre, using local positions that must share a
     /// parent space.
     /// </summary>
-    void Reflactor(Vector3 pos)
+    void Reflect(Vector3 pos)
     {
         direction = (transform.localPosition - pos).normalized;
     }

@@ -13,7 +13,7 @@ public class ThunderPlaneSkillCom : PlaneSkillCom
     /// This distance compares local positions, so the plane and the targets must share a parent
     /// space.
     /// </summary>
-    private const float SKILL_RADUIS = 300;
+    private const float SKILL_RADIUS = 300;
     private const int TARGET_ENEMY_NUM = 5;
     private FlashFactory flashFactory;
     float startTime;
@@ -90,7 +90,7 @@ public class ThunderPlaneSkillCom : PlaneSkillCom
                         IHitable hitable = behaviours[i] as IHitable;
                         if (hitable.CanHit())
                         {
-                            if (Vector3.Distance(hitable.GetLocalPos(), transform.localPosition) < SKILL_RADUIS)
+                            if (Vector3.Distance(hitable.GetLocalPos(), transform.localPosition) < SKILL_RADIUS)
                             {
                                 if (!targets.ContainsKey(hitable))
                                 {
