@@ -13,7 +13,7 @@ public class ThunderPlaneSkillCom : PlaneSkillCom
     /// This distance compares local positions, so the plane and the targets must share a parent
     /// space.
     /// </summary>
-    private const float SKILL_RADUIS = 300;
+    private const float SKILL_RADIUS = 300;
     private const int TARGET_ENEMY_NUM = 5;
     private FlashFactory flashFactory;
     float startTime;
@@ -82,15 +82,15 @@ public class ThunderPlaneSkillCom : PlaneSkillCom
             {
                 lastCheckEnemyTime = TimeScaleStatic.inst.GetGameTime();
 
-                List<MonoBehaviour> temp = new List<MonoBehaviour>(GameObject.FindObjectsOfType<MonoBehaviour>());
-                for (int i = 0; i < temp.Count; i++)
+                List<MonoBehaviour> behaviours = new List<MonoBehaviour>(GameObject.FindObjectsOfType<MonoBehaviour>());
+                for (int i = 0; i < behaviours.Count; i++)
                 {
-                    if (temp[i] is IHitable)
+                    if (behaviours[i] is IHitable)
                     {
-                        IHitable hitable = temp[i] as IHitable;
+                        IHitable hitable = behaviours[i] as IHitable;
                         if (hitable.CanHit())
                         {
-                            if (Vector3.Distance(hitable.GetLocalPos(), transform.localPosition) < SKILL_RADUIS)
+                            if (Vector3.Distance(hitable.GetLocalPos(), transform.localPosition) < SKILL_RADIUS)
                             {
                                 if (!targets.ContainsKey(hitable))
                                 {
