@@ -31,40 +31,40 @@ public class SaveStatic
 	{
 		PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
 		int level = Mathf.Max(1, lv);
-		int root = playerInfo.bulletPerSecLv;
+		int prev = playerInfo.bulletPerSecLv;
 		playerInfo.bulletPerSecLv = level;
 		Mgr.saveMgr.Save<PlayerInfo>(playerInfo);
-		EvtDispatcher.Trigger(Events.OnBulletPerSecLvChange, root, level);
+		EvtDispatcher.Trigger(Events.OnBulletPerSecLvChange, prev, level);
 	}
 
 	public static void SetBulletAtkLv(int lv)
 	{
 		PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
 		int level = Mathf.Max(1, lv);
-		int root = playerInfo.bulletAtkLv;
+		int prev = playerInfo.bulletAtkLv;
 		playerInfo.bulletAtkLv = level;
 		Mgr.saveMgr.Save<PlayerInfo>(playerInfo);
-		EvtDispatcher.Trigger(Events.OnBulletAtkLvChange, root, level);
+		EvtDispatcher.Trigger(Events.OnBulletAtkLvChange, prev, level);
 	}
 
 	public static void SetRewardLv(int lv)
 	{
 		PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
 		int level = Mathf.Max(1, lv);
-		int root = playerInfo.rewardLv;
+		int prev = playerInfo.rewardLv;
 		playerInfo.rewardLv = level;
 		Mgr.saveMgr.Save<PlayerInfo>(playerInfo);
-		EvtDispatcher.Trigger(Events.OnRewardLvChange, root, level);
+		EvtDispatcher.Trigger(Events.OnRewardLvChange, prev, level);
 	}
 
 	public static void SetSkillLv(int lv)
 	{
 		PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
-		var level = Mathf.Max(1, lv); ;
-		int root = playerInfo.skillLv;
+		var level = Mathf.Max(1, lv);
+		int prev = playerInfo.skillLv;
 		playerInfo.skillLv = level;
 		Mgr.saveMgr.Save<PlayerInfo>(playerInfo);
-		EvtDispatcher.Trigger(Events.OnSkillLevelUp, root, level);
+		EvtDispatcher.Trigger(Events.OnSkillLevelUp, prev, level);
 	}
 
 	/// <summary>
@@ -75,22 +75,20 @@ public class SaveStatic
 	{
 		PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
 
-		List<int> v = unlockeds;
-		List<int> root = playerInfo.unlockedPlanes;
-		playerInfo.unlockedPlanes = v;
+		List<int> prev = playerInfo.unlockedPlanes;
+		playerInfo.unlockedPlanes = unlockeds;
 		Mgr.saveMgr.Save<PlayerInfo>(playerInfo);
-		EvtDispatcher.Trigger(Events.OnUnLockedPlanesChange, root, v);
+		EvtDispatcher.Trigger(Events.OnUnLockedPlanesChange, prev, unlockeds);
 	}
 
 	public static void SetCurrentPlaneId(int id)
 	{
 		PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
 
-		int v = id;
-		int root = playerInfo.currentPlaneId;
-		playerInfo.currentPlaneId = v;
+		int prev = playerInfo.currentPlaneId;
+		playerInfo.currentPlaneId = id;
 		Mgr.saveMgr.Save<PlayerInfo>(playerInfo);
-		EvtDispatcher.Trigger(Events.OnCurrentPlaneChange, root, v);
+		EvtDispatcher.Trigger(Events.OnCurrentPlaneChange, prev, id);
 	}
 
 	/// <summary>
@@ -99,32 +97,32 @@ public class SaveStatic
 	public static void SetCurrentChapterId(int cid)
 	{
 		PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
-		int level = Mathf.Max(0, cid);
-		var root = playerInfo.currentChapterId;
-		playerInfo.currentChapterId = level;
+		int chapterId = Mathf.Max(0, cid);
+		var prev = playerInfo.currentChapterId;
+		playerInfo.currentChapterId = chapterId;
 		Mgr.saveMgr.Save<PlayerInfo>(playerInfo);
-		EvtDispatcher.Trigger(Events.OnCurrentChapterIdChange, root, level);
+		EvtDispatcher.Trigger(Events.OnCurrentChapterIdChange, prev, chapterId);
 	}
 
 
 	public static void SetHighestScore(long score)
 	{
 		PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
-		long v = Math.Max(0, score);
-		long root = playerInfo.highestScore;
-		playerInfo.highestScore = v;
+		long highest = Math.Max(0, score);
+		long prev = playerInfo.highestScore;
+		playerInfo.highestScore = highest;
 		Mgr.saveMgr.Save<PlayerInfo>(playerInfo);
-		EvtDispatcher.Trigger(Events.OnHighestScoreChange, root, v);
+		EvtDispatcher.Trigger(Events.OnHighestScoreChange, prev, highest);
 	}
 
-	public static void SetRewardVideoWatchedNum(int id)
+	public static void SetRewardVideoWatchedNum(int watchedNum)
 	{
 		PlayerRecordInfo playerInfo = Mgr.saveMgr.Load<PlayerRecordInfo>();
-		var num = Mathf.Max(0, id);
-		var root = playerInfo.rewardVideoWatchedNum;
+		var num = Mathf.Max(0, watchedNum);
+		var prev = playerInfo.rewardVideoWatchedNum;
 		playerInfo.rewardVideoWatchedNum = num;
 		Mgr.saveMgr.Save<PlayerRecordInfo>(playerInfo);
-		EvtDispatcher.Trigger(Events.OnRewardVideoWatchedNumChange, root, num);
+		EvtDispatcher.Trigger(Events.OnRewardVideoWatchedNumChange, prev, num);
 	}
 
 	/// <summary>
@@ -144,8 +142,7 @@ public class SaveStatic
 	{
 		PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
 		var prevT = playerInfo.freeUpgradeTime;
-		var num = t;
-		playerInfo.freeUpgradeTime = num;
+		playerInfo.freeUpgradeTime = t;
 		Mgr.saveMgr.Save<PlayerInfo>(playerInfo);
 		EvtDispatcher.Trigger(Events.OnFreeUpgradeTimeChange, prevT,  playerInfo.freeUpgradeTime);
 	}
@@ -593,7 +590,7 @@ public class SaveStatic
 	public static float GetPlaneBulletAtk(int pid)
 	{
 		var plane = GetPlaneDataById(pid);
-		return GetBulletAtk() + plane.AtkLv * 1f / 100 * 1;
+		return GetBulletAtk() + plane.AtkLv * 1f / 100;
 	}
 
 	/// <summary>
@@ -615,8 +612,8 @@ public class SaveStatic
 	/// </summary>
 	public static float GetSkill()
 	{
-		var folat = GetSkillLv();
-		return (12 + folat) * (1 + 0.1f * (folat - 1))*3;
+		var level = GetSkillLv();
+		return (12 + level) * (1 + 0.1f * (level - 1))*3;
 	}
 
 	/// <summary>
@@ -637,7 +634,7 @@ public class SaveStatic
 	}
 
 	/// <summary>
-	/// Only shop entries with ItemType 1 are added. Items already unlocked are kept after them.
+	/// Only plane entries of the shop are added. Items already unlocked are kept after them.
 	/// </summary>
 	public static void UnlockAllShopPlane()
 	{
@@ -645,7 +642,7 @@ public class SaveStatic
 		List<int> planes = new List<int>();
 		for (var i = 0; i < datas.Count; i++)
 		{
-			if (datas[i].ItemType == 1)
+			if ((eItemType)datas[i].ItemType == eItemType.Plane)
 			{
 				planes.Add(datas[i].Id);
 			}
