@@ -33,39 +33,39 @@ public class CoinFactory
     }
 
     /// <summary>
-    /// Places num coins at the same position. When num is 0 or less, it returns an empty list.
+    /// Places count coins at the same position. When count is 0 or less, it returns an empty list.
     /// </summary>
-    public List<GameObject> CreateUI(Vector3 pos, Transform parent,long num)
+    public List<GameObject> CreateUI(Vector3 pos, Transform parent,long count)
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> coins = new List<GameObject>();
         {
-            for (long i = 0; i < num; i++)
+            for (long i = 0; i < count; i++)
             {
-                Transform t0 = null;
+                Transform coinTrans = null;
                 if (!PoolManager.inst.HasPool(coinPrefabName))
                 {
                     PoolManager.inst.AddPool(coinPrefabName, coinPrefab);
-                    t0 = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
-                    t0.SetParent(parent);
-                    t0.localScale = Vector3.one;
-                    t0.name = coinPrefabName;
-                    t0.position = pos;
-                    t0.gameObject.SetActive(true);
+                    coinTrans = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
+                    coinTrans.SetParent(parent);
+                    coinTrans.localScale = Vector3.one;
+                    coinTrans.name = coinPrefabName;
+                    coinTrans.position = pos;
+                    coinTrans.gameObject.SetActive(true);
                 }
                 else
                 {
-                    t0 = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
-                    t0.SetParent(parent);
-                    t0.localScale = Vector3.one;
-                    GameObject obj = t0.gameObject;
-                    obj.name = coinPrefabName;
-                    obj.transform.position = pos;
-                    obj.SetActive(true);
+                    coinTrans = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
+                    coinTrans.SetParent(parent);
+                    coinTrans.localScale = Vector3.one;
+                    GameObject coinGo = coinTrans.gameObject;
+                    coinGo.name = coinPrefabName;
+                    coinGo.transform.position = pos;
+                    coinGo.SetActive(true);
                 }
-                list.Add(t0.gameObject);
+                coins.Add(coinTrans.gameObject);
             }
         }
-        return list;
+        return coins;
     }
     /// <summary>
     /// 生成coin，可指定父节点，为空则默认使用工厂创建时传入的p
@@ -78,28 +78,28 @@ public class CoinFactory
         // Gold is split evenly and the remainder is dropped. For example, sumGold 10 and count 3
         // give 3 per coin, 9 in total. The floor of 1 means sumGold 2 and count 5 still pay 1
         // each, 5 in total.
-        int num = Mathf.FloorToInt((float)sumGold / (float)count);
-        num = Mathf.Clamp(num,1, 99999);
+        int goldPerCoin = Mathf.FloorToInt((float)sumGold / count);
+        goldPerCoin = Mathf.Clamp(goldPerCoin,1, 99999);
         {
             for (int i = 0; i < count; i++)
             {
                 // The counter keeps rising across calls, so each coin gets a distinct name suffix.
                 coinIndex++;
-                Transform t0 = null;
+                Transform coinTrans = null;
                 if (!PoolManager.inst.HasPool(coinPrefabName))
                 {
                     PoolManager.inst.AddPool(coinPrefabName, coinPrefab);
-                    t0 = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
-                    t0.SetParent(parent);
-                    t0.localScale = Vector3.one;
+                    coinTrans = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
+                    coinTrans.SetParent(parent);
+                    coinTrans.localScale = Vector3.one;
                     // Because the name carries a suffix, it no longer matches the pool key. Coins
                     // are returned by HasSpawned in UnSpawn, not by name.
-                    t0.name = coinPrefabName+coinIndex.ToString();
-                    t0.position = pos;
+                    coinTrans.name = coinPrefabName+coinIndex.ToString();
+                    coinTrans.position = pos;
                     //是否是场景中生成的物体
                     if (!useInUI)
                     {
-                        CoinCom coin = t0.GetComponent<CoinCom>();
+                        CoinCom coin = coinTrans.GetComponent<CoinCom>();
                         // The seed goes up once per coin, so consecutive coins draw different
                         // values while the whole run repeats the same sequence. InitState also
                         // resets Unity's shared Random state for all other callers.
@@ -107,33 +107,33 @@ public class CoinFactory
                         UnityEngine.Random.InitState(seed);
                         Vector2 rand = UnityEngine.Random.insideUnitCircle*3;
                         coin.rig.AddForce(new Vector2(0,300));
-                        coin.gold = num;
+                        coin.gold = goldPerCoin;
                         coin.reciveGoldCb = reciveGoldCb;
                         coin.ShowCoin();
                     }
-                    t0.gameObject.SetActive(true);
+                    coinTrans.gameObject.SetActive(true);
                 }
                 else
                 {
-                    t0 = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
-                    t0.SetParent(parent);
-                    t0.localScale = Vector3.one;
-                    GameObject obj = t0.gameObject;
-                    obj.name = coinPrefabName + coinIndex.ToString(); 
-                    obj.transform.position = pos;
+                    coinTrans = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
+                    coinTrans.SetParent(parent);
+                    coinTrans.localScale = Vector3.one;
+                    GameObject coinGo = coinTrans.gameObject;
+                    coinGo.name = coinPrefabName + coinIndex.ToString(); 
+                    coinGo.transform.position = pos;
                     //是否是场景中生成的物体
                     if (!useInUI)
                     {
-                        CoinCom coin = t0.GetComponent<CoinCom>();
+                        CoinCom coin = coinTrans.GetComponent<CoinCom>();
                         seed++;
                         UnityEngine.Random.InitState(seed);
                         Vector2 rand = UnityEngine.Random.insideUnitCircle * 3;
                         coin.rig.AddForce(new Vector2(0, 300));
-                        coin.gold = num;
+                        coin.gold = goldPerCoin;
                         coin.reciveGoldCb = reciveGoldCb;
                         coin.ShowCoin();
                     }
-                    obj.SetActive(true);
+                    coinGo.SetActive(true);
                 }
             }
         }
@@ -148,26 +148,26 @@ public class CoinFactory
         parent = parent ?? tParent;
         // This uses the same split as CreateRewardBallCoin. For example, 100 gold over 8 coins
         // gives 12 each.
-        int num = Mathf.FloorToInt((float)sumGold / (float)count);
-        num = Mathf.Clamp(num, 1, 99999);
+        int goldPerCoin = Mathf.FloorToInt((float)sumGold / count);
+        goldPerCoin = Mathf.Clamp(goldPerCoin, 1, 99999);
         {
             for (int i = 0; i < count; i++)
             {
                 coinIndex++;
-                Transform t0 = null;
+                Transform coinTrans = null;
                 if (!PoolManager.inst.HasPool(coinPrefabName))
                 {
                     PoolManager.inst.AddPool(coinPrefabName, coinPrefab);
-                    t0 = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
-                    t0.SetParent(parent);
-                    t0.localScale = Vector3.one;
-                    t0.name = coinPrefabName + coinIndex.ToString();
-                    t0.position = pos;
-                    t0.gameObject.SetActive(true);
+                    coinTrans = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
+                    coinTrans.SetParent(parent);
+                    coinTrans.localScale = Vector3.one;
+                    coinTrans.name = coinPrefabName + coinIndex.ToString();
+                    coinTrans.position = pos;
+                    coinTrans.gameObject.SetActive(true);
                     //是否是场景中生成的物体
                     if (!useInUI)
                     {
-                        CoinCom coin = t0.GetComponent<CoinCom>();
+                        CoinCom coin = coinTrans.GetComponent<CoinCom>();
                         seed++;
                         UnityEngine.Random.InitState(seed);
                         Vector2 rand = UnityEngine.Random.insideUnitCircle * 3;
@@ -176,30 +176,30 @@ public class CoinFactory
                         rand.y= rand.y < 0 ? -rand.y : rand.y;
                         coin.velocity = rand;
                         
-                        coin.gold = num;
+                        coin.gold = goldPerCoin;
                         coin.reciveGoldCb = reciveGoldCb;
                         coin.ShowCoin();
                     }
                 }
                 else
                 {
-                    t0 = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
-                    t0.SetParent(parent);
-                    t0.localScale = Vector3.one;
-                    GameObject obj = t0.gameObject;
-                    obj.name = coinPrefabName + coinIndex.ToString();
-                    obj.transform.position = pos;
-                    obj.SetActive(true);
+                    coinTrans = Singleton<PoolManager>.inst.Spawn(coinPrefabName);
+                    coinTrans.SetParent(parent);
+                    coinTrans.localScale = Vector3.one;
+                    GameObject coinGo = coinTrans.gameObject;
+                    coinGo.name = coinPrefabName + coinIndex.ToString();
+                    coinGo.transform.position = pos;
+                    coinGo.SetActive(true);
                     //是否是场景中生成的物体
                     if (!useInUI)
                     {
-                        CoinCom coin = t0.GetComponent<CoinCom>();
+                        CoinCom coin = coinTrans.GetComponent<CoinCom>();
                         seed++;
                         UnityEngine.Random.InitState(seed);
                         Vector2 rand = UnityEngine.Random.insideUnitCircle * 3;
                         rand.y = rand.y < 0 ? -rand.y : rand.y;
                         coin.velocity = rand;
-                        coin.gold = num;
+                        coin.gold = goldPerCoin;
                         coin.reciveGoldCb = reciveGoldCb;
                         coin.ShowCoin();
                     }
@@ -208,7 +208,6 @@ public class CoinFactory
             }
         }
     }
-    //done
     public static void UnSpawn(Transform t,bool isUI)
     {
         // Despawns only transforms the pool reports as spawned, so a second call does nothing.
@@ -219,7 +218,6 @@ public class CoinFactory
         }
     }
 
-    //done
     public void Dispose()
     {
         // Disposes the shared coin pool and this factory's template object.
