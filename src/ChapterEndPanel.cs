@@ -297,7 +297,6 @@ public class ChapterEndPanel : UIObject
     private void OnSelectRoll()
     {
 
-        long startMoney = totalCoin;
         // Swap the payout to the multiplied total; OnClickPass then pays normalCoin.
         normalCoin = totalCoin;
         m_panel.WatchVideoBtn.interactable = false;
@@ -309,13 +308,13 @@ public class ChapterEndPanel : UIObject
     /// <summary>
     /// 完成数字滚动
     /// </summary>
-    /// <param name="str"></param>
-    private void FinishRoll(string str)
+    /// <param name="rolled"></param>
+    private void FinishRoll(string rolled)
     {
 
         // The multiplier is parsed from the rolled label, for example "X5" with 120 base coins
         // gives 600.
-        this.totalCoin = StringUtils.GetIntNumber(str) * normalCoin;
+        this.totalCoin = StringUtils.GetIntNumber(rolled) * normalCoin;
         m_panel.WatchVideoBtn.interactable = true;
         this.canShowPassBtn = true;
 

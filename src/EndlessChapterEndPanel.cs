@@ -230,10 +230,10 @@ public class EndlessChapterEndPanel : UIObject
     /// <summary>
     /// Argument order is highest score first, then current score.
     /// </summary>
-    public void SetScore(long h, long s)
+    public void SetScore(long highest, long current)
     {
-        score = s;
-        highestScore = h;
+        score = current;
+        highestScore = highest;
     }
     private void ShowCanGetCoinScoreText()
     {
@@ -311,7 +311,6 @@ public class EndlessChapterEndPanel : UIObject
     private void OnSelectRoll()
     {
 
-        long startMoney = totalCoin;
         // Swap the payout to the multiplied total before the shared pass path runs.
         normalCoin = totalCoin;
         m_panel.WatchVideoBtn.interactable = false;
@@ -322,13 +321,13 @@ public class EndlessChapterEndPanel : UIObject
     /// <summary>
     /// 完成数字滚动
     /// </summary>
-    /// <param name="str"></param>
-    private void FinishRoll(string str)
+    /// <param name="rolled"></param>
+    private void FinishRoll(string rolled)
     {
 
         // The multiplier is parsed from the rolled label, for example "X3" with 200 base coins
         // gives 600.
-        this.totalCoin = StringUtils.GetIntNumber(str) * normalCoin;
+        this.totalCoin = StringUtils.GetIntNumber(rolled) * normalCoin;
         this.canShowPassBtn = true;
         m_panel.WatchVideoBtn.interactable = true;
         //播放长大动画
