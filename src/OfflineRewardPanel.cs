@@ -27,7 +27,7 @@ public class OfflineRewardPanel : UIObject
         // Paired with ResumeGame in Close.
         TimeScaleStatic.PauseGame();
         
-        m_panel = m_go.GetComponent<OfflineRewardPanelCom>() as OfflineRewardPanelCom;
+        m_panel = m_go.GetComponent<OfflineRewardPanelCom>();
         InitEvents();
         InitComponents();
     }
@@ -99,13 +99,13 @@ public class OfflineRewardPanel : UIObject
     {
         if (rollCom != null)
         {
-            Dictionary<string, float> dic = new Dictionary<string, float>();
+            Dictionary<string, float> options = new Dictionary<string, float>();
             // Weights out of 100: X3 65, X5 34, X10 1; X100 has weight zero.
-            dic.Add("X3", 65);
-            dic.Add("X5", 34);
-            dic.Add("X10", 1);
-            dic.Add("X100", 0);
-            rollCom.SetRandOptions(dic);
+            options.Add("X3", 65);
+            options.Add("X5", 34);
+            options.Add("X10", 1);
+            options.Add("X100", 0);
+            rollCom.SetRandOptions(options);
         }
         // Roll stops after 1.5 seconds.
         SupportBehavior.inst.AddCbAfter(1.5f, StopRoll, true);
@@ -163,20 +163,20 @@ public class OfflineRewardPanel : UIObject
     {
         // Coin sprite count scales with amount: under 500 gives 10, under 2000 gives 20, otherwise
         // 30.
-        int num = 0;
+        int count = 0;
         if (money < 500)
         {
-            num = 10;
+            count = 10;
         }
         else if (money < 2000)
         {
-            num = 20;
+            count = 20;
         }
         else
         {
-            num = 30;
+            count = 30;
         }
-        List<GameObject> coins = coinFactory.CreateUI(start.position, m_panel.transform, num);
+        List<GameObject> coins = coinFactory.CreateUI(start.position, m_panel.transform, count);
 
         CoinEffCom.BoomAndFlyTo(coins, 200, 50, () =>
         {
@@ -190,20 +190,20 @@ public class OfflineRewardPanel : UIObject
     {
         rollCom.Select(FinishRoll);
     }
-    void FinishRoll(string str)
+    void FinishRoll(string rolled)
     {
         // Takes the number from the rolled label, so "X5" multiplies the base by 5.
-        int num = str.GetIntNumber();
-        totalCoin = num * totalCoin;
+        int multiple = rolled.GetIntNumber();
+        totalCoin = multiple * totalCoin;
         m_panel.WatchVideoBtn.interactable = true;
         canShowPassBtn = true;
     }
-    public long GetGold(int g)
+    public long GetGold(int hours)
     {
-        float par = SaveStatic.GetOfflineCoin();
+        float perHour = SaveStatic.GetOfflineCoin();
         
         // Hours times the per-hour rate, rounded up: 3 hours at 12.5 gives 38.
-        return Mathf.CeilToInt(g * par);
+        return Mathf.CeilToInt(hours * perHour);
     }
 
     public void ClosePanel()
