@@ -7,7 +7,7 @@ public class GameADManager : ADManager
 {
     public int iAdNum = 0;
 
-    public GameADManager(List<string> bns, List<string> ins, List<string> rvs) : base(bns, ins, rvs)
+    public GameADManager(List<string> bannerIds, List<string> interstitialIds, List<string> rewardIds) : base(bannerIds, interstitialIds, rewardIds)
     {
 
     }
@@ -56,17 +56,17 @@ public class GameADManager : ADManager
 
     public void ShowRAD(Action<bool> cb, string evtName)
     {
-        // Only a completed view counts; when the flag is false the callback is never invoked, so
+        // Only a completed view counts; when rewarded is false the callback is never invoked, so
         // callers must not wait on it for failure.
-        ShowRewardVideoAD("YOUR_REWARDED_AD_UNIT_ID", (flag) => {
+        ShowRewardVideoAD("YOUR_REWARDED_AD_UNIT_ID", (rewarded) => {
 
-            if (flag)
+            if (rewarded)
             {
                 // Bumps the persisted view count that ship unlocks are measured against.
                 SaveStatic.SetRewardVideoWatchedNum(SaveStatic.GetRewardVideoWatchedNum() + 1);
                
                 Mgr.analyMgr.Event(evtName);
-                cb(flag);
+                cb(rewarded);
             }
         });
     }
