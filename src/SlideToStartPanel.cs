@@ -341,12 +341,12 @@ public class SlideToStartPanel : UIObject
     {
         if (Mgr.adMgr.IsRADReady())
         {
-            Mgr.adMgr.ShowRAD((flag) =>
+            Mgr.adMgr.ShowRAD((rewarded) =>
             {
                 // The level is raised only when the video reports success. currentAttribute is
                 // read when the callback runs, so if the tab changes while the ad is playing, the
                 // upgrade goes to the newer tab.
-                if (flag)
+                if (rewarded)
                 {
                     Mgr.audioMgr.PlayClick();
                     switch (currentAttribute)
@@ -388,14 +388,13 @@ public class SlideToStartPanel : UIObject
         });
     }
 
-    private void SelectTab(ePanelAttribute t)
+    private void SelectTab(ePanelAttribute tab)
     {
-        currentAttribute = t;
+        currentAttribute = tab;
 
         PlayerInfo saveInfo = Mgr.saveMgr.Load<PlayerInfo>();
 
-        Color col = Color.white;
-        Color col2 = Color.white;
+        Color tabColor = Color.white;
         string infoTitle = string.Empty;
         string infoDetail = string.Empty;
         string upgradePrice = string.Empty;
@@ -409,12 +408,12 @@ public class SlideToStartPanel : UIObject
         m_panel.SkillGoldBGImg.color = new Color(1f, 1f, 1f, 0.5f);
 
         int lv = 1;
-        switch (t)
+        switch (tab)
         {
             case ePanelAttribute.Damage:
                 lv = saveInfo.bulletAtkLv;
                 m_panel.DamGoldBGImg.color = Color.white;
-                col = new Color(0.204f, 0.545f, 0.906f);
+                tabColor = new Color(0.204f, 0.545f, 0.906f);
                 infoTitle = Mgr.localizationMgr.GetStr("SlideToStartPanel_Fire");
                 infoDetail = (SaveStatic.GetBulletAtk() * 100f).ToString("0") + "%";
                 upgradePrice = StringUtils.GetNumStr(SaveStatic.GetLevelUpCoin(saveInfo.bulletAtkLv));
@@ -425,7 +424,7 @@ public class SlideToStartPanel : UIObject
             case ePanelAttribute.Speed:
                 lv = saveInfo.bulletPerSecLv;
                 m_panel.SpdGoldBGImg.color = Color.white;
-                col = new Color(0.212f, 0.271f, 0.906f);
+                tabColor = new Color(0.212f, 0.271f, 0.906f);
                 infoTitle = Mgr.localizationMgr.GetStr("SlideToStartPanel_Spd");
                 infoDetail = StringUtils.GetNumStr((long)SaveStatic.GetBulletPerSec());
                 upgradePrice = StringUtils.GetNumStr(SaveStatic.GetLevelUpCoin(saveInfo.bulletPerSecLv));
@@ -434,7 +433,7 @@ public class SlideToStartPanel : UIObject
             case ePanelAttribute.Reward:
                 lv = saveInfo.rewardLv;
                 m_panel.CoinGoldBGImg.color = Color.white;
-                col = new Color(1f, 0.235f, 0.475f);
+                tabColor = new Color(1f, 0.235f, 0.475f);
                 infoTitle = Mgr.localizationMgr.GetStr("SlideToStartPanel_Reward");
                 infoDetail = (SaveStatic.GetReward() * 100f).ToString("0") + "%";
                 upgradePrice = StringUtils.GetNumStr(SaveStatic.GetLevelUpCoin(saveInfo.rewardLv));
@@ -443,7 +442,7 @@ public class SlideToStartPanel : UIObject
             case ePanelAttribute.Skill:
                 lv = saveInfo.skillLv;
                 m_panel.SkillGoldBGImg.color = Color.white;
-                col = new Color(0.859f, 0.702f, 0.204f);
+                tabColor = new Color(0.859f, 0.702f, 0.204f);
                 infoTitle = Mgr.localizationMgr.GetStr("SlideToStartPanel_Skill");
                 // Shows the skill value as a percentage of 39: 39 maps to 100% and 78 to 200%. The
                 // formula reduces to GetSkill() / 39 * 100, rounded to a whole number.
@@ -457,12 +456,12 @@ public class SlideToStartPanel : UIObject
         m_panel.InfoTitleTxt.text = infoTitle;
         m_panel.DetailTxt.text = infoDetail;
         m_panel.UpgradePriceLbTxt.text = upgradePrice;
-        m_panel.ColorBGImg.color = col;
+        m_panel.ColorBGImg.color = tabColor;
 
-        ShowUpgradeBtn(t, lv);
+        ShowUpgradeBtn(tab, lv);
     }
 
-    private void ShowUpgradeBtn(ePanelAttribute t, int lv)
+    private void ShowUpgradeBtn(ePanelAttribute tab, int lv)
     {
         m_panel.UpgradeBtn.gameObject.SetActive(false);
         m_panel.AdUpgradeBtn.gameObject.SetActive(false);
@@ -541,7 +540,7 @@ public class SlideToStartPanel : UIObject
 
         PlayerInfo saveInfo = Mgr.saveMgr.Load<PlayerInfo>();
 
-        bool flag = false;
+        bool bought = false;
         switch (currentAttribute)
         {
             case ePanelAttribute.Speed:
@@ -550,30 +549,30 @@ public class SlideToStartPanel : UIObject
                 // prompt.
                 if (saveInfo.coin >= SaveStatic.GetLevelUpCoin(saveInfo.bulletPerSecLv))
                 {
-                    flag = SaveStatic.BuySpdLevel(); 
+                    bought = SaveStatic.BuySpdLevel(); 
                 }
                 break;
             case ePanelAttribute.Damage:
                 if (saveInfo.coin >= SaveStatic.GetLevelUpCoin(saveInfo.bulletAtkLv))
                 {
-                    flag = SaveStatic.BuyDamLevel(); 
+                    bought = SaveStatic.BuyDamLevel(); 
                 }
                 break;
             case ePanelAttribute.Skill:
                 if (saveInfo.coin >= SaveStatic.GetLevelUpCoin(saveInfo.skillLv))
                 {
-                    flag = SaveStatic.BuySkillLevel(); 
+                    bought = SaveStatic.BuySkillLevel(); 
                 }
                 break;
             case ePanelAttribute.Reward:
                 if (saveInfo.coin >= SaveStatic.GetLevelUpCoin(saveInfo.rewardLv))
                 {
-                    flag = SaveStatic.BuyRewardLevel(); 
+                    bought = SaveStatic.BuyRewardLevel(); 
                 }
                 break;
         }
 
-        if (flag)
+        if (bought)
         {
             InitDatas();
             CheckRateUs();
