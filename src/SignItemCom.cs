@@ -58,14 +58,14 @@ public class SignItemCom : MonoBehaviour
 			(hasSigned ? bigCoinUnactive : bigCoinActive).SetActive(true);
 		}
 	}
-	void SetHasSigned(bool flag)
+	void SetHasSigned(bool hasSigned)
 	{
-		alreadyBG.SetActive(flag);
-		futureBG.SetActive(!flag);
+		alreadyBG.SetActive(hasSigned);
+		futureBG.SetActive(!hasSigned);
 	}
-	void SetToday(bool flag,bool hasSign)
+	void SetToday(bool isToday,bool hasSign)
 	{
-		var isSignBtn = flag && !hasSign;
+		var isSignBtn = isToday && !hasSign;
 		if (isSignBtn)
 		{
 			todayBG.SetActive(true);

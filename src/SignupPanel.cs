@@ -81,9 +81,9 @@ public class SignupPanel : UIObject
     {
         if (Mgr.adMgr.IsRADReady())
         {
-            Mgr.adMgr.ShowRAD((flag) =>
+            Mgr.adMgr.ShowRAD((rewarded) =>
             {
-                if (flag)
+                if (rewarded)
                 {
                     // Doubling pays only when the ad reports completion.
                     DoSignup(2);
@@ -92,14 +92,14 @@ public class SignupPanel : UIObject
             }, "SignupDoubleVideo");
         }
     }
-    void DoSignup(int plus)//1为正常领取，2为双倍 可扩展
+    void DoSignup(int times)//1为正常领取，2为双倍 可扩展
     {
         // Guard against paying twice for one day from repeated clicks.
         if (PlayerStatic.CanSignup())
         {
             PlayerStatic.Signup();
             //加钱
-            SaveStatic.IncreaseCoin(signupRewards[Mathf.Min(todayIndex, signupRewards.Length - 1)] * plus);
+            SaveStatic.IncreaseCoin(signupRewards[Mathf.Min(todayIndex, signupRewards.Length - 1)] * times);
             // Panel closes itself one second after a sign-in.
             SupportBehavior.inst.AddCbAfter(1, OnClickCancel, true);
         }
