@@ -156,8 +156,7 @@ public class PlayerStatic
         PlayerRecordInfo playerRecord = Mgr.saveMgr.Load<PlayerRecordInfo>();
         var lastLeave = TimeUtils.GetDateTime(playerRecord.lastLeaveGameDate);
         var lastOpen = TimeUtils.GetDateTime(playerRecord.lastOpenGameDate);
-        var sub = TimeUtils.GetTimeSub(lastOpen, lastLeave);
-        return sub;
+        return TimeUtils.GetTimeSub(lastOpen, lastLeave);
     }
 
     public static TimeSpan GetLastLeaveGameTime()

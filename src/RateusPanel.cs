@@ -16,7 +16,7 @@ public class RateusPanel : UIObject
 	{
 		base.Init();
 		Mgr.analyMgr.ShowRate();
-		m_panel = m_go.GetComponent<RateusPanelCom>() as RateusPanelCom;
+		m_panel = m_go.GetComponent<RateusPanelCom>();
         Mgr.audioMgr.PlayShowPanel();
 		// Only the first five star buttons get listeners.
 		for (int i = 0; i < m_panel.stars.Count; i++)
@@ -94,15 +94,15 @@ public class RateusPanel : UIObject
 	{
 		SupportBehavior.inst.AddCbAfter(1, cb, false);
 	}
-	void LightUp(int num)
+	void LightUp(int lastIndex)
 	{
 		for (int i = 0; i < m_panel.stars.Count; i++)
 		{
 			m_panel.stars[i].image.color = Color.gray;
 			m_panel.stars[i].transform.localScale = Vector3.one;
 		}
-		// Stars 0..num inclusive light up; all are reset to gray first.
-		for (int i = 0; i <= num; i++)
+		// Stars 0..lastIndex inclusive light up; all are reset to gray first.
+		for (int i = 0; i <= lastIndex; i++)
 		{
 			m_panel.stars[i].image.color = Color.yellow;
 			m_panel.stars[i].transform.DOPunchScale(new Vector3(1.1f, 1.1f, 1.1f), 0.5f, 10, 1);
