@@ -44,16 +44,14 @@ public class GameAudioManager : AudioManager
     public void PlayShowWarnningBoss()
     {
         if (SaveStatic.GetSound()) { 
-        var n = showWarnningBoss;
-        PlaySound(n, true);
+        PlaySound(showWarnningBoss, true);
         }
     }
     public void PlayChestBombExplode()
     {
         if (SaveStatic.GetSound())
         {
-            var n = chestBombExplode;
-            PlaySound(n, true);
+            PlaySound(chestBombExplode, true);
         }
     }
     /// <summary>
@@ -63,8 +61,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = energyBall;
-            PlayMusic(n);
+            PlayMusic(energyBall);
         }
     }
 
@@ -75,8 +72,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = energyBall;
-            StopMusic(n);
+            StopMusic(energyBall);
         }
     }
 
@@ -84,8 +80,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = chestExplode;
-            PlaySound(n, true);
+            PlaySound(chestExplode, true);
         }
     }
 
@@ -94,16 +89,14 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = triggerSkill;
-            PlaySound(n, true);
+            PlaySound(triggerSkill, true);
         }
     }
     public void PlayShoot()
     {
         if (SaveStatic.GetSound())
         {
-            var n = shootSounds[UnityEngine.Random.Range(0, shootSounds.Length)];
-            PlaySound(n, true);
+            PlaySound(shootSounds[UnityEngine.Random.Range(0, shootSounds.Length)], true);
         }
     }
 
@@ -111,8 +104,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = enemyDead;
-            PlaySound(n, true);
+            PlaySound(enemyDead, true);
         }
     }
 
@@ -120,48 +112,42 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = enemyBeHitSounds[UnityEngine.Random.Range(0, enemyBeHitSounds.Length)];
-            PlaySound(n, true);
+            PlaySound(enemyBeHitSounds[UnityEngine.Random.Range(0, enemyBeHitSounds.Length)], true);
         }
     }
     public void PlayGetCoin()
     {
         if (SaveStatic.GetSound())
         {
-            var n = coin;
-            PlaySound(n, true);
+            PlaySound(coin, true);
         }
     }
     public void PlayGetCoins()
     {
         if (SaveStatic.GetSound())
         {
-            var n = coins;
-            PlaySound(n, true);
+            PlaySound(coins, true);
         }
     }
     public void PlayWin()
     {
         if (SaveStatic.GetSound())
         {
-            var n = win;
-            PlaySound(n, true);
+            PlaySound(win, true);
         }
     }
     public void PlayLose()
     {
         if (SaveStatic.GetSound())
         {
-            var n = lose;
-            PlaySound(n, true);
+            PlaySound(lose, true);
         }
     }
     public void PlayShowPanel()
     {
         if (SaveStatic.GetSound())
         {
-            var n = showPanel;
-            PlaySound(n, true);
+            PlaySound(showPanel, true);
         }
     }
     private string bgmName = string.Empty;
@@ -171,7 +157,6 @@ public class GameAudioManager : AudioManager
     /// </summary>
     public void PlayBGM()
     {
-        var n = bgm;
         bgmName = bgm;
         PlayMusic(bgm);
         SetBGMVol(SaveStatic.GetBGM() ? 1 : 0);
@@ -181,8 +166,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = chest;
-            PlaySound(n, true);
+            PlaySound(chest, true);
         }
     }
 
@@ -190,8 +174,7 @@ public class GameAudioManager : AudioManager
     {
         if (SaveStatic.GetSound())
         {
-            var n = click;
-            PlaySound(n, true);
+            PlaySound(click, true);
         }
 
     }
