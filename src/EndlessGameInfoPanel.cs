@@ -79,11 +79,11 @@ public class EndlessGameInfoPanel : UIObject, InfoPanel {
     void AddListener() {
     }
 
-    public void SetTotalScoreAndCoin(long s, long c) {
-        // Parameters land crosswise: s goes to targetCoin and c goes to targetScore, so callers
-        // must pass the arguments in that order for the score to animate.
-        targetCoin = s;
-        targetScore = c;
+    public void SetTotalScoreAndCoin(long totalCoin, long totalScore) {
+        // The coin total comes first and the score second, against the order of the method's
+        // name; callers must pass them in that order for the score to animate.
+        targetCoin = totalCoin;
+        targetScore = totalScore;
         if (targetCoin != coin || targetScore != score) {
             // Pushing changeTextTime forward here delays the next OnUpdate step, but only when the
             // last change was over 0.5s ago.

@@ -44,7 +44,7 @@ public class GameInfoPanel : UIObject, InfoPanel {
         m_panel.TouchTrigger.gameObject.SetActive(flag);
     }
 
-    public void SetTotalScoreAndCoin(long s, long c) {
+    public void SetTotalScoreAndCoin(long totalCoin, long totalScore) {
     }
 
     public void ShowSkillUI(string bChest, float duration) {

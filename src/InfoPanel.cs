@@ -8,7 +8,7 @@ public interface InfoPanel
 {
     void RegistClickToContinue(Action cb);
     void ShowContinueButton(bool flag);
-    void SetTotalScoreAndCoin(long s, long c);
+    void SetTotalScoreAndCoin(long totalCoin, long totalScore);
     void ShowSkillUI(string name, float duration);
     void RefreshProgress(float progress);
     void ChangeProgressType();
