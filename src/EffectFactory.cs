@@ -35,12 +35,12 @@ public class EffectFactory
         t.localScale = Vector3.one;
         // The rotation is a local Euler angle relative to the new parent.
         t.localRotation = Quaternion.Euler(rotate);
-        GameObject o = t.gameObject;
-        o.name = name;
-        o.SetActive(true);
+        GameObject go = t.gameObject;
+        go.name = name;
+        go.SetActive(true);
 
         // The position is set after parenting, so point is in the parent's local space.
-        o.transform.localPosition = point;
+        go.transform.localPosition = point;
         AutoDestroyCom.AutoDestroy(t.gameObject, autoDestroySec);
         return t;
     }
@@ -63,7 +63,7 @@ public class EffectFactory
         return PoolManager.inst.HasPool(name);
     }
 
-    public Transform PlayBlast(Vector3 p, Transform t, eColor c, int lv)
+    public Transform PlayBlast(Vector3 pos, Transform parent, eColor c, int lv)
     {
         Debug.Log("发射");
         string eff = EffectNameStatic.GetRandNormalBlastEffName();
@@ -76,8 +76,7 @@ public class EffectFactory
             prefabs.Add(eff, Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Effect, eff));
             prefab = prefabs[eff];
         }
-        Transform t0 = CreateEffAt(prefab, t, p, Vector3.zero, eff, 5f);
-        return t0;
+        return CreateEffAt(prefab, parent, pos, Vector3.zero, eff, 5f);
     }
 
     public void Dispose()
