@@ -44,17 +44,17 @@ public class DicStatic
     public static Dictionary<eEnemyType, List<int>> GetEnemieyIds()
     {
         Dictionary<eEnemyType, List<int>> dict = new Dictionary<eEnemyType, List<int>>();
-        var _list = Mgr.protoMgr.GetData().m_EnemyData;
-        for (int i = 0; i < _list.Count; i++)
+        var enemyDatas = Mgr.protoMgr.GetData().m_EnemyData;
+        for (int i = 0; i < enemyDatas.Count; i++)
         {
-            var type = (eEnemyType)_list[i].EnemyType;
+            var type = (eEnemyType)enemyDatas[i].EnemyType;
             if (dict.ContainsKey(type))
             {
-                dict[type].Add(_list[i].Id);
+                dict[type].Add(enemyDatas[i].Id);
             }
             else
             {
-                dict.Add(type, new List<int>() { _list[i].Id });
+                dict.Add(type, new List<int>() { enemyDatas[i].Id });
             }
         }
         return dict;

@@ -7,11 +7,11 @@ public class SpriteCom : MonoBehaviour
 {
     public void SetColor(eColor c)
     {
-        gameObject.IterateGameObject(delegate (GameObject obj) 
+        gameObject.IterateGameObject(delegate (GameObject child) 
         {
-            if (obj != gameObject)
+            if (child != gameObject)
             {
-                obj.SetActive(obj.name.Equals(c.ToString()));
+                child.SetActive(child.name.Equals(c.ToString()));
             }
         });
     }

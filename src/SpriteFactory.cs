@@ -24,17 +24,17 @@ public class SpriteFactory : GamePool
     {
         for (int i = 0; i < num; i++)
         {
-            Transform t0 = Get(p, fromPos);
-            GameObject o =t0.gameObject;
-            o.GetMissingComponent<SpriteCom>().SetColor(color);
-            var bzier = o.GetMissingComponent<BezierFlyCom>();
+            Transform sprite = Get(p, fromPos);
+            GameObject spriteGo =sprite.gameObject;
+            spriteGo.GetMissingComponent<SpriteCom>().SetColor(color);
+            var bezier = spriteGo.GetMissingComponent<BezierFlyCom>();
             // Pooled sprites keep their last flight state, so they must be reset before they fly
             // again.
-            bzier.Reset();
-            bzier.autoDestroy = false;
+            bezier.Reset();
+            bezier.autoDestroy = false;
             // The sprite is disabled when it finishes, so it stays available for the pool. cb
             // receives its transform.
-            bzier.LocalFlyTo(i * 0.1f , toPos, 1, 50, disableOnFinish: true, destroyAction:cb);
+            bezier.LocalFlyTo(i * 0.1f , toPos, 1, 50, disableOnFinish: true, destroyAction:cb);
         }
     }
 
