@@ -107,13 +107,13 @@ public class ADShopPanel : UIObject
             var name = string.Empty;
             if (models[i].GetItemType().Equals(eItemType.Plane))
             {
-                var data2 = planeDatas.Find(d => d.Id == models[i].GetItemValue());
-                if (data2 != null)
+                var planeData = planeDatas.Find(d => d.Id == models[i].GetItemValue());
+                if (planeData != null)
                 {
-                    icon = data2.Icon;
-                    atk = data2.AtkLv;
-                    spd = data2.SpdLv;
-                    name = data2.Name;
+                    icon = planeData.Icon;
+                    atk = planeData.AtkLv;
+                    spd = planeData.SpdLv;
+                    name = planeData.Name;
                 }
                 else
                 {
@@ -226,7 +226,6 @@ public class ADShopPanel : UIObject
 
     private void OnCoinChange(object[] args)
     {
-        var num = (long)args[1];
         RefreshCoin();
     }
 
@@ -312,22 +311,22 @@ public class ADShopPanel : UIObject
         }
     }
 
-    private void OnClickSelect(int v)
+    private void OnClickSelect(int planeId)
     {
-        Mgr.analyMgr.Event("SelectPlane", v.ToString());
-        SaveStatic.SetCurrentPlaneId(v);
+        Mgr.analyMgr.Event("SelectPlane", planeId.ToString());
+        SaveStatic.SetCurrentPlaneId(planeId);
     }
 
     /// <summary>
     /// Planes unlock and are selected at once. Chests open ChestRewardShowPanel, which pays via
     /// CollectGet (single) or WatchVideoGet (double). The entry is kept in the data field those
     /// callbacks read. Either way, the shop id is recorded as unlocked here, before the chest is
-    /// collected. v must exist in shop data.
+    /// collected. shopId must exist in shop data.
     /// </summary>
-    private void OnClickGet(int v)
+    private void OnClickGet(int shopId)
     {
         var datas = Mgr.protoMgr.GetData().m_ShopData;
-        data = datas.Find(d => d.Id == v);
+        data = datas.Find(d => d.Id == shopId);
         var iType = (eItemType)data.ItemType;
         if (iType == eItemType.Plane)
         {
@@ -348,7 +347,7 @@ public class ADShopPanel : UIObject
                 case eItemType.Coin:
                     // Average level-up coin times ItemValue, at least 100: 40 x 3 gives 120, while
                     // 20 x 3 gives 100.
-                    chestRewardShowPanel.RewardCoinNum = (long)Math.Max(SaveStatic.GetAverLevelUpCoin() * data.ItemValue, 100);
+                    chestRewardShowPanel.RewardCoinNum = Math.Max(SaveStatic.GetAverLevelUpCoin() * data.ItemValue, 100);
                     chestRewardShowPanel.ShowChestReward(eChestRewardType.Coin);
                     break;
                 case eItemType.Levelup:
@@ -391,7 +390,7 @@ public class ADShopPanel : UIObject
                 switch ((eItemType)data.ItemType)
                 {
                     case eItemType.Coin:
-                        var coin = (long)Math.Max(100, SaveStatic.GetAverLevelUpCoin() * data.ItemValue);
+                        var coin = Math.Max(100, SaveStatic.GetAverLevelUpCoin() * data.ItemValue);
                         SaveStatic.SetCoin(SaveStatic.GetCoin() + coin * 2);
                         break;
                     case eItemType.Levelup:
@@ -425,7 +424,7 @@ public class ADShopPanel : UIObject
         switch ((eItemType)data.ItemType)
         {
             case eItemType.Coin:
-                var coin = (long)Math.Max(100, SaveStatic.GetAverLevelUpCoin() * data.ItemValue);
+                var coin = Math.Max(100, SaveStatic.GetAverLevelUpCoin() * data.ItemValue);
                 SaveStatic.SetCoin(SaveStatic.GetCoin() + coin);
                 break;
             case eItemType.Levelup:
@@ -446,21 +445,20 @@ public class ADShopPanel : UIObject
 
     private int GetCurrentADNum()
     {
-        var num = SaveStatic.GetRewardVideoWatchedNum();
-        return num;
+        return SaveStatic.GetRewardVideoWatchedNum();
     }
 
     /// <summary>
     /// Clones the template row. Buy shows while the entry is not yet reached, select once it is.
     /// </summary>
-    private ItemCom CreateItem(ShopItemData d, List<ShopItemData> gs, int lastADReq, int currentADReq, int currentAD)
+    private ItemCom CreateItem(ShopItemData itemData, List<ShopItemData> chests, int lastADReq, int currentADReq, int currentAD)
     {
         var go = GameObject.Instantiate(m_panel.itemCom.gameObject);
         go.SetActive(true);
         var item = go.GetComponent<ItemCom>();
-        item.SetItemData(d, gs, lastADReq, currentADReq);
-        item.buyBtn.gameObject.SetActive(!d.hasBought);
-        item.selectBtn.gameObject.SetActive(d.hasBought);
+        item.SetItemData(itemData, chests, lastADReq, currentADReq);
+        item.buyBtn.gameObject.SetActive(!itemData.hasBought);
+        item.selectBtn.gameObject.SetActive(itemData.hasBought);
         items.Add(item);
         return item;
     }
