@@ -426,7 +426,7 @@ public class SlideToStartPanel : UIObject
                 m_panel.SpdGoldBGImg.color = Color.white;
                 tabColor = new Color(0.212f, 0.271f, 0.906f);
                 infoTitle = Mgr.localizationMgr.GetStr("SlideToStartPanel_Spd");
-                infoDetail = StringUtils.GetNumStr((long)SaveStatic.GetBulletPerSec());
+                infoDetail = StringUtils.GetNumStr(SaveStatic.GetBulletPerSec());
                 upgradePrice = StringUtils.GetNumStr(SaveStatic.GetLevelUpCoin(saveInfo.bulletPerSecLv));
                 interactable = saveInfo.coin >= SaveStatic.GetLevelUpCoin(saveInfo.bulletPerSecLv);
                 break;

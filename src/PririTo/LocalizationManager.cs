@@ -72,8 +72,8 @@ namespace PririTo
                     continue;
                 // Split at the first '=' only, so a value may itself contain '='. A line without
                 // '=' throws, and a repeated key makes Add throw.
-                string[] temp = item.Split(new char[] {'='}, 2);
-                languageDic.Add(temp[0], temp[1]);
+                string[] pair = item.Split(new char[] {'='}, 2);
+                languageDic.Add(pair[0], pair[1]);
             }
         }
 
