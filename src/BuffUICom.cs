@@ -27,7 +27,7 @@ public class BuffUICom : MonoBehaviour {
     /// <summary>
     /// Unknown names leave prefab null, so Instantiate fails.
     /// </summary>
-    public void AddSkillUI(string name,float d)
+    public void AddSkillUI(string name,float duration)
     {
         GameObject prefab = null;
         switch (name)
@@ -53,17 +53,17 @@ public class BuffUICom : MonoBehaviour {
         skillUI.transform.parent = skillParent;
         skillUI.Reset();
         SkillUICom skillCom = skillUI.GetComponent<SkillUICom>();
-        skillCom.duration = d;
+        skillCom.duration = duration;
         skillCom.finishSkill = FinishSkill;
         skillUIList.Add(skillCom);
     }
     /// <summary>
     /// Called by the icon when its duration ends; removes it from screen and the list.
     /// </summary>
-    void FinishSkill(SkillUICom s)
+    void FinishSkill(SkillUICom skillCom)
     {
-        s.gameObject.SetActive(false);
-        GameObject.Destroy(s.gameObject);
-        skillUIList.Remove(s);
+        skillCom.gameObject.SetActive(false);
+        GameObject.Destroy(skillCom.gameObject);
+        skillUIList.Remove(skillCom);
     }
 }

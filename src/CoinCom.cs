@@ -79,9 +79,9 @@ public class CoinCom : MonoBehaviour
         {
             tweens[i].DOPause();
         }
-        Color tempc = img.color;
-        tempc.a = 1;
-        img.color = tempc;
+        Color color = img.color;
+        color.a = 1;
+        img.color = color;
     }
 
     void OnTriggerEnter2D(Collider2D collision)

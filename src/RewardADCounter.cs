@@ -23,7 +23,7 @@ public class RewardADCounter
     }
 
     /// <summary>
-    /// A ship qualifies when its AD threshold is at or below the watched count, its ItemType is 1
+    /// A ship qualifies when its AD threshold is at or below the watched count, it is a plane entry
     /// and it is not already unlocked; with no matches the list is empty.
     /// </summary>
     public List<int> GetNewPlaneList()
@@ -35,7 +35,7 @@ public class RewardADCounter
         List<int> openPlane = new List<int>();
         for (int i = 0; i < datas.Count; i++)
         {
-            if (datas[i].AD <= watchedNum && datas[i].ItemType == 1 && !unlockedPlane.Contains(datas[i].ItemValue))
+            if (datas[i].AD <= watchedNum && (eItemType)datas[i].ItemType == eItemType.Plane && !unlockedPlane.Contains(datas[i].ItemValue))
             {
                 openPlane.Add(datas[i].ItemValue);
             }
@@ -55,15 +55,14 @@ public class RewardADCounter
     private void OnRewardVideoWatchedNumChange(object[] args)
     {
         List<int> unlockedPlane = SaveStatic.GetUnlockedPlanes();
-        int oldV = (int)args[0];
-        int newV = (int)args[1];
+        int watchedNum = (int)args[1];
 
         
         List<int> openPlane = new List<int>();
         for (int i = 0; i < datas.Count ; i++)
         {
       
-            if (datas[i].AD <= newV && datas[i].ItemType == 1 && !unlockedPlane.Contains(datas[i].ItemValue))
+            if (datas[i].AD <= watchedNum && (eItemType)datas[i].ItemType == eItemType.Plane && !unlockedPlane.Contains(datas[i].ItemValue))
             {
          
                 openPlane.Add(datas[i].ItemValue);
