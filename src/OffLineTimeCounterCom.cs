@@ -29,11 +29,11 @@ public class OffLineTimeCounterCom : MonoBehaviour
         // panel shows and no reward panel is already open.
         if (offlineTime.TotalHours >= 1)
         {
-            OfflineRewardPanel p = null;
+            OfflineRewardPanel panel = null;
             if (Mgr.uiMgr.Get<OfflineRewardPanel>() == null && Mgr.uiMgr.Get<SlideToStartPanel>()!=null)
             {
-                p = Mgr.uiMgr.Add<OfflineRewardPanel>();
-                p.ShowReward(offlineTime);
+                panel = Mgr.uiMgr.Add<OfflineRewardPanel>();
+                panel.ShowReward(offlineTime);
             }
            
         }
@@ -43,14 +43,12 @@ public class OffLineTimeCounterCom : MonoBehaviour
     {
         if(focus)
         {
-            OfflineRewardPanel p = Mgr.uiMgr.Get<OfflineRewardPanel>();
             
           
             LoginGame();
         }
         else
         {
-            OfflineRewardPanel p = Mgr.uiMgr.Get<OfflineRewardPanel>();
              
             PlayerStatic.SaveLogoutTime();
          
