@@ -552,7 +552,7 @@ public class SaveStatic
 	/// </summary>
 	public static int GetBulletPerSec()
 	{
-		return 12+GetBulletPerSecLv();
+		return Const.BULLET_NUM_PER_SEC+GetBulletPerSecLv();
 	}
 
 	public static bool GetFirstDoubleReward()
@@ -580,7 +580,7 @@ public class SaveStatic
 	/// </summary>
 	public static float GetBulletAtk()
 	{
-		return 0.9f + GetBulletAtkLv() * 0.1f;
+		return Const.BULLET_ATK_INIT + GetBulletAtkLv() * Const.BULLET_ATK_MULTIPLE;
 	}
 
 	/// <summary>
@@ -604,7 +604,7 @@ public class SaveStatic
 		{
 			vipCoef = 2;
 		}
-		return 1f + (GetRewardLv() - 1) * 0.05f * vipCoef;
+		return Const.REWARD_INIT + (GetRewardLv() - 1) * Const.REWARD_MULTIPLE * vipCoef;
 	}
 
 	/// <summary>
@@ -613,7 +613,7 @@ public class SaveStatic
 	public static float GetSkill()
 	{
 		var level = GetSkillLv();
-		return (12 + level) * (1 + 0.1f * (level - 1))*3;
+		return (12 + level) * (1 + Const.SKILL_MULTIPLE * (level - 1))*3;
 	}
 
 	/// <summary>

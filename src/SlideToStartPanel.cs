@@ -446,7 +446,7 @@ public class SlideToStartPanel : UIObject
                 infoTitle = Mgr.localizationMgr.GetStr("SlideToStartPanel_Skill");
                 // Shows the skill value as a percentage of 39: 39 maps to 100% and 78 to 200%. The
                 // formula reduces to GetSkill() / 39 * 100, rounded to a whole number.
-                infoDetail = Mathf.RoundToInt(((SaveStatic.GetSkill() - 39f) * 1f / 39f + 1f) * 100f).ToString("0") + "%";
+                infoDetail = Mathf.RoundToInt(((SaveStatic.GetSkill() - Const.SKILL_INIT) * 1f / Const.SKILL_INIT + 1f) * 100f).ToString("0") + "%";
                 upgradePrice = StringUtils.GetNumStr(SaveStatic.GetLevelUpCoin(saveInfo.skillLv));
                 interactable = saveInfo.coin >= SaveStatic.GetLevelUpCoin(saveInfo.skillLv);
                 break;
