@@ -18,18 +18,18 @@ public class ShopItemData
     public string planeName;
 
     /// <summary>
-    /// Arguments are assigned by position, so swapping al and sl swaps attack and speed.
+    /// Arguments are assigned by position, so swapping _atkLv and _spdLv swaps attack and speed.
     /// </summary>
-    public ShopItemData(int _id, eItemType t, int iv, int ad, bool hasB, string i, int al, int sl,string pn)
+    public ShopItemData(int _id, eItemType _itemType, int _itemValue, int _adNum, bool _hasBought, string _icon, int _atkLv, int _spdLv,string _planeName)
     {
         id = _id;
-        itemType = t;
-        itemValue = iv;
-        adNum = ad;
-        hasBought = hasB;
-        icon = i;
-        atkLv = al;
-        spdLv = sl;
-        planeName = pn;
+        itemType = _itemType;
+        itemValue = _itemValue;
+        adNum = _adNum;
+        hasBought = _hasBought;
+        icon = _icon;
+        atkLv = _atkLv;
+        spdLv = _spdLv;
+        planeName = _planeName;
     }
 }
