@@ -261,7 +261,7 @@ public class ADShopPanel : UIObject
     private void OnClickWatchAD()
     {
         Mgr.audioMgr.PlayClick();
-        Mgr.adMgr.ShowRAD((flag) =>
+        Mgr.adMgr.ShowRAD((rewarded) =>
         {
         }, "ADShopRewardVideo");
     }
@@ -380,7 +380,7 @@ public class ADShopPanel : UIObject
     {
         if (Mgr.adMgr.IsRADReady())
         {
-            Mgr.adMgr.ShowRAD((flag) =>
+            Mgr.adMgr.ShowRAD((rewarded) =>
             {
                 // Callbacks are cleared before closing so the chest panel cannot trigger another
                 // payout.

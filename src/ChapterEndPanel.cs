@@ -172,7 +172,7 @@ public class ChapterEndPanel : UIObject
             // Set once an ad is shown, so the later OnClickPass flies coins from the video button.
             coinStart = m_panel.WatchVideoBtn.transform;
             // ShowRAD calls back only when the ad ran to its end.
-            Mgr.adMgr.ShowRAD((flag) => {
+            Mgr.adMgr.ShowRAD((rewarded) => {
                 OnSelectRoll();
             }, "DoubleChapterRewardVideo");
         }

@@ -178,7 +178,7 @@ public class EndlessChapterEndPanel : UIObject
         if (Mgr.adMgr.IsRADReady())
         {
             coinStart = m_panel.WatchVideoBtn.transform;
-            Mgr.adMgr.ShowRAD((flag) => {
+            Mgr.adMgr.ShowRAD((rewarded) => {
                 OnSelectRoll();
             }, "EndlessDoubleVideo");
         }

@@ -77,7 +77,7 @@ public class GameRebornPanel : UIObject {
         // The countdown stops once an ad is shown; with no ad ready it runs on.
         if (Mgr.adMgr.IsRADReady()) {
             SupportBehavior.inst.m_onUpdate.Remove(OnUpdate);
-            Mgr.adMgr.ShowRAD(flag => {
+            Mgr.adMgr.ShowRAD(rewarded => {
                 Mgr.uiMgr.Close<GameRebornPanel>(false);
                 chapterCom.Reborn();
             }, (chapterCom is EndlessChapterCom) ? "EndlessReviveVideo" : "NormalReviveVideo");

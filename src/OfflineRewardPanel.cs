@@ -127,7 +127,7 @@ public class OfflineRewardPanel : UIObject
         Mgr.audioMgr.PlayGetCoins();
         if (Mgr.adMgr.IsRADReady())
         {
-            Mgr.adMgr.ShowRAD((flag) =>
+            Mgr.adMgr.ShowRAD((rewarded) =>
             {
                 m_panel.WatchVideoBtn.interactable = false;
                 m_panel.CollectBtn.interactable = false;
